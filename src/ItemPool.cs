@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing; it uses the Effect pool routing.
+/// </summary>
+public class ItemPool : EffectPool
+{
+}

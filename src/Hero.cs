@@ -1,4 +1,4 @@
-using HttpNetwork;
+using static HttpNetwork;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using PN;
-using Igor;
 
 /// <summary>
 /// HUD guide for the hit zone: edge arrows toward the nearest approaching unit on each side,

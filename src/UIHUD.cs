@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using PN;
-using Igor;
 
 /// <summary>
 /// In-game HUD for score, money, kill count, timer, life, fever and boss bars. The HUD is in one of

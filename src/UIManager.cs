@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CustomNetwork;
+using static CustomNetwork;
 using GooglePlayGames;
 using UnityEngine.SocialPlatforms;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CustomNetwork;
+using static CustomNetwork;
 
 /// <summary>
 /// Three-box pick; whichever box is tapped always shows the won reward, and the other two show the

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CustomNetwork;
+using static CustomNetwork;
 
 /// <summary>
 /// One opened box: its icon and amount, with the highlight effect only on the box that was picked.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using HttpNetwork;
+using static HttpNetwork;
 using System.Linq;
 
 /// <summary>

@@ -124,7 +124,7 @@ public class FeverManager : MonoBehaviour
 		// Decided from the hero's life at fever start. When set, AddMoney doubles the reward.
 		m_bSpecialFever = CheckSpecialFever();
 
-		StreamManager.Instance.CreateEnemy(1,StreamEnemyType.Normal);
+		StreamManager.Instance.CreateEnemy(1);
 	}
 
 	// 스트림 종료

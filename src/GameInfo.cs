@@ -10,6 +10,12 @@ public class GameInfo
         Cash,
         Money
     }
+    /// <summary>Server error codes (Packet.ERROR); the number is also the error text's locale key.</summary>
+    public enum eError
+    {
+        Maintenance = -10000,
+        DuplicateAccount = 101
+    }
     public static LevelInfo[] m_LevelTable = null;
     public static SuvivalItemInfo[] m_SuvivalItemTable;
     public static Dictionary<string, SkillInfo> m_SkillTable;

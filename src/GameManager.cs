@@ -195,10 +195,10 @@ public class GameManager : MonoBehaviour
                 {//생존
                     if (BonusManager.IsSetup == false && BonusManager.IsActive == false && Instance.m_IsGameStart && StreamManager.Instance.m_bStreamStop == false && FeverManager.IsSetup == false && FeverManager.IsActive == false && TutorialUICustom.Instance.m_InGameActive == false)
                     {
-                        // Regen factor can be negative, which is how health drains in survival
-                        // styles; the drain pauses during bonus, fever, stream stop and in-game
+                        // Health drains by hpConsume/100 a second, times the regen factor (RegenHP
+                        // lowers it); the drain pauses during bonus, fever, stream stop and in-game
                         // tutorials.
-                        m_Hero.Life += (Time.deltaTime * SkillManager.Instance.m_HpRegenFactor);
+                        m_Hero.Life -= (Time.deltaTime * Config.Instance.hpConsume / 100f * SkillManager.Instance.m_HpRegenFactor);
 
                         if (GameMode.m_Style != GameMode.Style.HPCONSUME_DEATH_SURVIVAL)
                         {
@@ -770,7 +770,7 @@ public class GameManager : MonoBehaviour
     #region FUNC - GameMode
     public void GameModeUISet()
     {
-        UIInGame_SlotManager.Instance.SetSlotActive(GameMode.IsHideSkill);
+        UIInGame_SlotManager.Instance.SetSlotActive(GameMode.IsHideSkill == false);
         UIUnitController.Instance.SetTheOneButtonActive(GameMode.IsHideSkill == false);
     }
     #endregion
@@ -818,7 +818,7 @@ public class GameManager : MonoBehaviour
                     //기다림효과 0.5f, 스타트 사운드 0.5f, 대기 호흡1초.
                     float _fIntroDelay = 2.0f;
                     m_IsIntro = true;
-                    UIEffect.Instance.PlayThrillAni();
+                    UIEffect.Instance.PlayThrillAni(true);
                     UIEffect.Instance.PlayStartRoundSound();
                     StartCoroutine(GameStart(_fIntroDelay));
 
@@ -935,7 +935,7 @@ public class GameManager : MonoBehaviour
 
         if (PlayerInfo.Instance.m_TutorialState != 4)
         {
-            if (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.Main_Temping)
+            if (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.TutorialStart)
             {
                 TutorialUICustom.Instance.NextStep();
             }

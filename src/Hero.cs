@@ -315,7 +315,7 @@ public class Hero : Character
         float num3 = num * Config.Instance.DamageFactor * num2;
         // A successful dodge roll blocks, pushes the hero back by 20, and returns false before
         // life or base.GetHit is touched.
-        if (Util.CheckProbability(PlayerInfo.Instance.m_Stat.m_fDodge))
+        if (Util.CheckProbability(PlayerInfo.Instance.m_Stat.m_fDodge * 100f))
         {
             this.SetBlock(character, true);
             if (c != null)
@@ -717,9 +717,9 @@ public class Hero : Character
                 if (SpecialAttackManager.Instance.IsTheOneActive || !SkillManager.Instance.CheckAndActive(Skill.eActiveType.Super, unit, dir))
                 {
                     SkillManager.Instance.CheckAndActive(Skill.eActiveType.Attack, unit, Unit.eDirection.None);
-                    // Throw-class weapons, from Glaive upward in the enum, and weapons flagged for
+                    // Throw-class weapons, from Dagger upward in the enum, and weapons flagged for
                     // normal throwing are thrown at range instead of moving to a target.
-                    if (this.m_CurWeapon != null && (this.m_CurWeapon.WeaponType >= Weapon.eWeaponType.Glaive || this.m_CurWeapon.m_bNormalThrowing))
+                    if (this.m_CurWeapon != null && (this.m_CurWeapon.WeaponType >= Weapon.eWeaponType.Dagger || this.m_CurWeapon.m_bNormalThrowing))
                     {
                         this.Flip(dir, true);
                         this.m_Action = Character.eAction.Attack;
@@ -1001,15 +1001,14 @@ public class Hero : Character
             }
             // Stance styles and weapon styles with more than 1 life use separate probabilities.
             // Hats, armed enemies and brawls block both.
-            this.m_IsFatalityActive = (!BrawlController.IsBrawling && taget != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (num > 1f && this.IsWeaponStyle && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
+            this.m_IsFatalityActive = (!BrawlController.IsBrawling && enemy != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (num > 1f && this.IsWeaponStyle && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
         }
         if (this.m_IsFatalityActive)
         {
             this.temp_AssaultTaget = taget;
             if (this.IsStanceStyle)
             {
-                // Random.Range with ints excludes the upper bound, so only cases 1 to 3 can occur.
-                int num2 = UnityEngine.Random.Range(1, 4);
+                int num2 = UnityEngine.Random.Range(1, 5);
                 switch (num2)
                 {
                     case 1:
@@ -1312,13 +1311,13 @@ public class Hero : Character
     {
         base.ThrowingWeapon();
         // Throw speed is 5× the stream top speed, or 2× in throw mode. Throw mode also queues a
-        // replacement Glaive, or a Bomb in BombRound, before throwing.
+        // replacement Dagger, or a Bomb in BombRound, before throwing.
         float num = 5f;
         if (GameMode.IsThrowMode)
         {
             num = 2f;
             Weapon component = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
-            component.SetWeapon((GameMode.m_Mode != GameMode.eMode.BombRound) ? Weapon.eWeaponType.Glaive : Weapon.eWeaponType.Bomb, 0);
+            component.SetWeapon((GameMode.m_Mode != GameMode.eMode.BombRound) ? Weapon.eWeaponType.Dagger : Weapon.eWeaponType.Bomb, 0);
             this.AddThrowWeapon(component);
         }
         if (this.m_CurWeapon != null)

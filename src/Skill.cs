@@ -261,7 +261,7 @@ public class Skill
 							// Add Life
 							weapon_p.Life += (int)Value1;
 
-							if (weapon_p.WeaponType <= Weapon.eWeaponType.Spear)
+							if (weapon_p.WeaponType <= Weapon.eWeaponType.Club)
 								weapon_p.CurColor = new Color(1f, 0.27f, 0f);
 						}
 					}
@@ -365,7 +365,7 @@ public class Skill
 			case "ThrowWeapon":
 				Weapon w = target as Weapon;
 
-				if (w != null && !m_Hero.IsGlory && !w.m_bNormalThrowing && w.WeaponType <= Weapon.eWeaponType.Spear)
+				if (w != null && !m_Hero.IsGlory && !w.m_bNormalThrowing && w.WeaponType <= Weapon.eWeaponType.Club)
 				{
 					w.m_bNormalThrowing = true;
 					w.m_fNormalThrowPointFactor = Value1;
@@ -477,7 +477,7 @@ public class Skill
 						{
 							// The freeze is cast toward the side the enemy is on relative to the
 							// hero.
-							Unit.eDirection d = frost.HeroDistance > 0f ? Unit.eDirection.Right : Unit.eDirection.Left;
+							Unit.eDirection d = frost.HeroDistance < 0f ? Unit.eDirection.Right : Unit.eDirection.Left;
 							FreezingPoint(d);
 						}
 					}

@@ -41,7 +41,7 @@ public class UIFriendSelect : DListViewController
         PlayerInfo.Instance.m_PlayFriend = null;
 
 		// With no store type set the picker closes right away and never loads the list.
-		if(UIManager.Instance.m_StoreType == UIManager.STORE_TYPE.NONE) 
+		if(UIManager.Instance.m_StoreType == UIManager.eStoreType.NONE) 
 		{
 			gameObject.SetActive(false);
 			return;

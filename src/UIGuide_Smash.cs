@@ -34,10 +34,9 @@ public class UIGuide_Smash : MonoBehaviour {
 			m_fSmashWaitTime -= Time.unscaledDeltaTime;
 			if(m_fSmashWaitTime <= 0.0f)	
 			{
-				SmashClear();
-				// Cleared before the attack; SmashClear resets m_fSmashVector to 0, so the attack
-				// code must not read it.
+				// The attack first, since SmashClear resets m_fSmashVector to 0.
 				SpecialAttackManager.Instance.SmashAttack();
+				SmashClear();
 			}
 		}
 	}
@@ -93,7 +92,7 @@ public class UIGuide_Smash : MonoBehaviour {
 		}
 		else if (fTargetScale < 0.45f && fTargetScale >= 0.3f)
 		{
-			strLabel = "Good";
+			strLabel = "GOOD";
 			fVector = 0.5f;
 		}
 		else if (fTargetScale < 0.3f)

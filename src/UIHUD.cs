@@ -98,6 +98,7 @@ public class UIHUD : MonoBehaviour
 		if (m_WaveIndex != Config.Instance.wave + 1)
 		{
 			m_WaveIndex = Config.Instance.wave + 1;
+			m_Wave.text = m_WaveIndex.ToString();
 		}
 
 		if (GameMode.m_Mode != GameMode.eMode.BossRound)

@@ -333,7 +333,7 @@ public class UIManager : MonoBehaviour
 			m_Lobby_WorldMap.SetActive(false);
 			TutorialUICustom.Instance.StanceNextStep();
 		}
-		else if (TutorialUICustom.Instance.m_bSuvival && TutorialUICustom.Instance.m_SuvivalStepType >= TutorialUICustom.eSuvivalStepType.SkillStoreOpen)
+		else if (TutorialUICustom.Instance.m_bSuvival && TutorialUICustom.Instance.m_SuvivalStepType >= TutorialUICustom.eSuvivalStep.InGame3)
 		{
 			m_StoreType = eStoreType.Survival;
 			m_Lobby_GameStore.SetActive(true);
@@ -416,7 +416,7 @@ public class UIManager : MonoBehaviour
 
 		if (m_StoreType == eStoreType.Stage)
 		{
-			PlayerInfo.Instance.m_LastStage = m_iMapStart;
+			PlayerInfo.Instance.m_iMarkedStageIndex = m_iMapStart + 1;
 			m_Lobby_GameStore.SetActive(false);	
 			GameStart(m_bMapStart, m_iMapStart, GameMode.Style.HPCONSUME_DEATH_SURVIVAL);
 		}
@@ -777,5 +777,6 @@ public class UIManager : MonoBehaviour
 	{
 		Stage = 0,
 		Survival = 1,
+		NONE,
 	}
 }

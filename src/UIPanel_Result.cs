@@ -200,9 +200,8 @@ public class UIPanel_Result : MonoBehaviour {
             }
 		}
 
-		// In survival the box reward is added even without a win; a survival win adds it twice,
-		// once above and once here.
-		if(GameMode.IsSuvival) {
+		// In survival the box reward is added even without a win (a win added it above).
+		if(GameMode.IsSuvival && !GameManager.Instance.GameWin) {
 			SetBoxMoney ();
 		}
 

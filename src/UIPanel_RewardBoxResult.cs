@@ -50,7 +50,7 @@ public class UIPanel_RewardBoxResult : MonoBehaviour {
 		
 		// Mystique through Artifact are single items, so they show only the name text and no
 		// count.
-		if(type >= (int)UIAtlasManager.eType.Mystique && type <= (int)UIAtlasManager.eType.Artifact){
+		if(type >= (int)UIAtlasManager.eType.Item && type <= (int)UIAtlasManager.eType.temp2){
 			m_ItemAmount.text = stt;
 		}else{
 			m_ItemAmount.text = stt + m_Item.count.ToString ();
@@ -58,7 +58,7 @@ public class UIPanel_RewardBoxResult : MonoBehaviour {
         PlayerInfo.Instance.RefreshInfo((UIAtlasManager.eType)type);
 
 
-		if(type >= (int)UIAtlasManager.eType.Mystique && type <= (int)UIAtlasManager.eType.Artifact){
+		if(type >= (int)UIAtlasManager.eType.Item && type <= (int)UIAtlasManager.eType.temp2){
 			m_ItemAmount.text = stt;
 		}
 	}

@@ -119,7 +119,7 @@ public class UIRanking : DListViewController
 					
 					//아직 서바이벌 튜토리얼 처음이도 리그가 진행 되지 않음
 					if (!PlayerInfo.Instance.m_Tutorial_Suvival &&
-					    PlayerInfo.Instance.m_TutorialState != (int)PlayerInfo.eTutorial.Suvival &&
+					    PlayerInfo.Instance.m_TutorialState != (int)TutorialUICustom.eTutorialStep.SuvivalEnd &&
 					    PlayerInfo.Instance.m_Stamina > 0 &&
 					    UIManager.Instance.m_StoreType == UIManager.eStoreType.Survival &&
 					    data.lastLeague == null)

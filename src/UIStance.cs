@@ -88,6 +88,7 @@ public class UIStance : MonoBehaviour
 		m_LabelName.text = Locale.Get(mItem.m_Info.name);
 		hpLabel.text = hp.ToString();
 		defLabel.text = def.ToString();
+		dodgeLabel.text = misspower.ToString();
 		
 		stanceSprite.spriteName = mItem.m_Info.icon;
 		m_SpriteCharacter.spriteName = "Fist_" + mItem.m_Info.classType;

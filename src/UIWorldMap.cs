@@ -21,8 +21,8 @@ public class UIWorldMap : MonoBehaviour
 	void Start()
 	{
 		Instance = this;
-		// Whole pages only: for example 25 stages give 2 pages and the last 5 stages have no page.
-		MaxPage = Config.m_Stages.Length / 10;
+		// Pages are rounded up: for example 25 stages give 3 pages, the last one holding 5 stages.
+		MaxPage = (Config.m_Stages.Length + 9) / 10;
 
 		SetStartMap();
 		
@@ -46,7 +46,6 @@ public class UIWorldMap : MonoBehaviour
 			// Marked stage indices are one-based, so stage 10 is on page 0 and stage 11 on page 1.
 			pageIndex = (int)((PlayerInfo.Instance.m_iMarkedStageIndex - 1) / 10.0f);
 		}
-		// The clamp uses the stage count rounded up, which can be one page past MaxPage.
 		pageIndex = Mathf.Clamp(pageIndex, 0, (Config.m_Stages.Length - 1)/10);
         UIManager.Instance.m_iBGMapNum = bgIndex;
 		SetStartMap();
@@ -54,7 +53,7 @@ public class UIWorldMap : MonoBehaviour
 
 	public void SetStartMap()
 	{
-        // With fewer than 10 stages MaxPage is 0 and nothing is drawn.
+        // With no stages MaxPage is 0 and nothing is drawn.
         if (MaxPage > 0) 
         {
 		    UpdateMap();
@@ -66,8 +65,10 @@ public class UIWorldMap : MonoBehaviour
 	{
 		for( int i=0; i<m_StageButtons.Length; i++)
 		{
-			// Each page shows stages starting at 10 times the page index.
-			m_StageButtons[i].Init(10*pageIndex + i);
+			// Each page shows stages starting at 10 times the page index; buttons past the last stage hide.
+			bool bStage = 10*pageIndex + i < Config.m_Stages.Length;
+			m_StageButtons[i].gameObject.SetActive(bStage);
+			if (bStage) m_StageButtons[i].Init(10*pageIndex + i);
 		}
 	}
 

@@ -101,6 +101,7 @@ public class UI_InGame_Pause : MonoBehaviour
     {
         if(StoreItemManager.Instance.m_UseingItem.Count > 0)
         {
+            m_BoosterInfo.SetActive(true);
             m_BoosterItem.SetActive(true);
 
             for (int j = 0; j < StoreItemManager.Instance.m_UseingItem.Count; j++)

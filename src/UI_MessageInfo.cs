@@ -54,12 +54,12 @@ public class UI_MessageInfo : MonoBehaviour
 
             // Stance, mystique and artifact gifts are items and use the slot view with an
             // item-table lookup. All other gift types show an icon with an amount.
-            if(m_MessageInfo.giftType != (int)UIAtlasManager.eType.Stance && m_MessageInfo.giftType != (int)UIAtlasManager.eType.Mystique && m_MessageInfo.giftType != (int)UIAtlasManager.eType.Artifact)
+            if(m_MessageInfo.giftType != (int)UIAtlasManager.eType.temp1 && m_MessageInfo.giftType != (int)UIAtlasManager.eType.Item && m_MessageInfo.giftType != (int)UIAtlasManager.eType.temp2)
             {
                 m_EtcItem.SetActive(true);
 
                 // Only card gifts need the item id to pick their icon.
-                if (m_MessageInfo.giftType == (int)UIAtlasManager.eType.Card)
+                if (m_MessageInfo.giftType == (int)UIAtlasManager.eType.InstantItem)
                 {
                     UIAtlasManager.Instance.SetIconName(m_Message_Icon, (UIAtlasManager.eType)m_MessageInfo.giftType, m_MessageInfo.itemID);
                 }

@@ -45,7 +45,7 @@ public class UI_ShopItem_SelectAritifact : MonoBehaviour {
 	{
 		if( m_Item != null )
 		{
-			// The second argument is true only while the store's selected tab is Artifact.
+			// The second argument is true while the inventory was opened to pick an item to enchant.
 			UIManager.PopupItemInfo.ShowItem( m_Item, UI_SkillStore.Instance.iSoltNum == (int) UI_SkillStore.eSkill.Artifact );
 		}
 		

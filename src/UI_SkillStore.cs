@@ -17,6 +17,8 @@ public class UI_SkillStore : MonoBehaviour
 		Artifact,
 	}
 
+	public enum eSkill { Slot1, Slot2, Slot3, Artifact }	// iSoltNum: equip slots 0-2, 3 = pick an item to enchant
+
 	public enum eControlType
 	{
 		Sell = 0,

@@ -39,7 +39,7 @@ public class UI_Stage_Button : MonoBehaviour
 		m_Index = index;
 		if (stageNumLabel != null)
 		{
-			stageNumLabel.text = index.ToString();
+			stageNumLabel.text = (index + 1).ToString();
 		}
 		
 		GameMode.eMode eMode = Config.m_Stages[m_Index].GetGameMode();

@@ -1,0 +1,183 @@
+// The scenes: for each scene name the code loads, the root behaviours it holds, and the inspector references
+// filled the way a scene holds them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	public const string Boot = "Boot";
+
+	// Scene → root objects in creation order, which is also their Awake and Start order (the script execution
+	// order: GameManager sets Instance in Start before UIManager.Start reads it). "A+B" = one object named A
+	// carrying A and B; "N=A+B" names it N. Components that the build does not declare are left out.
+	static readonly Dictionary<string, string[]> s_Roots = new()
+	{
+		[Boot] = ["CheckOS"],
+		["Prev"] = ["ToSplash"],
+		["SplashScene01"] = ["ServerManager", "PatchManager", "UILogin", "LocalizeInitializer", "BGMManager"],
+		["GameScene01_test1"] = ["GameManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character",
+			"SkillManager", "RewardManager", "UIAtlasManager", "SoundManager", "MissionManager", "AchieveManager", "PresentManager",
+			"Character=SpawnPool", "Weapon=SpawnPool", "Effect=SpawnPool", "HUDRoot",
+			"UIEffect", "UIFlyIn", "UIGuide", "UIUnitController", "UIFatality", "UITheOne", "UIGuide_Smash", "UIHUD_RankScore",
+			"FeverManager", "UIInGame_SlotManager", "StoreItemManager", "TimeScaleManager", "UITempGuide", "UIScore",
+			"UI_Mission_Notice", "NativeManager", "IABManager"],
+		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "UIHUD", "EffectManager", "BackgroundManager",
+			"BonusManager", "BossManager", "BrawlController", "SpecialAttackManager", "DropObjManager", "PVPManager",
+			"Main Camera=Camera+FollowPlayer+RetroFilmEffect+StormEffect+WaveScaleEffect+CopyRenderTarget"],
+	};
+
+	// "Type.field" → what the object in that field carries: "A+B" components, "/C" on a child; "prefab:" keeps it
+	// outside the scene (Instantiate makes the live copies).
+	static readonly Dictionary<string, string> s_Fields = new()
+	{
+		["GameManager.m_WeaponObject"] = "prefab:Weapon", ["GameManager.m_HatObject"] = "prefab:Hat",
+		["StreamManager.m_EnemyPrefab"] = "prefab:Enemy", ["StreamManager.m_BallObject"] = "prefab:Ball",
+		["UIManager.m_EnemyPanelPrefab"] = "prefab:UIEnemyPanel", ["UIGuide.m_WeaponIconPrefab"] = "prefab:UISprite",
+		["UIEffect.m_HUDTextPrefab"] = "prefab:/HUDText", ["UI_FistStore.scrollViewTempGo"] = "prefab:UIStance",
+		["UICashShop.m_Template"] = "prefab:UICashShopUnit", ["UI_Mail.m_MessageItem"] = "prefab:UI_MessageInfo",
+		["UI_MessageInfo.m_SkillItem"] = "prefab:UISlot", ["UI_Mission.m_Item"] = "prefab:UI_MissionInfo",
+		["UI_InGame_Pause.m_BoosterItem"] = "prefab:UISprite",
+		["UI_FistStore.scrollUIGird"] = "UIGrid", ["UI_Mail.m_MessageItem_Panel"] = "UIGrid", ["UIRankReward.m_Grid"] = "UIGrid/UIRankRewardUnit",
+		["UIManager.m_PopupRevival"] = "UI_Popup+UIRevival_Time", ["UIManager.m_UIResult"] = "/UIPanel_ResultControl",
+		["UIManager.m_Complete"] = "UI_Complete", ["UIManager.m_bannerAd"] = "BannerAd",
+		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect",
+		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore",
+		["UIManager.m_Lobby_CharSkillTrea"] = "UI_FistStore", ["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
+		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp", ["UIManager.m_ItemInfoPopup"] = "UIItemInfo",
+		["UIPanel_Result.m_ClearAni"] = "Animation", ["UIPanel_Result.m_ClearTitle"] = "Animation", ["UIPanel_Result.m_FailTitle"] = "Animation",
+		["UIHUD.m_Time"] = "UILabel+TweenScale", ["UIEffect.m_ComboEffect"] = "Animation", ["UIEffect.m_UIThrill"] = "Animation+SpriteRenderer",
+		["UIEffect.m_Effect_Splat"] = "Animation+SpriteRenderer/SpriteRenderer", ["UIGuide.m_Heal"] = "SpriteRenderer+Animation",
+		["UIGuide_Smash.m_LabelAni"] = "/Animation", ["UI_MissionInfo.m_MissionButtion_Icon"] = "UIButton",
+		// set by the code at run time
+		["Hero.temp_AssaultTaget"] = "null", ["TutorialUICustom.m_Tutorial_TempBtn"] = "null", ["UIManager.m_InGame_HUD"] = "null",
+	};
+
+	// Components that go on the same object as the one named.
+	static readonly Dictionary<string, string> s_With = new()
+	{
+		["SoundManager"] = "AudioSource", ["PlayRandomSound"] = "AudioSource", ["JokerEffect"] = "UISprite", ["HUDFPS"] = "GUIText",
+		["Ghost"] = "SpriteRenderer", ["GhostAura"] = "SpriteRenderer", ["SpriteAnimator"] = "Animation+SpriteRenderer",
+		["Coin"] = "Animation", ["UI_Stage_Button"] = "UIButton", ["UISlotMystique"] = "UIButton",
+		["UIFriendSelectBtnControl"] = "UIUserInfoPanel", ["Weapon"] = "Rigidbody2D+SpriteRenderer", ["Hat"] = "Rigidbody2D+SpriteRenderer",
+		["Enemy"] = "SpriteRenderer+Animation+BoxCollider", ["Ball"] = "SpriteRenderer", ["UIEnemyPanel"] = "UISprite",
+	};
+
+	// Array lengths where the code indexes past the default (4 objects, 16 placeholders).
+	static readonly Dictionary<string, int> s_Sizes = new()
+	{
+		["TutorialUICustom.m_Tutorial_InGame_Obj"] = 5, ["TutorialUICustom.m_Tutorial_Effect"] = 14, ["UIMainLobbyBG.m_StaminasSprite"] = 5,
+		["UIWorldMap.m_StageButtons"] = 10, ["UI_SkillStore.m_Slots"] = 3, ["UI_StageInfo.m_ClearLevel"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot"] = 3,
+		["UIPanel_Reward_ClearLevel.LevelSlot_Icon"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_IconFrame"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_Amount"] = 3,
+		["UIRankRewardUnit.m_SpriteIcons"] = 6, ["UIRankRewardUnit.m_LabelValues"] = 6, ["UIRankRewardUnit.m_Marks"] = 5, ["UIAttendCheck.m_Slots"] = 7,
+		["UIUserDetailInfo.m_MystiqueInfos"] = 3, ["UIUserDetailInfo.m_ArtifactInfos"] = 3, ["UIUserInfoPanel.m_Mystiques"] = 3, ["UIUserInfoPanel.m_Artifacts"] = 3,
+	};
+
+	static readonly Assembly Game = typeof(GameManager).Assembly;
+	static Dictionary<string, Type> s_Types;
+
+	/// <summary>A component type by its short name, from the game, the stand-ins or the example.</summary>
+	public static Type TypeOf(string name)
+	{
+		s_Types ??= new[] { Game, typeof(GameObject).Assembly, typeof(Scenes).Assembly }.SelectMany(a => a.GetTypes())
+			.Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsNested).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First());
+		return s_Types.GetValueOrDefault(name);
+	}
+
+	/// <summary>Registers every scene with the host.</summary>
+	public static void Register()
+	{
+		foreach (var kv in s_Roots) { var roots = kv.Value; Host.RegisterScene(kv.Key, () => Build(roots)); }
+	}
+
+	static readonly HashSet<string> s_RootTypes = s_Roots.Values.SelectMany(r => r).SelectMany(r => r.Split('=').Last().Split('+')).ToHashSet();
+
+	static void Build(string[] roots)
+	{
+		var made = roots.Select(r => r.Contains('=') ? r.Split('=') : [r.Split('+')[0], r])
+			.Where(r => r[1].Split('+').Any(n => TypeOf(n) != null)).Select(r => Make(r[0], r[1], null, false, true, 0, false)).ToList();
+		foreach (var go in made) foreach (var c in go.GetComponents<Component>()) Wire(c, false, 0);
+	}
+
+	// An object carrying the components of spec ("A+B/C": C on a child), under parent (none for roots and prefabs).
+	static GameObject Make(string name, string spec, Transform parent, bool asset, bool active, int depth, bool wire)
+	{
+		var parts = spec.Split('/');
+		var types = parts[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(TypeOf).Where(t => t != null).ToList();
+		foreach (var t in types.ToArray()) if (s_With.TryGetValue(t.Name, out var with)) types.AddRange(with.Split('+').Select(TypeOf).Where(w => w != null));
+		var go = asset ? Host.Prefab(name) : new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent, false);
+		foreach (var t in types.Distinct()) if (go.GetComponent(t) == null) go.AddComponent(t);
+		if (wire) foreach (var c in go.GetComponents<Component>()) Wire(c, asset, depth);
+		if (parts.Length > 1) Make(name + "_child", parts[1], go.transform, asset, true, depth + 1, wire);
+		if (!active) go.SetActive(false);
+		return go;
+	}
+
+	// Fills the null inspector fields of a game behaviour: GameObject → a child object (hidden, as panels and
+	// effects start), component → the scene's one of a game type or a child carrying it, art → a placeholder.
+	static void Wire(Component c, bool asset, int depth)
+	{
+		if (depth > 8) return;
+		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
+				{
+					object v = f.GetValue(c), nv = Fill(c.gameObject, f.FieldType, t.Name + "." + f.Name, f.Name, v, asset, false, depth);
+					if (!ReferenceEquals(v, nv)) f.SetValue(c, nv);
+				}
+	}
+
+	static object Fill(GameObject owner, Type type, string key, string name, object v, bool asset, bool element, int depth)
+	{
+		if (type == typeof(string)) return v ?? "";
+		if (type.IsArray && Holds(type.GetElementType()))
+		{
+			var et = type.GetElementType();
+			var a = (Array)v ?? Array.CreateInstance(et, s_Sizes.GetValueOrDefault(key, Placeholder(et) ? 16 : 4));
+			for (int i = 0; i < a.Length; i++) a.SetValue(Fill(owner, et, key, name + i, a.GetValue(i), asset, true, depth), i);
+			return a;
+		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return v ?? Activator.CreateInstance(type);
+		if (v is UnityEngine.Object o ? o != null : v != null) return v;
+		if (Placeholder(type)) return MakePlaceholder(type, name);
+		if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return v;
+		string spec = s_Fields.GetValueOrDefault(key, "");
+		bool prefab = spec.StartsWith("prefab:");
+		spec = spec.Replace("prefab:", "");
+		if (spec == "null") return null;
+		Type main = type == typeof(GameObject) || type == typeof(Transform) ? TypeOf(spec.Split('+', '/')[0]) : type;
+		if (main != null && main.Assembly == Game && !element && !prefab)
+		{
+			// A game behaviour is the scene's one; one held by another scene registers itself at run time.
+			if (!asset) foreach (var go in Host.Objects) if (go.GetComponent(main) is Component found) return type == typeof(GameObject) ? found.gameObject : found;
+			if (s_RootTypes.Contains(main.Name)) return null;
+		}
+		if (main != null && main.IsAbstract) return null;
+		if (type != typeof(GameObject) && type != typeof(Transform)) spec = type.Name + (spec.StartsWith("/") ? "" : "+") + spec;
+		bool shown = type != typeof(GameObject) && (type.Assembly != Game || element);
+		var child = Make(name, spec, prefab && !asset ? null : owner.transform, asset || prefab, shown || prefab, depth + 1, true);
+		return type == typeof(GameObject) ? child : child.GetComponent(type);
+	}
+
+	static bool Holds(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) || Placeholder(t);
+	// Art and other assets (sprites, clips, materials …): blank placeholders.
+	static bool Placeholder(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject);
+
+	static object MakePlaceholder(Type t, string name)
+	{
+		foreach (var ctor in t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(k => k.GetParameters().Length))
+			try { var p = (UnityEngine.Object)ctor.Invoke(new object[ctor.GetParameters().Length]); p.name = name; return p; }
+			catch (Exception) { }
+		return null;
+	}
+}
+
+/// <summary>"Prev" holds nothing from the game: this moves on to the splash scene.</summary>
+public class ToSplash : MonoBehaviour
+{
+	void Start() => Application.LoadLevel("SplashScene01");
+}

@@ -33,12 +33,12 @@ public static class Commands
 			if (words[0] != "screen" && words[0] != "quit") Settle();
 			return result;
 		}
-		catch (Exception e)
+		catch (TargetInvocationException e) when (e.InnerException != null)
 		{
-			if (e is TargetInvocationException t && t.InnerException != null) e = t.InnerException;
-			string at = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim() ?? "";
-			return $"error: {e.GetType().Name}: {e.Message} {at}\n";
+			var inner = e.InnerException;
+			return $"error: {inner.GetType().Name}: {inner.Message} {inner.StackTrace?.Split('\n')[0].Trim()}\n";
 		}
+		catch (Exception e) { return $"error: {e.Message}\n"; }
 	}
 
 	/// <summary>Runs a few frames of game time.</summary>

@@ -1,7 +1,6 @@
 // The scenes: for each scene name the code loads, the root behaviours it holds, and the inspector references
 // filled the way a scene holds them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -13,20 +12,21 @@ public static class Scenes
 
 	// Scene → root objects in creation order, which is also their Awake and Start order (the script execution
 	// order: GameManager sets Instance in Start before UIManager.Start reads it). "A+B" = one object named A
-	// carrying A and B; "N=A+B" names it N. Components that the build does not declare are left out.
+	// carrying A and B; "N=A+B" names it N; "/M=C" adds a child. Components that the build lacks are left out.
 	static readonly Dictionary<string, string[]> s_Roots = new()
 	{
 		[Boot] = ["CheckOS"],
 		["Prev"] = ["ToSplash"],
-		["SplashScene01"] = ["ServerManager", "PatchManager", "UILogin", "LocalizeInitializer", "BGMManager"],
-		["GameScene01_test1"] = ["GameManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character",
-			"SkillManager", "RewardManager", "UIAtlasManager", "SoundManager", "MissionManager", "AchieveManager", "PresentManager",
-			"Character=SpawnPool", "Weapon=SpawnPool", "Effect=SpawnPool", "HUDRoot",
-			"UIEffect", "UIFlyIn", "UIGuide", "UIUnitController", "UIFatality", "UITheOne", "UIGuide_Smash", "UIHUD_RankScore",
-			"FeverManager", "UIInGame_SlotManager", "StoreItemManager", "TimeScaleManager", "UITempGuide", "UIScore",
-			"UI_Mission_Notice", "NativeManager", "IABManager"],
-		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "UIHUD", "EffectManager", "BackgroundManager",
-			"BonusManager", "BossManager", "BrawlController", "SpecialAttackManager", "DropObjManager", "PVPManager",
+		["SplashScene01"] = ["ServerManager", "UILogin", "LocalizeInitializer", "BGMManager"],
+		["GameScene01_test1"] = ["GameManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character/01_Anchor_Center=",
+			"SkillManager", "RewardManager", "UIAtlasManager", "SoundManager", "PresentManager", "StoreItemManager", "UI_Mission_Notice",
+			"UI_MailCheck", "LobbyMenu", "Character=SpawnPool", "Weapon=SpawnPool", "Effect=SpawnPool", "UI Root=UIRoot",
+			"UI Camera=Camera+UICamera", "HUDRoot"],
+		// The fight and its UI: their Update reads the hero and the stream, which live here.
+		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "EffectManager", "BackgroundManager", "BonusManager",
+			"BossManager", "BrawlController", "SpecialAttackManager", "TimeScaleManager", "DropObjManager", "FeverManager",
+			"UIInGame_SlotManager", "UIEffect", "UIFlyIn", "UIGuide", "UIUnitController", "UIFatality", "UITheOne", "UIGuide_Smash",
+			"UIHUD_RankScore", "UITempGuide", "UIScore", "UIHUD",
 			"Main Camera=Camera+FollowPlayer+RetroFilmEffect+StormEffect+WaveScaleEffect+CopyRenderTarget"],
 	};
 
@@ -38,11 +38,18 @@ public static class Scenes
 		["StreamManager.m_EnemyPrefab"] = "prefab:Enemy", ["StreamManager.m_BallObject"] = "prefab:Ball",
 		["UIManager.m_EnemyPanelPrefab"] = "prefab:UIEnemyPanel", ["UIGuide.m_WeaponIconPrefab"] = "prefab:UISprite",
 		["UIEffect.m_HUDTextPrefab"] = "prefab:/HUDText", ["UI_FistStore.scrollViewTempGo"] = "prefab:UIStance",
-		["UICashShop.m_Template"] = "prefab:UICashShopUnit", ["UI_Mail.m_MessageItem"] = "prefab:UI_MessageInfo",
-		["UI_MessageInfo.m_SkillItem"] = "prefab:UISlot", ["UI_Mission.m_Item"] = "prefab:UI_MissionInfo",
-		["UI_InGame_Pause.m_BoosterItem"] = "prefab:UISprite",
+		["EffectManager.m_CoinObject"] = "prefab:Coin/SpriteRenderer",
+		["UICashShop.m_Template"] = "UICashShopUnit", ["UI_Mail.m_MessageItem"] = "UI_MessageInfo", ["UI_MessageInfo.m_SkillItem"] = "UISlot",
+		["UI_MessageInfo.m_UI_Mail"] = "UI_Mail", ["UI_Mission.m_Item"] = "UI_MissionInfo", ["UI_InGame_Pause.m_BoosterItem"] = "UISprite",
+		["UIFriend.m_ItemTemplate"] = "UIUserInfoPanel+UIFriendButtonControl", ["UIFriendSelect.m_ItemTemplate"] = "UIUserInfoPanel+UIFriendSelectBtnControl",
+		["UIPanel_ResultControl.m_Selecttreasure"] = "UIPanel_RewardBox", ["UIPanel_ResultControl.m_FailStage"] = "UIPanel_Result",
+		["UIPanel_ResultControl.m_ClearLevelReward"] = "UIPanel_Reward_ClearLevel", ["UI_SkillStore.m_UIBookList"] = "UI_ShopItem_BookList",
+		["UI_SkillStore.m_UIInventoryMystique"] = "UIInventoryMystique", ["UI_SkillStore.m_UIInventoryArtifact"] = "UIInventoryArtifact",
+		["UI_SkillStore.m_UIItemBuy"] = "UI_ShopItem_Buy", ["UI_ShopItem_Buy.m_UIItemBookList"] = "UI_ShopItem_BookList",
+		["UI_ShopItem_BookList.m_Info_Panel"] = "UI_ShopItem_BookInfo", ["UI_ShopItem_Enchant.m_EnchantWait"] = "UI_ShopItem_EnchantWait",
 		["UI_FistStore.scrollUIGird"] = "UIGrid", ["UI_Mail.m_MessageItem_Panel"] = "UIGrid", ["UIRankReward.m_Grid"] = "UIGrid/UIRankRewardUnit",
 		["UIManager.m_PopupRevival"] = "UI_Popup+UIRevival_Time", ["UIManager.m_UIResult"] = "/UIPanel_ResultControl",
+		["UIManager.m_Lobby_BG"] = "UIMainLobbyBG", ["UIManager.m_Lobby"] = "UI_OPMainLobby_Character",
 		["UIManager.m_Complete"] = "UI_Complete", ["UIManager.m_bannerAd"] = "BannerAd",
 		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect",
 		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore",
@@ -73,8 +80,16 @@ public static class Scenes
 		["UIWorldMap.m_StageButtons"] = 10, ["UI_SkillStore.m_Slots"] = 3, ["UI_StageInfo.m_ClearLevel"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot"] = 3,
 		["UIPanel_Reward_ClearLevel.LevelSlot_Icon"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_IconFrame"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_Amount"] = 3,
 		["UIRankRewardUnit.m_SpriteIcons"] = 6, ["UIRankRewardUnit.m_LabelValues"] = 6, ["UIRankRewardUnit.m_Marks"] = 5, ["UIAttendCheck.m_Slots"] = 7,
-		["UIUserDetailInfo.m_MystiqueInfos"] = 3, ["UIUserDetailInfo.m_ArtifactInfos"] = 3, ["UIUserInfoPanel.m_Mystiques"] = 3, ["UIUserInfoPanel.m_Artifacts"] = 3,
+		["UI_OPMainLobby_Character.m_MystiqueSlots"] = 3, ["UI_OPMainLobby_Character.m_ArtifactSlots"] = 3, ["UIUserDetailInfo.m_MystiqueInfos"] = 3,
+		["UIUserDetailInfo.m_ArtifactInfos"] = 3, ["UIUserInfoPanel.m_Mystiques"] = 3, ["UIUserInfoPanel.m_Artifacts"] = 3,
 	};
+
+	// Game behaviours that sit shown inside their panel; the other ones held in fields are panels and popups,
+	// hidden until opened.
+	static readonly HashSet<string> s_Parts = ["UISlot", "UIUserInfoPanel", "UIStartSlotInfo", "TutorialTextAnimation"];
+
+	// "Type.field" → the empty objects between the owner and the field's object (the code reaches up to them).
+	static readonly Dictionary<string, string> s_Under = new() { ["UIHUD.m_FeverBar"] = "FeverGauge/FeverFrame" };
 
 	static readonly Assembly Game = typeof(GameManager).Assembly;
 	static Dictionary<string, Type> s_Types;
@@ -93,27 +108,33 @@ public static class Scenes
 		foreach (var kv in s_Roots) { var roots = kv.Value; Host.RegisterScene(kv.Key, () => Build(roots)); }
 	}
 
-	static readonly HashSet<string> s_RootTypes = s_Roots.Values.SelectMany(r => r).SelectMany(r => r.Split('=').Last().Split('+')).ToHashSet();
+	static readonly HashSet<string> s_RootTypes = s_Roots.Values.SelectMany(r => r).SelectMany(TypesIn).ToHashSet();
+	// The component names of an object spec.
+	static string[] TypesIn(string spec) => spec.Split('/')[0].Split('=').Last().Split('+', StringSplitOptions.RemoveEmptyEntries);
 
 	static void Build(string[] roots)
 	{
-		var made = roots.Select(r => r.Contains('=') ? r.Split('=') : [r.Split('+')[0], r])
-			.Where(r => r[1].Split('+').Any(n => TypeOf(n) != null)).Select(r => Make(r[0], r[1], null, false, true, 0, false)).ToList();
+		var made = roots.Where(r => TypesIn(r).Any(n => TypeOf(n) != null))
+			.Select(r => Make(r.Split('+', '/')[0], r, null, false, true, 0, false)).ToList();
 		foreach (var go in made) foreach (var c in go.GetComponents<Component>()) Wire(c, false, 0);
+		foreach (var go in made) if (go.name == "Main Camera") go.tag = "MainCamera";
 	}
 
-	// An object carrying the components of spec ("A+B/C": C on a child), under parent (none for roots and prefabs).
+	// An object carrying the components of spec ("N=A+B/M=C": N carries A and B, its child M carries C; names
+	// default to the first component's or the field's), under parent (none for roots and prefabs).
 	static GameObject Make(string name, string spec, Transform parent, bool asset, bool active, int depth, bool wire)
 	{
 		var parts = spec.Split('/');
+		if (parts[0].Contains('=')) (name, parts[0]) = (parts[0].Split('=')[0], parts[0].Split('=')[1]);
 		var types = parts[0].Split('+', StringSplitOptions.RemoveEmptyEntries).Select(TypeOf).Where(t => t != null).ToList();
 		foreach (var t in types.ToArray()) if (s_With.TryGetValue(t.Name, out var with)) types.AddRange(with.Split('+').Select(TypeOf).Where(w => w != null));
 		var go = asset ? Host.Prefab(name) : new GameObject(name);
 		if (parent != null) go.transform.SetParent(parent, false);
-		foreach (var t in types.Distinct()) if (go.GetComponent(t) == null) go.AddComponent(t);
+		foreach (var t in types.Distinct())
+			if (go.GetComponent(t) == null && go.AddComponent(t) is ImageEffectBase effect) effect.enabled = false;   // the round modes turn them on
 		if (wire) foreach (var c in go.GetComponents<Component>()) Wire(c, asset, depth);
 		if (parts.Length > 1) Make(name + "_child", parts[1], go.transform, asset, true, depth + 1, wire);
-		if (!active) go.SetActive(false);
+		if (!active && !asset) { go.AddComponent<UIPanel>(); go.SetActive(false); }   // a panel, popup or effect, shown when used
 		return go;
 	}
 
@@ -122,11 +143,13 @@ public static class Scenes
 	static void Wire(Component c, bool asset, int depth)
 	{
 		if (depth > 8) return;
-		for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+		for (Type t = c.GetType(); t != null && (t.Assembly == Game || t.Assembly == typeof(Scenes).Assembly); t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
 				{
-					object v = f.GetValue(c), nv = Fill(c.gameObject, f.FieldType, t.Name + "." + f.Name, f.Name, v, asset, false, depth);
+					string key = c.GetType().Name + "." + f.Name;
+					if (!s_Fields.ContainsKey(key)) key = t.Name + "." + f.Name;
+					object v = f.GetValue(c), nv = Fill(c.gameObject, f.FieldType, key, f.Name, v, asset, false, depth);
 					if (!ReferenceEquals(v, nv)) f.SetValue(c, nv);
 				}
 	}
@@ -149,17 +172,26 @@ public static class Scenes
 		bool prefab = spec.StartsWith("prefab:");
 		spec = spec.Replace("prefab:", "");
 		if (spec == "null") return null;
-		Type main = type == typeof(GameObject) || type == typeof(Transform) ? TypeOf(spec.Split('+', '/')[0]) : type;
+		Type main = type == typeof(GameObject) || type == typeof(Transform) ? TypeOf(TypesIn(spec).FirstOrDefault() ?? "") : type;
 		if (main != null && main.Assembly == Game && !element && !prefab)
 		{
-			// A game behaviour is the scene's one; one held by another scene registers itself at run time.
-			if (!asset) foreach (var go in Host.Objects) if (go.GetComponent(main) is Component found) return type == typeof(GameObject) ? found.gameObject : found;
-			if (s_RootTypes.Contains(main.Name)) return null;
+			// A part's reference to the panel it sits in; else a singleton's one object, or none when another
+			// scene holds it (it registers itself at run time).
+			for (var up = owner.transform; up != null; up = up.parent)
+				if (up.GetComponent(main) is Component p) return type == typeof(GameObject) ? p.gameObject : p;
+			if (s_RootTypes.Contains(main.Name) || main.GetMember("Instance", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy).Length > 0)
+			{
+				if (!asset) foreach (var go in Host.Objects) if (go.GetComponent(main) is Component found) return type == typeof(GameObject) ? found.gameObject : found;
+				if (s_RootTypes.Contains(main.Name)) return null;
+			}
 		}
 		if (main != null && main.IsAbstract) return null;
 		if (type != typeof(GameObject) && type != typeof(Transform)) spec = type.Name + (spec.StartsWith("/") ? "" : "+") + spec;
-		bool shown = type != typeof(GameObject) && (type.Assembly != Game || element);
-		var child = Make(name, spec, prefab && !asset ? null : owner.transform, asset || prefab, shown || prefab, depth + 1, true);
+		bool shown = type != typeof(GameObject) && (type.Assembly != Game || element || s_Parts.Contains(type.Name));
+		var parent = prefab && !asset ? null : owner.transform;
+		foreach (var step in s_Under.GetValueOrDefault(key, "").Split('/', StringSplitOptions.RemoveEmptyEntries))
+			parent = Make(step, "", parent, asset, true, depth, false).transform;
+		var child = Make(name, spec, parent, asset || prefab, shown || prefab, depth + 1, true);
 		return type == typeof(GameObject) ? child : child.GetComponent(type);
 	}
 
@@ -173,6 +205,25 @@ public static class Scenes
 			try { var p = (UnityEngine.Object)ctor.Invoke(new object[ctor.GetParameters().Length]); p.name = name; return p; }
 			catch (Exception) { }
 		return null;
+	}
+}
+
+/// <summary>The lobby's NGUI buttons that only show or hide a panel (no game script opens these panels):
+/// Open/Close the panel carrying that component, e.g. "click LobbyMenu.Open UIFriend".</summary>
+public class LobbyMenu : MonoBehaviour
+{
+	public UIFriend m_Friend;
+	public UI_Mail m_Mail;
+	public UIOption m_Option;
+	public UINickName m_NickName;
+	public UIRankReward m_RankReward;
+
+	public void Open(string panel) => Panel(panel).SetActive(true);
+	public void Close(string panel) => Panel(panel).SetActive(false);
+	static GameObject Panel(string name)
+	{
+		Type type = Scenes.TypeOf(name) ?? throw new ArgumentException("no component type " + name);
+		return Host.Objects.FirstOrDefault(go => go.GetComponent(type) != null) ?? throw new ArgumentException("no panel " + name);
 	}
 }
 

@@ -13,7 +13,8 @@ public class Ball : Unit
 	bool m_bActive, m_bKicked;
 	float m_fDir;
 
-	public bool IsActive { get { return m_bActive; } }
+	/// <summary>Rolling in at the hero (a target); not once it is sent back.</summary>
+	public bool IsActive { get { return m_bActive && !m_bKicked; } }
 
 	public void SetOwner(Enemy owner)
 	{

@@ -23,7 +23,6 @@ public class Enemy : Character
 	float m_fHitTimer;		// wind-up
 	float m_fPush;			// distance still to be pushed back
 	float m_fVanishTime;	// the body leaves the screen after this
-	Ball m_Ball;
 
 	public eEnemyType EnemyType { get { return m_EnemyType; } set { m_EnemyType = value; } }
 	public bool IsNormal { get { return m_EnemyType == eEnemyType.Normal; } }
@@ -43,7 +42,8 @@ public class Enemy : Character
 	public bool BrawlMasterEffect { get; set; }
 	public bool SlowDodge { set { m_bSlowDodge = value; } }
 	public bool ManClub { set { m_bManClub = value; } }
-	public Ball BallWeapon { set { m_Ball = value; value.SetOwner(this); } }
+	/// <summary>The ball rides with this enemy until kicked in; it goes if the enemy goes first.</summary>
+	public Ball BallWeapon { set { value.SetOwner(this); } }
 
 	/// <summary>A full reset: the pool may hand out an object that was never despawned cleanly.</summary>
 	public void Init(Vector3 pos, eEnemyType type, int iLife, float reactionFactor, bool isThrower)
@@ -67,7 +67,6 @@ public class Enemy : Character
 		m_fHitTimer = m_fPush = m_fVanishTime = m_fRibbonWait = m_fSpeed = 0f;
 		m_iSlide = 0;
 		BossLife = 0;
-		m_Ball = null;
 		m_Target = null;
 		m_Action = eAction.None;
 		m_DeathType = eDeathType.Normal;
@@ -236,31 +235,27 @@ public class Enemy : Character
 		Hero hero = m_Hero;
 		if (m_DeathType == eDeathType.Normal)
 			m_DeathType = ChooseDeath(hero);
+		m_fVanishTime = m_DeathType == eDeathType.Fatality ? Mathf.Max(1f, hero.m_fFatalityTime) : 1f;
+		StreamManager.Instance.RemoveUnit(this);
 		if (m_DeathType == eDeathType.Fatality)
 			m_AniController.SetFatalityAnimation(hero.m_FatalityType, false, null);
 		else
 			m_AniController.SetDeathAnimation((int)m_DeathType);
 		Reward();
-		if (IsHealer)
-			hero.Heal(PlayerInfo.Instance.m_Stat.m_fHealFactor);
+		GameManager.Instance.AddKillCount();
+		SkillManager.Instance.AddActiveCount();
+		SpecialAttackManager.Instance.AddAttackCount();
 
 		DropHat();
 		DropWeapon(hero);
 		foreach (Weapon weapon in m_ThrowWeapons)
 			hero.AddThrowWeapon(weapon);
 		m_ThrowWeapons.Clear();
-		if (m_Ball != null && !m_Ball.IsActive)
-			m_Ball.End();
-		m_Ball = null;
 		EffectManager.Instance.DropCoin(Position);
-
-		StreamManager.Instance.RemoveUnit(this);
-		GameManager.Instance.AddKillCount();
-		SkillManager.Instance.AddActiveCount();
-		SpecialAttackManager.Instance.AddAttackCount();
+		if (IsHealer)
+			hero.Heal(PlayerInfo.Instance.m_Stat.m_fHealFactor);
 		if (!hero.m_IsFatalityNo_Slow)
 			hero.ComboSlow();
-		m_fVanishTime = m_DeathType == eDeathType.Fatality ? hero.m_fFatalityTime : 1f;
 	}
 
 	eDeathType ChooseDeath(Hero hero)

@@ -944,7 +944,7 @@ public class Skill
 				break;
 
 			case "BonusKill":
-				SkillManager.Instance.m_bThrowMoreKillRate = 0f;
+				SkillManager.Instance.m_bThrowMoreKillRate = 1f;
 				break;
 
 			case "Blizzard":

@@ -69,7 +69,7 @@ namespace UnityEngine
 			s_Loads.Add((name, additive, op));
 		}
 
-		/// <summary>One frame: pending loads, Start, FixedUpdate (and WaitForFixedUpdate), Update, coroutines, LateUpdate, WaitForEndOfFrame, deferred Destroy, then time advances.</summary>
+		/// <summary>One frame: pending loads, Start, FixedUpdate (and WaitForFixedUpdate), Update, coroutines, LateUpdate, cameras' OnRenderImage, WaitForEndOfFrame, deferred Destroy, then time advances.</summary>
 		public static void Frame()
 		{
 			foreach (var l in s_Loads.ToArray()) { s_Loads.Remove(l); Load(l.name, l.additive); if (l.op != null) l.op.isDone = true; }
@@ -78,6 +78,7 @@ namespace UnityEngine
 			Broadcast("Update");
 			RunRoutines(Phase.Update);
 			Broadcast("LateUpdate");
+			foreach (var cam in Live().OfType<Camera>()) if (cam.m_Live) cam.Render();
 			RunRoutines(Phase.End);
 			foreach (var d in s_Destroys.ToArray())
 				if (d.at <= Time.time + 1e-4f) { s_Destroys.Remove(d); DestroyNow(d.obj); }
@@ -212,6 +213,7 @@ namespace UnityEngine
 			if (obj.m_Destroyed) return;
 			if (obj is GameObject go)
 			{
+				foreach (var b in go.m_Components.OfType<Behaviour>().ToArray()) if (b.m_Live) { b.m_Live = false; Send(b, "OnDisable"); }   // all before any goes, as in Unity
 				foreach (var ch in go.transform.m_Children.ToArray()) DestroyNow(ch.gameObject);
 				foreach (var c in go.m_Components.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				go.m_Destroyed = go.transform.m_Destroyed = true;

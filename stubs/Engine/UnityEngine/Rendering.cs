@@ -1,8 +1,10 @@
 // Stand-in for Unity's rendering and 2D classes (Renderer, SpriteRenderer, Sprite, Material, Shader, Texture,
 // RenderTexture, Graphics, Camera, ParticleSystem). Nothing is drawn: values set are kept readable, every
-// Graphics.Blit is recorded, and Camera maps points like a plain orthographic camera.
+// Graphics.Blit is recorded, an enabled camera sends OnRenderImage each frame, and Camera maps points like a
+// plain orthographic camera.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -90,6 +92,21 @@ namespace UnityEngine
 		{
 			Vector3 v = WorldToViewportPoint(p);
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		}
+		/// After LateUpdate: the enabled behaviours of this object that have OnRenderImage get it in order, each one's
+		/// destination the next one's source; the first gets the camera's frame, the last writes to the screen (null).
+		internal void Render()
+		{
+			var fx = GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).Select(b => (b, m: b.GetType().GetMethod("OnRenderImage",
+				BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))).Where(x => x.m != null).ToArray();
+			var src = new RenderTexture();
+			for (int i = 0; i < fx.Length; i++)
+			{
+				var dst = i < fx.Length - 1 ? new RenderTexture() : null;
+				try { fx[i].m.Invoke(fx[i].b, new object[] { src, dst }); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+				src = dst;
+			}
 		}
 	}
 

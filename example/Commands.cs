@@ -20,18 +20,16 @@ public static class Commands
 		if (words.Length == 0) return "";
 		try
 		{
-			string result = words[0] switch
+			return words[0] switch
 			{
 				"click" when words.Length >= 2 => Click(words[1], words.Skip(2).ToArray()),
-				"set" when words.Length >= 3 => Set(words[1], string.Join(" ", words.Skip(2))),
+				"set" when words.Length >= 2 => Set(words[1], string.Join(" ", words.Skip(2))),
 				"wait" when words.Length == 2 => Wait(float.Parse(words[1], CultureInfo.InvariantCulture)),
 				"screen" => Screen(),
 				"key" when words.Length == 2 => Key(Enum.Parse<KeyCode>(words[1], true)),
 				"quit" => Quit(),
 				_ => throw new FormatException("usage: click Type.Method [args…] | set Type.field value | wait N | screen | key Escape | quit"),
 			};
-			if (words[0] != "screen" && words[0] != "quit") Settle();
-			return result;
 		}
 		catch (TargetInvocationException e) when (e.InnerException != null)
 		{
@@ -39,6 +37,7 @@ public static class Commands
 			return $"error: {inner.GetType().Name}: {inner.Message} {inner.StackTrace?.Split('\n')[0].Trim()}\n";
 		}
 		catch (Exception e) { return $"error: {e.Message}\n"; }
+		finally { if (words[0] is "click" or "set" or "wait" or "key") Settle(); }
 	}
 
 	/// <summary>Runs a few frames of game time.</summary>
@@ -114,9 +113,10 @@ public static class Commands
 				string shown = w is UILabel l ? l.text : w is UISprite s ? s.spriteName : null;
 				if (string.IsNullOrEmpty(shown) || !w.enabled) continue;
 				var panel = go.GetComponentInParent<UIPanel>();
-				string group = panel != null ? panel.name : go.transform.root.name;
-				if (!groups.TryGetValue(group, out var sb)) groups[group] = sb = new StringBuilder();
-				sb.Append($"  {(w is UILabel ? "label" : "sprite")} {go.name}: {shown.Replace("\n", " / ")}\n");
+				Transform group = panel != null ? panel.transform : go.transform.root, up = go.transform.parent;
+				if (!groups.TryGetValue(group.name, out var sb)) groups[group.name] = sb = new StringBuilder();
+				string name = up != null && up != group ? up.name + "/" + go.name : go.name;
+				sb.Append($"  {(w is UILabel ? "label" : "sprite")} {name}: {shown.Replace("\n", " / ")}\n");
 			}
 		return string.Concat(groups.Select(g => $"[{g.Key}]\n{g.Value}"));
 	}

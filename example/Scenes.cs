@@ -46,20 +46,24 @@ public static class Scenes
 		["UIPanel_ResultControl.m_ClearLevelReward"] = "UIPanel_Reward_ClearLevel", ["UI_SkillStore.m_UIBookList"] = "UI_ShopItem_BookList",
 		["UI_SkillStore.m_UIInventoryMystique"] = "UIInventoryMystique", ["UI_SkillStore.m_UIInventoryArtifact"] = "UIInventoryArtifact",
 		["UI_SkillStore.m_UIItemBuy"] = "UI_ShopItem_Buy", ["UI_ShopItem_Buy.m_UIItemBookList"] = "UI_ShopItem_BookList",
-		["UI_ShopItem_BookList.m_Info_Panel"] = "UI_ShopItem_BookInfo", ["UI_ShopItem_Enchant.m_EnchantWait"] = "UI_ShopItem_EnchantWait",
+		["UI_ShopItem_BookList.m_Info_Panel"] = "UI_ShopItem_BookInfo", ["UI_ShopItem_Enchant.m_EnchantWait"] = "UI_ShopItem_EnchantWait+AnimationEnd",
+		["UI_ShopItem_Enchant.m_EnchantSuccess"] = "AnimationEnd", ["UI_ShopItem_Enchant.m_EnchantFail"] = "AnimationEnd",
+		["UI_ShopItem_Buy.m_Normaleffect"] = "Animation", ["UI_ShopItem_Buy.m_RareEffect"] = "Animation",
+		["UIInventoryArtifact.m_ItemTemplate"] = "UISlot", ["UI_ShopItem_BookList.m_ItemTemplate"] = "UISlot",
 		["UI_FistStore.scrollUIGird"] = "UIGrid", ["UI_Mail.m_MessageItem_Panel"] = "UIGrid", ["UIRankReward.m_Grid"] = "UIGrid/UIRankRewardUnit",
 		["UIManager.m_PopupRevival"] = "UI_Popup+UIRevival_Time", ["UIManager.m_UIResult"] = "/UIPanel_ResultControl",
 		["UIManager.m_Lobby_BG"] = "UIMainLobbyBG", ["UIManager.m_Lobby"] = "UI_OPMainLobby_Character",
 		["UIManager.m_Complete"] = "UI_Complete", ["UIManager.m_bannerAd"] = "BannerAd",
 		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect",
-		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore",
+		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore", ["UIManager.m_SkillStore"] = "/01_Anchor_Center=",
 		["UIManager.m_Lobby_CharSkillTrea"] = "UI_FistStore", ["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
 		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp", ["UIManager.m_ItemInfoPopup"] = "UIItemInfo",
 		["UIPanel_Result.m_ClearAni"] = "Animation", ["UIPanel_Result.m_ClearTitle"] = "Animation", ["UIPanel_Result.m_FailTitle"] = "Animation",
 		["UIHUD.m_Time"] = "UILabel+TweenScale", ["UIEffect.m_ComboEffect"] = "Animation", ["UIEffect.m_UIThrill"] = "Animation+SpriteRenderer",
 		["UIEffect.m_Effect_Splat"] = "Animation+SpriteRenderer/SpriteRenderer", ["UIGuide.m_Heal"] = "SpriteRenderer+Animation",
-		["UIGuide_Smash.m_LabelAni"] = "/Animation", ["UI_MissionInfo.m_MissionButtion_Icon"] = "UIButton",
+		["UIGuide_Smash.m_LabelAni"] = "/Animation", ["UI_MissionInfo.m_MissionButtion_Icon"] = "UIButton", ["UISlotMystique.m_BtnEquip"] = "UIButton", ["UIInput.label"] = "UILabel",
 		// set by the code at run time
+		["UIStance.m_FistStoreUI"] = "null", ["UI_ShopItem_SelectAritifact.m_UI_ShopItem_BookInfo"] = "null",
 		["Hero.temp_AssaultTaget"] = "null", ["TutorialUICustom.m_Tutorial_TempBtn"] = "null", ["UIManager.m_InGame_HUD"] = "null",
 	};
 
@@ -68,7 +72,7 @@ public static class Scenes
 	{
 		["SoundManager"] = "AudioSource", ["PlayRandomSound"] = "AudioSource", ["JokerEffect"] = "UISprite", ["HUDFPS"] = "GUIText",
 		["Ghost"] = "SpriteRenderer", ["GhostAura"] = "SpriteRenderer", ["SpriteAnimator"] = "Animation+SpriteRenderer",
-		["Coin"] = "Animation", ["UI_Stage_Button"] = "UIButton", ["UISlotMystique"] = "UIButton",
+		["Coin"] = "Animation", ["UI_Stage_Button"] = "UIButton",
 		["UIFriendSelectBtnControl"] = "UIUserInfoPanel", ["Weapon"] = "Rigidbody2D+SpriteRenderer", ["Hat"] = "Rigidbody2D+SpriteRenderer",
 		["Enemy"] = "SpriteRenderer+Animation+BoxCollider", ["Ball"] = "SpriteRenderer", ["UIEnemyPanel"] = "UISprite",
 	};
@@ -84,12 +88,39 @@ public static class Scenes
 		["UIUserDetailInfo.m_ArtifactInfos"] = 3, ["UIUserInfoPanel.m_Mystiques"] = 3, ["UIUserInfoPanel.m_Artifacts"] = 3,
 	};
 
-	// Game behaviours that sit shown inside their panel; the other ones held in fields are panels and popups,
-	// hidden until opened.
-	static readonly HashSet<string> s_Parts = ["UISlot", "UIUserInfoPanel", "UIStartSlotInfo", "TutorialTextAnimation"];
+	// Game behaviours and grids (also held as GameObject) that sit shown inside their panel; the other ones held
+	// in fields are panels and popups, hidden until opened.
+	static readonly HashSet<string> s_Parts = ["UISlot", "UIUserInfoPanel", "UIStartSlotInfo", "TutorialTextAnimation", "UIGrid"];
 
 	// "Type.field" → the empty objects between the owner and the field's object (the code reaches up to them).
 	static readonly Dictionary<string, string> s_Under = new() { ["UIHUD.m_FeverBar"] = "FeverGauge/FeverFrame" };
+
+	// Art that the code picks by name: the placeholders of that array carry these names.
+	static readonly Dictionary<string, string> s_Names = new() { ["BGMManager.m_bgms"] = "title title.old select bonus1 boss sepia music1 music2 music4 music5 music6 music7 music8" };
+
+	// "Type.field" of a panel → its close button (see CloseButton), which also calls that handler of the field's owner ("" = none).
+	static readonly Dictionary<string, string> s_Close = new()
+	{
+		["UI_Popup.m_BtnCancel"] = "OnClickCancel", ["UIMainLobbyBG.m_PanelNotice"] = "OnclickHideNotice", ["UIManager.m_AttendCheck"] = "",
+		["UIMainLobbyBG.m_LevelUP_Panel"] = "", ["LobbyMenu.m_Option"] = "", ["LobbyMenu.m_NickName"] = "",
+	};
+
+	// "Type.field" → the owner's (earlier) field whose object holds it: a label inside its panel.
+	static readonly Dictionary<string, string> s_In = new()
+	{
+		["UIMainLobbyBG.m_LabelNotice"] = "m_PanelNotice", ["UIFriendButtonControl.m_LabelTime"] = "m_AleadyUsed",
+		["UIFriendSelectBtnControl.m_LabelTime"] = "m_AleadyUsed",
+		["UISlot.m_LableLockLevel"] = "m_LockObj", ["UISlotEquip.m_LabelPrice"] = "m_BtnBuy", ["UISlotEquip.m_SpritePrice"] = "m_BtnBuy",
+		["UIStance.lockLabel"] = "lockGo", ["UICashShopUnit.m_LabelEvent"] = "m_Event",
+	};
+
+	// Tab toggles: "Type.field" → the owner's handler that the toggle's onChange calls ("*": the tab that starts
+	// checked); an owner's tabs are one radio group.
+	static readonly Dictionary<string, string> s_Tabs = new()
+	{
+		["UI_Mission.m_MissionToggle"] = "*SetMissionList", ["UI_Mission.m_ToggleAchieve"] = "SetAchieveList", ["UIFriend.m_ToggleFriend"] = "*SetUIStateFriend",
+		["UIFriend.m_ToggleWait"] = "SetUIStateWaitRequest", ["UIFriend.m_ToggleFind"] = "SetUIStateStranger",
+	};
 
 	static readonly Assembly Game = typeof(GameManager).Assembly;
 	static Dictionary<string, Type> s_Types;
@@ -143,14 +174,23 @@ public static class Scenes
 	static void Wire(Component c, bool asset, int depth)
 	{
 		if (depth > 8) return;
-		for (Type t = c.GetType(); t != null && (t.Assembly == Game || t.Assembly == typeof(Scenes).Assembly); t = t.BaseType)
+		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
+					&& (t.Assembly == Game || t.Assembly == typeof(Scenes).Assembly || s_Fields.ContainsKey(t.Name + "." + f.Name)))   // stand-ins: as listed
 				{
 					string key = c.GetType().Name + "." + f.Name;
 					if (!s_Fields.ContainsKey(key)) key = t.Name + "." + f.Name;
 					object v = f.GetValue(c), nv = Fill(c.gameObject, f.FieldType, key, f.Name, v, asset, false, depth);
-					if (!ReferenceEquals(v, nv)) f.SetValue(c, nv);
+					if (ReferenceEquals(v, nv)) continue;
+					f.SetValue(c, nv);
+					if (s_In.TryGetValue(key, out var holder)) ((Component)nv).transform.SetParent(((GameObject)t.GetField(holder).GetValue(c)).transform, false);
+					if (!asset && nv != null && s_Close.TryGetValue(key, out var handler)) CloseButton.Add((nv as Component)?.gameObject ?? (GameObject)nv, c, handler);
+					if (s_Tabs.TryGetValue(key, out var tab) && nv is UIToggle toggle)
+					{
+						(toggle.group, toggle.startsActive) = (c.GetHashCode(), tab[0] == '*');
+						toggle.onChange.Add(new EventDelegate((MonoBehaviour)c, tab.TrimStart('*')));
+					}
 				}
 	}
 
@@ -160,8 +200,9 @@ public static class Scenes
 		if (type.IsArray && Holds(type.GetElementType()))
 		{
 			var et = type.GetElementType();
-			var a = (Array)v ?? Array.CreateInstance(et, s_Sizes.GetValueOrDefault(key, Placeholder(et) ? 16 : 4));
-			for (int i = 0; i < a.Length; i++) a.SetValue(Fill(owner, et, key, name + i, a.GetValue(i), asset, true, depth), i);
+			var names = s_Names.GetValueOrDefault(key)?.Split(' ');
+			var a = (Array)v ?? Array.CreateInstance(et, names?.Length ?? s_Sizes.GetValueOrDefault(key, Placeholder(et) ? 16 : 4));
+			for (int i = 0; i < a.Length; i++) a.SetValue(Fill(owner, et, key, names?[i] ?? name + i, a.GetValue(i), asset, true, depth), i);
 			return a;
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return v ?? Activator.CreateInstance(type);
@@ -187,7 +228,7 @@ public static class Scenes
 		}
 		if (main != null && main.IsAbstract) return null;
 		if (type != typeof(GameObject) && type != typeof(Transform)) spec = type.Name + (spec.StartsWith("/") ? "" : "+") + spec;
-		bool shown = type != typeof(GameObject) && (type.Assembly != Game || element || s_Parts.Contains(type.Name));
+		bool shown = type != typeof(GameObject) && (type.Assembly != Game || element || s_Parts.Contains(type.Name)) || s_Parts.Contains(main?.Name ?? "");
 		var parent = prefab && !asset ? null : owner.transform;
 		foreach (var step in s_Under.GetValueOrDefault(key, "").Split('/', StringSplitOptions.RemoveEmptyEntries))
 			parent = Make(step, "", parent, asset, true, depth, false).transform;
@@ -227,8 +268,40 @@ public class LobbyMenu : MonoBehaviour
 	}
 }
 
+/// <summary>A panel's close button (NGUI: a UIButton with a UIEscUnit beside it, so the back key taps the topmost open one):
+/// hides the panel, then calls the owner's handler, if any.</summary>
+public class CloseButton : MonoBehaviour
+{
+	GameObject m_Panel;
+	Component m_Owner;
+	string m_Handler;
+
+	public static void Add(GameObject panel, Component owner, string handler)
+	{
+		var go = new GameObject("CloseButton");
+		go.transform.SetParent(panel.transform, false);
+		var b = go.AddComponent<CloseButton>();
+		(b.m_Panel, b.m_Owner, b.m_Handler) = (panel, owner, handler);
+		go.AddComponent<UIEscUnit>();
+	}
+
+	public void OnClick()
+	{
+		m_Panel.SetActive(false);
+		if (m_Handler != "") m_Owner.SendMessage(m_Handler);
+	}
+}
+
 /// <summary>"Prev" holds nothing from the game: this moves on to the splash scene.</summary>
 public class ToSplash : MonoBehaviour
 {
 	void Start() => Application.LoadLevel("SplashScene01");
+}
+
+/// <summary>An effect whose animation hides its object when played through (the enchant wait, success and fail).</summary>
+public class AnimationEnd : MonoBehaviour
+{
+	float m_End;
+	void OnEnable() => m_End = Time.time + 1f;
+	void Update() { if (Time.time >= m_End) gameObject.SetActive(false); }
 }

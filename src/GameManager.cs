@@ -1374,7 +1374,7 @@ public class GameManager : MonoBehaviour
             // Smash rounds win on dropped-object count; other rounds compare with the enemy max,
             // and survival earns bonus points instead of winning, so it can trigger on every
             // further kill.
-            if (GameMode.m_Mode == GameMode.eMode.SmashRound && Instance.KillCount >= StreamManager.Instance.DropObjMax)
+            if (GameMode.m_Mode == GameMode.eMode.SmashRound && Instance.KillCount >= StreamManager.Instance.DropObjMax && !GameWin)
             {
                 StartCoroutine(WinRoutine());
             }
@@ -1384,7 +1384,8 @@ public class GameManager : MonoBehaviour
                 {
                     BonusManager.Instance.AddActivePoint();
                 }
-                else //stageconfig < 저장.
+                // Once: a kill after the win (an assault ending late) must not end the next game too.
+                else if (!GameWin) //stageconfig < 저장.
                 {
                     StartCoroutine(WinRoutine());
                 }

@@ -247,6 +247,8 @@ public class HttpNetwork
 
         if (popup != null)
         {
+            // The retry shows the wait message again only if it was up (the request's caller hides it on the answer).
+            bool waiting = UIManager.Instance != null && UIManager.Instance.m_WaitPopup.gameObject.activeSelf;
             UIManager.ShowWaitMessage(false);
 
             string error = (www.error != null) ? Locale.Get("~NetworkError", www.error) : Locale.Get("~PacketError");
@@ -255,7 +257,7 @@ public class HttpNetwork
             {
                 if (ok == true)
                 {
-                    UIManager.ShowWaitMessage(true);
+                    UIManager.ShowWaitMessage(waiting);
                     p.Send();
                     m_packets.Add(p);
                 }

@@ -423,7 +423,8 @@ public class PlayerInfo : MonoBehaviour
 	public void MessageList(OnResult cb) { Net.MessageList(Done(cb)); }
 	public void MessageReceive(int messageID, OnResult cb) { Net.MessageReceive(messageID, Done(cb)); }
 	public void MessageReceiveAll(OnResult cb) { Net.MessageReceiveAll(Done(cb)); }
-	public void Mission(int missionID, OnResult cb) { Net.Mission(missionID, Done(cb)); }
+	/// <summary>Claims a daily mission's reward; an item reward reaches the inventory by a refresh.</summary>
+	public void Mission(int missionID, OnResult cb) { Net.Mission(missionID, Done(cb, p => RefreshInfo(UIAtlasManager.eType.Item))); }
 
 	public void AchievementReward(int index, OnResult cb)
 	{

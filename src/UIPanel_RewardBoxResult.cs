@@ -46,7 +46,7 @@ public class UIPanel_RewardBoxResult : MonoBehaviour {
 		m_ResultEffect.SetActive (bResult);
 
         type = UIAtlasManager.Instance.GetTypeNum(m_Item.type);
-        stt = UIAtlasManager.Instance.SetIconName(m_ItemIcon, (UIAtlasManager.eType)type, 0);
+        stt = UIAtlasManager.Instance.SetIconName(m_ItemIcon, (UIAtlasManager.eType)type, m_Item.itemIndex);
 		
 		// Mystique through Artifact are single items, so they show only the name text and no
 		// count.

@@ -112,30 +112,26 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 
 	void SetBadges()
 	{
-		SetMessageCount(false, 0);
+		SetMessageCount(false);
 		SetFriendRequestCount();
 		m_MissionBadge.SetActive(MissionManager.Instance.m_MissionList.Exists((MissionManager.Mission m) => m.m_bSuccess));
 	}
 
 	public void SetFriendRequestCount()
 	{
-		int count = PlayerInfo.Instance.m_FriendRequestInfos.Count;
+		int count = PlayerInfo.Instance.m_friendRequestCount;
 		m_FriendBadge.SetActive(count > 0);
 		m_LabelFriendCount.text = count.ToString();
 	}
 
 	/// <summary>
-	/// bAll: every message was received; otherwise one was.
+	/// bAll: every message was received; otherwise the count is the one the server's last reply
+	/// brought (a receive's reply already counts the received message out).
 	/// </summary>
 	public void SetMessageCount(bool bAll)
 	{
-		SetMessageCount(bAll, 1);
-	}
-
-	void SetMessageCount(bool bAll, int received)
-	{
 		PlayerInfo player = PlayerInfo.Instance;
-		player.m_MesssageCount = bAll ? 0 : Mathf.Max(0, player.m_MesssageCount - received);
+		if (bAll) player.m_MesssageCount = 0;
 		m_MailBadge.SetActive(player.m_MesssageCount > 0);
 		m_LabelMailCount.text = player.m_MesssageCount.ToString();
 	}

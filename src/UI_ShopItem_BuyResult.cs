@@ -87,6 +87,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
 	
 	public void RetryBuy()
 	{
+		gameObject.SetActive( false);	// the next result opens it again (OnEnable shows that item)
 		m_UI_ShopItem_Buy.RetryBuyItem();
 	}
 }

@@ -12,7 +12,7 @@ public static partial class GameServer
 		public string login, pw, nickname = "";
 		public int level = 1, exp, money, cash, stamina = 5, staminaMax = 5, lotteryCoupon, lotteryHighCoupon;
 		public int mystiqueSlot = 1, artifactSlot = 1, artifactInvenMax = 20;
-		public int tutorial, tutorialFlags, leagueGrade = 1, score, stance, lastBuyID, attendCount;
+		public int tutorial, tutorialFlags, leagueGrade = s_RankRewards.Length, score, stance, lastBuyID, attendCount;
 		public DateTime staminaStamp = DateTime.Now, lastAttend, lastAccess = DateTime.Now;
 		public List<CustomNetwork.ServerItemInfo> items = new List<CustomNetwork.ServerItemInfo>();
 		public List<int> mystiques = new List<int>(), mystiqueSlots = new List<int>(), artifacts = new List<int>(), artifactSlots = new List<int>();
@@ -21,6 +21,7 @@ public static partial class GameServer
 		public HashSet<string> missions = new HashSet<string>(); // "yyyyMMdd/index" claimed
 		public Dictionary<int, DateTime> gifts = new Dictionary<int, DateTime>(), plays = new Dictionary<int, DateTime>();
 		public List<CustomNetwork.MessageInfo> mail = new List<CustomNetwork.MessageInfo>(); // receiveLimitTime: expiry (Unix seconds)
+		public CustomNetwork.LeagueInfo lastLeague; // the league that ended, until the next ranking list shows it
 	}
 
 	static readonly Dictionary<int, Account> s_Accounts = new Dictionary<int, Account>();
@@ -37,6 +38,7 @@ public static partial class GameServer
 	{
 		s_Accounts.Clear();
 		s_NextUser = s_NextItem = s_NextMail = s_NextBuy = 0;
+		LeagueEnd = NextMonday();
 		string[] names = { "Bruce", "Jackie", "Donnie", "Jet" };
 		string[] artifacts = s_Items.Where(i => i.itemType == "Artifact").Select(i => i.index).ToArray();
 		string[] mystiques = s_Items.Where(i => i.itemType == "Mystique").Select(i => i.index).ToArray();

@@ -14,6 +14,12 @@ public static partial class GameServer
 
 	class Err : Exception { public readonly int Code; public Err(int code) { Code = code; } }
 
+	/// <summary>Settings a test may change: the version CheckVersion offers, seconds of maintenance left (above 0,
+	/// CheckVersion answers Maintenance) and the notice a log-in shows (null: none).</summary>
+	public static int Version = ServerManager.version;
+	public static long MaintenanceTime;
+	public static string Notice;
+
 	static int I(JsonData q, string k) { return !q.ContainsKey(k) || q[k] == null ? 0 : q[k].IsBoolean ? ((bool)q[k] ? 1 : 0) : (int)q[k]; }
 	static string S(JsonData q, string k) { return !q.ContainsKey(k) || q[k] == null ? "" : q[k].ToString(); }
 	static bool B(JsonData q, string k) { return I(q, k) != 0; }
@@ -24,12 +30,15 @@ public static partial class GameServer
 		{
 			switch (name)
 			{
-				case "CheckVersion": return new CustomNetwork.CHECKVESION { version = ServerManager.version, packageURL = "http://ofdpapp.example/download" };
+				case "CheckVersion":
+					return new CustomNetwork.CHECKVESION { ERROR = MaintenanceTime > 0 ? (int)GameInfo.eError.Maintenance : 0, version = Version,
+						packageURL = "http://ofdpapp.example/download", maintenanceTime = MaintenanceTime };
 				case "Join": return Join(S(q, "id"), S(q, "pw"));
 				case "Login": return Login(S(q, "id"), S(q, "pw"));
 			}
 			if (!s_Accounts.TryGetValue(I(q, "userID"), out var a) || a.login == null) throw new Err(NoUser);
 			a.lastAccess = DateTime.Now;
+			if (DateTime.Now >= LeagueEnd) EndLeague();
 			switch (name)
 			{
 				case "RefreshInfo": return LoginReply(a);
@@ -54,6 +63,7 @@ public static partial class GameServer
 				case "BuyStance": return BuyStance(a, S(q, "itemIndex"));
 				case "BuyMysticqueSlot": BuySlot(a, true); break;
 				case "BuyArtifactSlot": BuySlot(a, false); break;
+				case "BuyArtifactInven": a.artifactInvenMax++; break; // one more place; the tables hold no price for it
 				case "EquipStance": a.stance = OwnedItem(a, I(q, "itemID"), "Stance").itemID; break;
 				case "EquipMyticqe": Equip(a, "Mystique", I(q, "itemID"), I(q, "slot")); break;
 				case "EquipArtifact": Equip(a, "Artifact", I(q, "itemID"), I(q, "slot")); break;
@@ -109,6 +119,7 @@ public static partial class GameServer
 		p.attend = attend;
 		p.attendCount = a.attendCount;
 		p.attendRemainDays = s_Attend.Length - a.attendCount;
+		p.notice = Notice;
 		return p;
 	}
 
@@ -126,9 +137,9 @@ public static partial class GameServer
 		p.ranking = Ranking(a);
 		p.my = p.ranking.First(r => r.userID == a.id);
 		p.league = new CustomNetwork.LeagueInfo { grade = a.leagueGrade, rank = p.my.rank };
-		// A league lasts a week, to Monday 00:00.
-		var now = DateTime.Now;
-		p.nextLeagueTime = (long)(now.Date.AddDays(((int)DayOfWeek.Monday - (int)now.DayOfWeek + 6) % 7 + 1) - now).TotalSeconds;
+		p.lastLeague = a.lastLeague;
+		a.lastLeague = null;
+		p.nextLeagueTime = (long)(LeagueEnd - DateTime.Now).TotalSeconds;
 		return p;
 	}
 
@@ -306,14 +317,16 @@ public static partial class GameServer
 	}
 
 	// grade 1: coupon or money, grades C/B; grade 2: high coupon or cash, grades B/A; weighted by gatchaRate. A repeat of
-	// the last draw (its buyID sent back) costs 20 % less.
+	// the last draw (its buyID sent back) costs 20 % less; a coupon draw answers buyID 0 (no repeat discount to offer).
 	static HttpNetwork.Packet BuyArtifact(Account a, int grade, int buyID)
 	{
 		if (a.items.Count(i => Info(i.itemOriginalID).itemType == "Artifact") >= a.artifactInvenMax) throw new Err(InvenFull);
+		bool coupon = true;
 		if (grade == 1 && a.lotteryCoupon > 0) a.lotteryCoupon--;
 		else if (grade == 2 && a.lotteryHighCoupon > 0) a.lotteryHighCoupon--;
 		else
 		{
+			coupon = false;
 			float price = grade == 1 ? s_Config.normalArtifactBuyPrice : s_Config.rareArtifactBuyPrice;
 			if (buyID != 0 && buyID == a.lastBuyID) price *= 0.8f;
 			Pay(a, grade == 1 ? "Money" : "Cash", (int)price);
@@ -323,7 +336,7 @@ public static partial class GameServer
 		int roll = Rng.Next(pool.Sum(i => i.gatchaRate));
 		var pick = pool.First(i => (roll -= i.gatchaRate) < 0);
 		var it = AddItem(a, pick.index);
-		a.lastBuyID = ++s_NextBuy;
+		a.lastBuyID = coupon ? 0 : ++s_NextBuy;
 		var p = Reply<CustomNetwork.GATCHA>(a);
 		p.buyID = a.lastBuyID;
 		p.itemID = it.itemID;

@@ -35,6 +35,7 @@ public static partial class GameServer
 		s_Attend = Sheet<GameInfo.AttendRewardInfo>(19);
 		s_Enchant = Sheet<GameInfo.EnchantPriceInfo>(20);
 		s_Achievements = Sheet<GameInfo.AchievementInfo>(27);
+		s_RankRewards = Sheet<GameInfo.RankRewardInfo>(17);
 	}
 
 	static T[] Sheet<T>(int id) where T : new()

@@ -115,11 +115,12 @@ public static class Scenes
 	};
 
 	// Tab toggles: "Type.field" → the owner's handler that the toggle's onChange calls ("*": the tab that starts
-	// checked); an owner's tabs are one radio group.
+	// checked); an owner's tabs are one radio group (a row template's toggle: one group over the cloned rows).
 	static readonly Dictionary<string, string> s_Tabs = new()
 	{
 		["UI_Mission.m_MissionToggle"] = "*SetMissionList", ["UI_Mission.m_ToggleAchieve"] = "SetAchieveList", ["UIFriend.m_ToggleFriend"] = "*SetUIStateFriend",
 		["UIFriend.m_ToggleWait"] = "SetUIStateWaitRequest", ["UIFriend.m_ToggleFind"] = "SetUIStateStranger",
+		["UIFriendSelectBtnControl.m_ToggleSelect"] = "OnToogleSelect",
 	};
 
 	static readonly Assembly Game = typeof(GameManager).Assembly;

@@ -24,7 +24,7 @@ public static class Scenes
 			"UI Camera=Camera+UICamera", "HUDRoot"],
 		// The fight and its UI: their Update reads the hero and the stream, which live here.
 		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "EffectManager", "BackgroundManager", "BonusManager",
-			"BossManager", "BrawlController", "SpecialAttackManager", "TimeScaleManager", "DropObjManager", "FeverManager",
+			"BossManager", "BrawlController", "SpecialAttackManager", "TimeScaleManager", "DropObjManager", "FeverManager", "AutoPlayer",
 			"UIInGame_SlotManager", "UIEffect", "UIFlyIn", "UIGuide", "UIUnitController", "UIFatality", "UITheOne", "UIGuide_Smash",
 			"UIHUD_RankScore", "UITempGuide", "UIScore", "UIHUD",
 			"Main Camera=Camera+FollowPlayer+RetroFilmEffect+StormEffect+WaveScaleEffect+CopyRenderTarget"],

@@ -4,12 +4,13 @@ using UnityEngine;
 public static class InterstitialAd
 {
 	public static int PrepareCount, ShowCount, DestroyCount;
-	/// <summary>A prepared ad waits to be shown; ShowIfPossible shows (and uses up) only a prepared one.</summary>
+	/// <summary>Once prepared, the plug-in keeps an ad loaded (it loads the next one after a show); ShowIfPossible
+	/// shows only then. Destroy frees the shown ad's view (the game calls it before each game).</summary>
 	public static bool IsLoaded;
 
 	public static void Prepare() { PrepareCount++; IsLoaded = true; }
-	public static void ShowIfPossible() { if (IsLoaded) { ShowCount++; IsLoaded = false; } }
-	public static void Destroy() { DestroyCount++; IsLoaded = false; }
+	public static void ShowIfPossible() { if (IsLoaded) ShowCount++; }
+	public static void Destroy() { DestroyCount++; }
 }
 
 public class BannerAd : MonoBehaviour

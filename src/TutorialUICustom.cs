@@ -1184,6 +1184,8 @@ public class TutorialUICustom : TutorialUISet
 			this.SetActiveTutorial_Char(false, false);
 			this.SetActiveTutorial_BG(false);
 			this.m_InGameActive = false;
+			// The lesson stopped the stream when the brawler came in (GameManager.CheckEnemyInZone).
+			GameManager.Instance.SetStreamStop(false);
 			break;
 		}
 		this.m_BrawlerStepType++;

@@ -142,7 +142,7 @@ public class Enemy : Character
 			ThrowAtHero(sign);
 			return;
 		}
-		if (gap > 0f)
+		if (gap > 0.001f)	// closer counts as there: a float step that small may not move it at all
 		{
 			float speed = StreamManager.Instance.Speed * (m_bDash || GameManager.Instance.IsFastApproach(this) ? 2f : 1f);
 			AddPosX(sign * Mathf.Min(gap, speed * Time.deltaTime));

@@ -28,14 +28,7 @@ public class LoginTests : IDisposable
 		Host.PrefsPath = null;
 	}
 
-	// A fresh app run from the boot scene, with the phone's Google account user (null: none); prefs: the file PlayerPrefs persist to.
-	static void Boot(string user, string prefs = null)
-	{
-		Host.Reset();
-		Host.PrefsPath = prefs;
-		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", user);
-		Program.Boot();
-	}
+	static void Boot(string user, string prefs = null) => GameRun.Launch(user, prefs);
 
 	static string Run(params string[] lines) => string.Concat(lines.Select(Commands.Run));
 	static string NewUser() => "lt" + Guid.NewGuid().ToString("N").Substring(0, 10);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // The shop jobs through the example's scenes: stances, mystiques, artifacts, enchanting and the cash shop, as a
 // returning player (past the tutorial) taps them in the lobby, with the server stand-in answering.
@@ -11,19 +12,7 @@ public class ShopTests : IDisposable
 
 	public void Dispose() => GameServer.Rng = new System.Random();
 
-	static void Launch(string user)
-	{
-		Host.Reset();
-		Host.PrefsPath = null;
-		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", user);
-		Program.Boot();
-	}
-
-	static void Until(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame();
-		Assert.True(done(), "not within " + seconds + " s");
-	}
+	static void Until(Func<bool> done, float seconds = 30f) => Assert.True(RunUntil(done, seconds), "not within " + seconds + " s");
 
 	// The first launch joins; the server's account then gets the test's state, and a second launch signs in with it.
 	static GameServer.Account Lobby(Action<GameServer.Account> give)

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static GameRun;
 
 // Mail, missions and achievements, ranking and league, friends and a player's detail: each through the example's
 // lobby as a returning player (the first fight behind them) against the server stand-in and its seeded players
@@ -14,10 +15,7 @@ public class SocialTests
 
 	static void Launch(string user)
 	{
-		Host.Reset();
-		Host.PrefsPath = null;
-		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", user);
-		Program.Boot();
+		GameRun.Launch(user);
 		Assert.True(RunUntil(() => PlayerInfo.Instance.m_bIsLogined && GameServer.FindAccount(user) != null
 			&& (GameServer.FindAccount(user).tutorial < 4 || UIManager.Instance != null && UIManager.Instance.m_SceneLoad)));
 		Host.Run(1);
@@ -31,12 +29,6 @@ public class SocialTests
 		GameServer.FindAccount(user).tutorial = 4;
 		Launch(user);
 		return user;
-	}
-
-	static bool RunUntil(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame();
-		return done();
 	}
 
 	// Runs the typed lines and returns the screen after them.

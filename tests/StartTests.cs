@@ -1,24 +1,11 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // The start: the example's scenes from launch to the lobby (signed in) or into survival (guest).
 public class StartTests
 {
-	static void Launch(string playGamesUser)
-	{
-		Host.Reset();
-		Host.PrefsPath = null;
-		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", playGamesUser);
-		Program.Boot();
-	}
-
-	static bool RunUntil(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame();
-		return done();
-	}
-
 	[Fact]
 	public void SignedInUserReachesTheLobbyWithTheServersState()
 	{

@@ -1,0 +1,355 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+// The fight and the jobs around it, played through the example's scenes: world map, start, the stream, taps, death
+// and revival, results, pause, survival and the tutorial.
+public class PlayTests
+{
+	static GameManager Game => GameManager.Instance;
+	static UIManager UI => UIManager.Instance;
+	static Hero Me => GameManager.Instance.m_Hero;
+	static string Screen => Commands.Screen();
+	const Unit.eDirection L = Unit.eDirection.Left, R = Unit.eDirection.Right;
+
+	static bool Until(Func<bool> done, float seconds = 30f)
+	{
+		for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame();
+		return done();
+	}
+
+	static void Run(params string[] lines) { foreach (var line in lines) { var o = Commands.Run(line); if (o != "") throw new Exception(line + " -> " + o); } }
+
+	static void Launch(string user)
+	{
+		Host.Reset();
+		(Host.PrefsPath, s_Frame) = (null, null);
+		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", user);
+		Program.Boot();
+		Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 60));
+		Host.Run(1f);
+	}
+
+	// A signed-in player past the first-fight tutorial, stages 1..cleared cleared once (grade 1): the server's copy is
+	// set between two launches.
+	static GameServer.Account Player(int cleared, Action<GameServer.Account> set = null)
+	{
+		string user = "play" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		Launch(user);
+		var a = GameServer.FindAccount(user);
+		(a.tutorial, a.stamina, a.staminaStamp) = (4, 5, DateTime.Now);
+		for (int s = 1; s <= cleared; s++) a.stages[s] = new CustomNetwork.ClearStage { stage = s, count = 1, grade = 1, score = 100 };
+		set?.Invoke(a);
+		Launch(user);
+		return a;
+	}
+
+	static void StartStage(int index)
+	{
+		Run("click UIManager.SetStoreType_Stage", "click UIManager.OpenShop false " + index, "click UIFriendSelect.UI_GameStart3");
+		Assert.True(Until(() => Game.m_IsGameStart));
+	}
+
+	// One tap on that half of the screen: press and release.
+	static void Tap(Unit.eDirection dir)
+	{
+		if (dir == L) { Me.InputLeft(); Me.OnReleaseInputLeft(); }
+		else { Me.InputRight(); Me.OnReleaseInputRight(); }
+		Frames(0.2f);
+	}
+
+	static Action s_Frame;   // a look at every frame of a fight
+	static void Frames(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += Host.FrameTime) { Host.Frame(); s_Frame?.Invoke(); } }
+
+	// The hero takes a tap as an attack: no slow motion, special or push-back running.
+	static bool Idle => Time.timeScale == 1f && !Me.m_IsFatalityActive && !Me.m_IsDelayedStrikeActive && !Game.IsEnemyRunaway && !Me.IsDeath;
+
+	// Plays like a quick player until done: taps a side with a target in reach (hit decides which), closes hints.
+	static bool Fight(Func<bool> done, float seconds = 120f, Func<Unit, bool> hit = null)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.2f)
+		{
+			Unit r = Game.GetTagetEnemy(R), l = Game.GetTagetEnemy(L);
+			if (TutorialUICustom.Instance.m_Tutorial_EtcOKBtn.activeInHierarchy) Run("click TutorialUICustom.EtcStepClear");
+			else if (r != null && (hit == null || hit(r))) Tap(R);
+			else if (l != null && (hit == null || hit(l))) Tap(L);
+			else Frames(0.2f);
+		}
+		return done();
+	}
+
+	[Fact]
+	public void WorldMapShowsPagesLockedAndClearedStagesAndTheStageInfo()
+	{
+		Player(3, a => a.stages[3].grade = 3);
+		Run("click UIManager.SetStoreType_Stage");
+		Assert.Contains("m_WorldNum: 1/2", Screen);
+		var buttons = UIWorldMap.Instance.m_StageButtons;
+		Assert.Equal((true, false, true), (buttons[3].GetComponent<UIButton>().isEnabled, buttons[4].GetComponent<UIButton>().isEnabled, buttons[4].lockSprite.enabled));
+		Assert.Equal((0.3f, 1f, 0f), (buttons[0].m_ClearLevel.fillAmount, buttons[2].m_ClearLevel.fillAmount, buttons[4].m_ClearLevel.fillAmount));
+		Run("click UIWorldMap.NextPage");
+		Assert.Contains($"m_WorldName: {Locale.Get("WorldMapName2")}\n  label m_WorldNum: 2/2", Screen);
+		Assert.Contains("m_StageButtons0/stageNumLabel: 11", Screen);
+		Run("click UIWorldMap.NextPage", "click UIWorldMap.PreviousPage");   // no page 3
+		Assert.Contains("m_WorldNum: 1/2", Screen);
+		Run("click UI_Stage_Button#2.SelectStage");
+		string s = Screen;
+		Assert.Contains("m_StageName: " + Locale.Get("MobRound") + "(3)", s);
+		Assert.Contains("m_StageMission: " + Locale.Get("StageDesc_Kill", 7), s);
+		Assert.Contains("m_StageScore: 100", s);
+		Assert.Contains("m_StageSuccess: " + Locale.Get("TrySuccessCount", 1), s);
+		Assert.Contains("m_StartSlot1/m_NoItemCount: 300", s);
+		Assert.Contains("m_StartSlot3/m_LableName: " + Locale.Get(GameInfo.m_ItemTable["200"].name), s);
+		Assert.All(UI.m_Lobby_GameStore.GetComponent<UI_StageInfo>().m_ClearLevel, star => Assert.True(star.activeSelf));
+	}
+
+	[Fact]
+	public void StartingAStageWithAFriendChargesStaminaAndShowsTheFight()
+	{
+		var a = Player(0);
+		Run("click UIManager.SetStoreType_Stage", "click UI_Stage_Button#0.SelectStage", "set UIFriendSelectBtnControl.m_ToggleSelect true");
+		var friend = PlayerInfo.Instance.m_PlayFriend;
+		Run("click UIFriendSelect.UI_GameStart3");
+		Assert.True(Until(() => Game.m_IsGameStart));
+		Assert.Equal((4, 4), (a.stamina, PlayerInfo.Instance.m_Stamina));
+		Assert.True(a.plays.ContainsKey(friend.m_iUserID));
+		Assert.Equal((GameMode.eMode.MobRound, 5), (GameMode.m_Mode, StreamManager.Instance.EnemyMax));   // stage 1's row
+		Assert.False(UI.m_Lobby.activeSelf);
+		Assert.Contains("m_KillCount: 5\n  label m_Time: 00.0\n  label m_Wave: 1", Screen);
+	}
+
+	[Fact]
+	public void AnEnemyFromTheStreamReachesTheHeroAndTheTapOnItsSideKillsIt()
+	{
+		Player(5);
+		StartStage(0);
+		Assert.True(Until(() => Game.GetTagetEnemy(R) is Enemy || Game.GetTagetEnemy(L) is Enemy, 20));   // not a thrown weapon
+		var side = Game.GetTagetEnemy(R) is Enemy ? R : L;
+		var enemy = Assert.IsType<Enemy>(Game.GetTagetEnemy(side));
+		Assert.Contains(enemy, StreamManager.Instance.GetEnemyList());
+		Assert.True(side == R == enemy.Position.x > Me.Position.x && Math.Abs(enemy.HeroDistance) <= 0.32f + Game.m_GuideSize);
+		for (int i = 0; i < 3 && !enemy.IsDeath; i++) Tap(side);   // a hat or a dodge can take a tap
+		Assert.True(enemy.IsDeath && Game.KillCount == 1 && RewardManager.Instance.RewardScore > 0);
+		Assert.Contains("m_KillCount: 4", Screen);
+	}
+
+	[Fact]
+	public void AMissedTapCostsTheComboAndStunsTheHero()
+	{
+		Player(5);
+		StartStage(0);
+		Assert.True(Fight(() => Game.m_iComboCount == 1 && Game.IsRedOn != Game.IsBlueOn && Idle, 30));
+		var empty = Game.IsRedOn ? L : R;
+		Tap(empty);
+		Assert.Equal((1, 0, false, 0f), (Me.MissCount, Game.m_iComboCount, RewardManager.Instance.Perfect, UIUnitController.Instance.m_AniTheOneGage.fillAmount));
+		Tap(empty == R ? L : R);   // still stunned: nothing happens
+		Assert.Equal((1, 1), (Me.MissCount, Game.KillCount));
+	}
+
+	[Fact]
+	public void TheHeroDyingEndsTheStageInALossWhenTheContinueRunsOut()
+	{
+		var a = Player(5, a => a.cash = 0);
+		int money = a.money;
+		StartStage(0);
+		Assert.True(Until(() => UI.m_PopupRevival.gameObject.activeSelf, 90) && Me.IsDeath);   // no taps: the enemies beat the hero down
+		Assert.Contains("m_LabelMessage: " + Locale.Get("RevivalPopup", Config.Instance.continuePrice), Screen);
+		Assert.True(Until(() => UI.m_UIResult.activeSelf, 12) && !Game.GameWin);   // the 10 s timer declines
+		Assert.Contains("Front_Label: DEFEAT", Screen);
+		Host.Run(3f);
+		Assert.Contains("m_GameMoney_Label: " + Config.m_Stages[0].rewardValue1 / 2, Screen);   // half the stage's money
+		Assert.Equal((money + Config.m_Stages[0].rewardValue1 / 2, 1), (a.money, a.stages[1].count));
+		Run("click UIManager.RetryStageStart");
+		Assert.True(Until(() => Game.m_IsGameStart) && Config.Instance.wave == 0 && Game.KillCount == 0);
+	}
+
+	[Fact]
+	public void BeatingTheStageWinsAndTheResultShowsWhatTheServerGave()
+	{
+		var a = Player(5, a => a.stages[1].count = 2);
+		int money = a.money, ads = InterstitialAd.ShowCount;
+		StartStage(0);
+		Assert.True(Fight(() => UI.m_UIResult.activeSelf));
+		Run("wait 1");
+		Assert.Matches("m_Victory_F: (VICTORY|PERFECT)", Screen);
+		Assert.Equal((true, 3, 2, RewardManager.Instance.RewardScore), (Game.GameWin, a.stages[1].count, a.stages[1].grade, a.score));   // the 3rd clear: grade 2
+		var result = UIPanel_ResultControl.Instance.m_GameResultPacket;
+		Run("click UIPanel_RewardBox.OpenPreasentDraw2");
+		var box = UIPanel_ResultControl.Instance.m_Selecttreasure.GetComponent<UIPanel_RewardBox>().m_Item2;
+		Assert.True(box.bResult);
+		Assert.Equal((result.reward.type, result.reward.amount), (UIAtlasManager.Instance.GetTypeNum(box.m_Item.type), box.m_Item.count));
+		Run("click UIPanel_ResultControl.RewardBoxResultOK");
+		Assert.Contains("LevelSlot_Amount0: " + Config.m_Stages[0].gradeRewardValue2, Screen);   // grade 2's cash
+		Run("click UIPanel_ResultControl.LevelRewardResultOK", "wait 3");
+		string s = Screen;
+		Assert.Contains($"m_GameScore_Label: {RewardManager.Instance.RewardScore:n0}", s);
+		int shown = int.Parse(s.Split('\n').First(l => l.Contains("m_GameMoney_Label")).Split(": ")[1]);
+		Assert.Equal(a.money - money, shown);
+		Run("click UIManager.NextStageStart");
+		Assert.True(Until(() => Game.m_IsGameStart) && Config.Instance.wave == 1);
+		Run("click UIManager.Quit_Game");
+		Assert.True(UI.m_Lobby.activeSelf && UI.m_Lobby_WorldMap.activeSelf);
+		Assert.Equal(ads, InterstitialAd.ShowCount);   // every 6th stage only
+	}
+
+	[Fact]
+	public void AFriendCutsInAfterTheFirstDeathAndAPaidContinueAfterTheNext()
+	{
+		var a = Player(5, a => a.cash = 100);
+		Run("click UIManager.SetStoreType_Stage", "click UIManager.OpenShop false 0", "set UIFriendSelectBtnControl.m_ToggleSelect true",
+			"click UIFriendSelect.UI_GameStart3");
+		Assert.True(Until(() => Game.m_IsGameStart) && Until(() => Me.IsDeath, 90));
+		Assert.True(Until(() => Game.m_IsGameStart && !Me.IsDeath, 5) && Screen.Contains("Front_Label: Revival"));   // the friend's cut-in
+		Assert.True(Until(() => UI.m_PopupRevival.gameObject.activeSelf, 90));
+		Run("click UI_Popup.OnClickOk");
+		Assert.Equal((70, 70), (a.cash, PlayerInfo.Instance.m_Cash));
+		Assert.True(Game.m_IsGameStart && !Me.IsDeath && !UI.m_PopupRevival.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void PauseFreezesTheGameResumeCountsDownAndQuitGoesBackWithoutAResult()
+	{
+		var a = Player(5);
+		StartStage(0);
+		Run("key Escape");
+		Assert.Contains("[m_InGame_Pause]\n  label m_StageInfo_Label: " + Locale.Get("WorldMapName1") + " (1)", Screen);
+		float life = Me.Life;
+		Run("wait 5");
+		Assert.Equal((life, 0f), (Me.Life, Time.timeScale));
+		Run("click UI_InGame_Pause.Start_Continue_Game");
+		Assert.Contains("_CountLabel: 3", Screen);
+		Run("wait 3");
+		Assert.True(!UI.m_InGame_Pause.gameObject.activeSelf && Time.timeScale > 0);
+		Host.Pause(true);   // the app goes to the background
+		Assert.True(UI.m_InGame_Pause.gameObject.activeSelf);
+		Run("click UIManager.Quit_Game");
+		Assert.True(UI.m_Lobby.activeSelf && !UI.m_UIResult.activeSelf && !Game.m_IsGameStart && a.score == 0);
+	}
+
+	[Fact]
+	public void KillsInARowCountTheComboWithFlyIns()
+	{
+		Player(5);
+		StartStage(0);   // five enemies, no healer
+		var shown = new System.Collections.Generic.HashSet<string>();
+		s_Frame = () => shown.Add(UIFlyIn.Instance.Front_Label.text);
+		Assert.True(Fight(() => Game.m_iComboCount == 5, 60));
+		s_Frame = null;
+		Assert.Contains("m_ComboCount: 5", Screen);
+		Assert.Contains("SUPER COMBO", shown);
+		Assert.Equal(5 / 30f, UIUnitController.Instance.m_AniTheOneGage.fillAmount, 3);   // The One's gauge: a 30th a kill in a row
+	}
+
+	[Fact]
+	public void TheOneLessonFillsTheGaugeAndTheOneStartsWhenTapped()
+	{
+		Player(6);
+		StartStage(6);   // stage 7: the lesson for a player with fewer than 7 stages cleared
+		var gauge = UIUnitController.Instance.m_AniTheOneGage;
+		Assert.True(Fight(() => gauge.fillAmount >= 1f, 30));
+		Assert.True(Fight(() => !StreamManager.Instance.m_bStreamStop && Idle, 10));   // its hint closed
+		Run("click UIUnitController.StartTheOne");
+		Assert.True(SpecialAttackManager.Instance.IsTheOneActive && Screen.Contains("Front_Label: THE ONE"));
+		Assert.True(Fight(() => !SpecialAttackManager.Instance.IsTheOneActive, 30));
+		Assert.Equal(0f, gauge.fillAmount);
+	}
+
+	[Fact]
+	public void ABrawlerThatReachesTheHeroBrawlsUntilBeatenAndIsFinishedByAnAssault()
+	{
+		Player(5);
+		StartStage(2);   // stage 3 sends a brawler
+		Assert.True(Fight(() => BrawlController.IsBrawling, 60, u => !(u is Enemy e && e.IsBrawler)));
+		var (brawler, kills) = (BrawlController.Instance.Brawler, Game.KillCount);
+		Assert.Contains("Front_Label: BRAWL", Screen);
+		bool assault = false;
+		s_Frame = () => assault |= Me.m_IsFatalityActive && Me.m_FatalityType == Character.eFatalityType.Assault;
+		Assert.True(Fight(() => Game.KillCount > kills && brawler.IsDeath, 20, u => u == brawler) && assault && !BrawlController.IsBrawling);   // only its side: any other tap lets it strike
+		s_Frame = null;
+	}
+
+	[Fact]
+	public void SurvivalRunsWaveAfterWaveUsesTheBoostersAndReportsTheScore()
+	{
+		var a = Player(5);
+		PlayerInfo.Instance.AddBoosterItem((int)StoreItemManager.eItemType.Revival, 1);   // the life booster, as a league reward gives it
+		int ads = InterstitialAd.ShowCount;
+		Run("click UIManager.SetStoreType_Survival", "click UIFriendSelect.UI_GameStart3");
+		Assert.True(Until(() => Game.m_IsGameStart) && StoreItemManager.Instance.m_UseingItem.Contains(1));
+		Assert.Equal(0, PlayerInfo.Instance.m_BoosterItems[1]);   // used up
+		Assert.True(Fight(() => Config.Instance.wave >= 1 && Game.TotalKillCount >= Config.Instance.survivalKillCountForAd, 200));
+		Assert.Contains("m_Wave: " + (Config.Instance.wave + 1), Screen);
+		Assert.True(Until(() => Me.IsDeath, 120) && Until(() => !Me.IsDeath, 5));   // the life booster revives once
+		Assert.True(Until(() => UI.m_PopupRevival.gameObject.activeSelf, 120));
+		Run("click UI_Popup.OnClickCancel");
+		Assert.True(Until(() => UI.m_UIResult.activeSelf, 10));
+		Host.Run(1f);
+		Assert.Contains($"ReportScore LEADERBOARD_ID {Game.TotalKillCount}", Local.Calls);
+		Assert.Equal(RewardManager.Instance.RewardScore, a.score);
+		Assert.True(UIPanel_ResultControl.Instance.m_Selecttreasure.activeSelf);   // survival always draws a box
+		Run("click UIPanel_RewardBox.OpenPreasentDraw1", "click UIPanel_ResultControl.RewardBoxResultOK", "wait 3", "click UIPanel_Result.Result_OK");
+		Assert.Equal(ads + 1, InterstitialAd.ShowCount);
+		Assert.True(UI.m_Lobby_GameStore.activeSelf && UI.m_StoreType == UIManager.eStoreType.Survival);
+	}
+
+	[Fact]
+	public void ANewPlayerLearnsToFightStepByStepAndGetsTheTutorialReward()
+	{
+		Launch("play" + Guid.NewGuid().ToString("N").Substring(0, 8));
+		var t = TutorialUICustom.Instance;
+		Assert.True(Until(() => Game.m_IsGameStart && t.m_InGameActive && !t.m_TextAniScript.IsLabelAni));
+		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_1"), Screen);
+		var field = typeof(TutorialUICustom).GetField("m_StepType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		int step = (int)field.GetValue(t);
+		Run("click TutorialUICustom.ClickText");   // one click, one step; the next text starts typing
+		Assert.Equal(step + 1, (int)field.GetValue(t));
+		Assert.True(t.m_TextAniScript.IsLabelAni);   // a click while it types only completes it
+		Run("click TutorialUICustom.ClickText");
+		Assert.Equal((step + 1, false), ((int)field.GetValue(t), t.m_TextAniScript.IsLabelAni));
+		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_2"), Screen);
+		for (int i = 0; i < 200 && t.m_InGameActive; i++)
+		{
+			if (t.m_Tutorial_Char.activeSelf) Run("click TutorialUICustom.ClickText");   // reads on
+			else if (Game.IsRedOn || Game.IsBlueOn) { Tap(Game.IsRedOn ? R : L); Run("click TutorialUICustom.ClickText"); }   // does as shown
+			else Host.Run(0.2f);
+		}
+		Assert.False(t.m_InGameActive);
+		Assert.True(Fight(() => UI.m_UIResult.activeSelf));
+		Run("wait 1", "click UIPanel_RewardBox.OpenPreasentDraw3", "click UIPanel_ResultControl.RewardBoxResultOK");
+		if (UI.m_UIResult.GetComponentInChildren<UIPanel_ResultControl>().m_ClearLevelReward.activeSelf) Run("click UIPanel_ResultControl.LevelRewardResultOK");
+		int money = PlayerInfo.Instance.m_Money;
+		Run("wait 3", "click UIPanel_Result.Result_OK");
+		Assert.True(Until(() => !t.m_TextAniScript.IsLabelAni, 5) && PlayerInfo.Instance.m_TutorialState == 0);
+		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_15"), Screen);
+		Run("click TutorialUICustom.ClickText");
+		Assert.Equal((1, money + Config.Instance.tutorial1GoldReward, true), (PlayerInfo.Instance.m_TutorialState, PlayerInfo.Instance.m_Money, t.m_Tutorial_Reward.activeSelf));
+	}
+
+	[Fact]
+	public void TheBrawlerLessonOnStageThreeLetsTheStageGoOn()
+	{
+		Player(2);
+		StartStage(2);
+		var t = TutorialUICustom.Instance;
+		Assert.True(Fight(() => t.m_bBrawler || UI.m_UIResult.activeSelf, 60, u => !(u is Enemy e && e.IsBrawler)));
+		Assert.True(t.m_bBrawler && StreamManager.Instance.m_bStreamStop);   // the brawler came in: the lesson holds the stream
+		Tap(Game.GetTagetEnemy(R) is Enemy { IsBrawler: true } ? R : L);   // the tap on the brawler reads on
+		while (t.m_bBrawler) Run("click TutorialUICustom.ClickText");
+		Assert.False(StreamManager.Instance.m_bStreamStop);
+		Assert.True(Fight(() => UI.m_UIResult.activeSelf) && Game.GameWin);
+	}
+
+	[Fact]
+	public void WithoutStaminaTheStartOffersTheNoodleShop()
+	{
+		var a = Player(0, a => a.stamina = 0);
+		Run("click UIManager.SetStoreType_Stage", "click UI_Stage_Button#0.SelectStage", "click UIFriendSelect.UI_GameStart3");
+		Assert.Contains("m_LabelMessage: " + Locale.Get("LackOfStamina"), Screen);
+		Run("click UI_Popup.OnClickOk", "wait 3");
+		Assert.True(UI.m_CashStore.gameObject.activeSelf && UI.m_CashStore.eShopType == UICashShop.eType.Stamina);
+		Assert.False(Game.m_IsGameStart);
+		Assert.Equal(0, a.stamina);
+	}
+}

@@ -111,7 +111,7 @@ public static class Scenes
 		["UIMainLobbyBG.m_LabelNotice"] = "m_PanelNotice", ["UIFriendButtonControl.m_LabelTime"] = "m_AleadyUsed",
 		["UIFriendSelectBtnControl.m_LabelTime"] = "m_AleadyUsed",
 		["UISlot.m_LableLockLevel"] = "m_LockObj", ["UISlotEquip.m_LabelPrice"] = "m_BtnBuy", ["UISlotEquip.m_SpritePrice"] = "m_BtnBuy",
-		["UIStance.lockLabel"] = "lockGo", ["UICashShopUnit.m_LabelEvent"] = "m_Event",
+		["UIStance.lockLabel"] = "lockGo", ["UICashShopUnit.m_LabelEvent"] = "m_Event", ["TutorialUICustom.m_Tutorial_Label"] = "m_Tutorial_Char",
 	};
 
 	// Tab toggles: "Type.field" → the owner's handler that the toggle's onChange calls ("*": the tab that starts

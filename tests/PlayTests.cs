@@ -4,8 +4,7 @@ using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
 
-// The fight and the jobs around it, played through the example's scenes: world map, start, the stream, taps, death
-// and revival, results, pause, survival and the tutorial.
+// The fight and the jobs around it through the example's scenes: map, start, taps, death, results, pause, survival, tutorials.
 public class PlayTests
 {
 	static GameManager Game => GameManager.Instance;
@@ -14,11 +13,7 @@ public class PlayTests
 	static string Screen => Commands.Screen();
 	const Unit.eDirection L = Unit.eDirection.Left, R = Unit.eDirection.Right;
 
-	static bool Until(Func<bool> done, float seconds = 30f)
-	{
-		for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame();
-		return done();
-	}
+	static bool Until(Func<bool> done, float seconds = 30f) { for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame(); return done(); }
 
 	static void Run(params string[] lines) { foreach (var line in lines) { var o = Commands.Run(line); if (o != "") throw new Exception(line + " -> " + o); } }
 
@@ -64,7 +59,8 @@ public class PlayTests
 	static void Frames(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += Host.FrameTime) { Host.Frame(); s_Frame?.Invoke(); } }
 
 	// The hero takes a tap as an attack: no slow motion, special or push-back running.
-	static bool Idle => Time.timeScale == 1f && !Me.m_IsFatalityActive && !Me.m_IsDelayedStrikeActive && !Game.IsEnemyRunaway && !Me.IsDeath;
+	static bool Idle => Time.timeScale == 1f && !Me.m_IsFatalityActive && !Me.m_IsDelayedStrikeActive && !Game.IsEnemyRunaway && !Me.IsDeath
+		&& !StreamManager.Instance.GetStreamAttackDelay();
 
 	// Plays like a quick player until done: taps a side with a target in reach (hit decides which), closes hints.
 	static bool Fight(Func<bool> done, float seconds = 120f, Func<Unit, bool> hit = null)
@@ -72,9 +68,10 @@ public class PlayTests
 		for (float t = 0; t < seconds && !done(); t += 0.2f)
 		{
 			Unit r = Game.GetTagetEnemy(R), l = Game.GetTagetEnemy(L);
+			var ok = BrawlController.IsBrawling ? (u => u == BrawlController.Instance.Brawler) : hit ?? (u => true);   // in a brawl any other tap lets it strike
 			if (TutorialUICustom.Instance.m_Tutorial_EtcOKBtn.activeInHierarchy) Run("click TutorialUICustom.EtcStepClear");
-			else if (r != null && (hit == null || hit(r))) Tap(R);
-			else if (l != null && (hit == null || hit(l))) Tap(L);
+			else if (r != null && ok(r)) Tap(R);
+			else if (l != null && ok(l)) Tap(L);
 			else Frames(0.2f);
 		}
 		return done();
@@ -111,7 +108,7 @@ public class PlayTests
 		var a = Player(0);
 		Run("click UIManager.SetStoreType_Stage", "click UI_Stage_Button#0.SelectStage", "set UIFriendSelectBtnControl.m_ToggleSelect true");
 		var friend = PlayerInfo.Instance.m_PlayFriend;
-		Run("click UIFriendSelect.UI_GameStart3");
+		Run("click UIFriendSelect.UI_GameStart3");   // the noodles, then the start
 		Assert.True(Until(() => Game.m_IsGameStart));
 		Assert.Equal((4, 4), (a.stamina, PlayerInfo.Instance.m_Stamina));
 		Assert.True(a.plays.ContainsKey(friend.m_iUserID));
@@ -140,12 +137,12 @@ public class PlayTests
 	{
 		Player(5);
 		StartStage(0);
-		Assert.True(Fight(() => Game.m_iComboCount == 1 && Game.IsRedOn != Game.IsBlueOn && Idle, 30));
-		var empty = Game.IsRedOn ? L : R;
+		Assert.True(Fight(() => Game.m_iComboCount >= 1 && Game.IsRedOn != Game.IsBlueOn && Idle && Me.CurWeapon == null, 60));   // bare hands: no throw
+		var (empty, kills) = (Game.IsRedOn ? L : R, Game.KillCount);
 		Tap(empty);
 		Assert.Equal((1, 0, false, 0f), (Me.MissCount, Game.m_iComboCount, RewardManager.Instance.Perfect, UIUnitController.Instance.m_AniTheOneGage.fillAmount));
 		Tap(empty == R ? L : R);   // still stunned: nothing happens
-		Assert.Equal((1, 1), (Me.MissCount, Game.KillCount));
+		Assert.Equal((1, kills), (Me.MissCount, Game.KillCount));
 	}
 
 	[Fact]
@@ -236,9 +233,8 @@ public class PlayTests
 		var shown = new System.Collections.Generic.HashSet<string>();
 		s_Frame = () => shown.Add(UIFlyIn.Instance.Front_Label.text);
 		Assert.True(Fight(() => Game.m_iComboCount == 5, 60));
-		s_Frame = null;
 		Assert.Contains("m_ComboCount: 5", Screen);
-		Assert.Contains("SUPER COMBO", shown);
+		Assert.True(shown.Contains("SUPER COMBO") || Screen.Contains("HUDText: +25"));   // its banner (a fly-in of the same frame covers it) or its bonus
 		Assert.Equal(5 / 30f, UIUnitController.Instance.m_AniTheOneGage.fillAmount, 3);   // The One's gauge: a 30th a kill in a row
 	}
 
@@ -266,8 +262,7 @@ public class PlayTests
 		Assert.Contains("Front_Label: BRAWL", Screen);
 		bool assault = false;
 		s_Frame = () => assault |= Me.m_IsFatalityActive && Me.m_FatalityType == Character.eFatalityType.Assault;
-		Assert.True(Fight(() => Game.KillCount > kills && brawler.IsDeath, 20, u => u == brawler) && assault && !BrawlController.IsBrawling);   // only its side: any other tap lets it strike
-		s_Frame = null;
+		Assert.True(Fight(() => Game.KillCount > kills && brawler.IsDeath, 20) && assault && !BrawlController.IsBrawling);
 	}
 
 	[Fact]

@@ -106,6 +106,7 @@ namespace UnityEngine
 			s_LevelName = "";
 			Time.s_Time = Time.s_RealTime = 0; Time.s_FrameCount = 0; Time.timeScale = 1;
 			PlayerPrefs.Clear();
+			Random.seed = 3;   // a run after Reset repeats itself
 		}
 
 		/// <summary>Sends OnApplicationPause(paused) to all live behaviours.</summary>

@@ -13,16 +13,14 @@ public class PlayTests
 	static string Screen => Commands.Screen();
 	const Unit.eDirection L = Unit.eDirection.Left, R = Unit.eDirection.Right;
 
-	static bool Until(Func<bool> done, float seconds = 30f) { for (float t = 0; t < seconds && !done(); t += Host.FrameTime) Host.Frame(); return done(); }
+	static bool Until(Func<bool> done, float seconds = 30f) => GameRun.RunUntil(done, seconds);
 
 	static void Run(params string[] lines) { foreach (var line in lines) { var o = Commands.Run(line); if (o != "") throw new Exception(line + " -> " + o); } }
 
 	static void Launch(string user)
 	{
-		Host.Reset();
-		(Host.PrefsPath, s_Frame) = (null, null);
-		Environment.SetEnvironmentVariable("PLAY_GAMES_USER", user);
-		Program.Boot();
+		s_Frame = null;
+		GameRun.Launch(user);
 		Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 60));
 		Host.Run(1f);
 	}

@@ -19,10 +19,7 @@ public class DListViewController : MonoBehaviour
 		{
 			if (i == m_Rows.Count)
 			{
-				GameObject obj = Instantiate(m_ItemTemplate.gameObject) as GameObject;
-				obj.transform.parent = m_Grid.transform;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = Vector3.one;
+				GameObject obj = NGUITools.AddChild(m_Grid.gameObject, m_ItemTemplate.gameObject);
 				m_Rows.Add(obj.GetComponent<MVController>());
 			}
 			// The model is set while the row is hidden: row controls read it in their OnEnable.

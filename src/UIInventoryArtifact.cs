@@ -55,10 +55,7 @@ public class UIInventoryArtifact : MonoBehaviour
 
 	void AddRow(Item item, bool bLock)
 	{
-		GameObject obj = Instantiate(m_ItemTemplate.gameObject) as GameObject;
-		obj.transform.parent = m_Grid.transform;
-		obj.transform.localPosition = Vector3.zero;
-		obj.transform.localScale = Vector3.one;
+		GameObject obj = NGUITools.AddChild(m_Grid.gameObject, m_ItemTemplate.gameObject);
 		UI_ShopItem_SelectAritifact row = obj.GetComponent<UI_ShopItem_SelectAritifact>();
 		row.m_Item = item;
 		row.LockItem = bLock;

@@ -26,10 +26,7 @@ public class UIInventoryMystique : MonoBehaviour
 		{
 			if (i == m_Rows.Count)
 			{
-				GameObject obj = Instantiate(m_SlotTemplate.gameObject) as GameObject;
-				obj.transform.parent = m_Grid.transform;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = Vector3.one;
+				GameObject obj = NGUITools.AddChild(m_Grid.gameObject, m_SlotTemplate.gameObject);
 				m_Rows.Add(obj.GetComponent<UISlotMystique>());
 			}
 			m_Rows[i].m_ParentUI = this;

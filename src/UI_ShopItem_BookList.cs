@@ -27,10 +27,7 @@ public class UI_ShopItem_BookList : MonoBehaviour
 		m_ItemTemplate.gameObject.SetActive(false);
 		foreach (string index in GameInfo.m_ArtifactList)
 		{
-			GameObject obj = Instantiate(m_ItemTemplate.gameObject) as GameObject;
-			obj.transform.parent = m_Grid.transform;
-			obj.transform.localPosition = Vector3.zero;
-			obj.transform.localScale = Vector3.one;
+			GameObject obj = NGUITools.AddChild(m_Grid.gameObject, m_ItemTemplate.gameObject);
 			UI_ShopItem_SelectAritifact row = obj.GetComponent<UI_ShopItem_SelectAritifact>();
 			row.m_ItemInfo = GameInfo.m_ItemTable[index];
 			row.m_UI_ShopItem_BookInfo = m_Info_Panel.GetComponent<UI_ShopItem_BookInfo>();

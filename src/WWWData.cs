@@ -21,6 +21,12 @@ public class WWWData
 	byte[] m_Bytes;
 	public byte[] Bytes { get { return www != null ? www.bytes : m_Bytes; } }
 
+	/// <summary>A sheet already at hand (the bundled copy, or the server stand-in's file).</summary>
+	public WWWData(byte[] bytes = null)
+	{
+		m_Bytes = bytes;
+	}
+
 	public static void RequestReadFromGoogleDrive(int sheetId, Callback cb)
 	{
 		RequestReadFromGoogleDrive(DefaultSheetKey, sheetId, cb);
@@ -29,13 +35,12 @@ public class WWWData
 	/// <summary>The bundled copy answers at once; a download answers on a later frame (never on an error).</summary>
 	public static void RequestReadFromGoogleDrive(string key, int sheetId, Callback cb)
 	{
-		WWWData data = new WWWData();
 		if (useResources)
 		{
-			data.m_Bytes = ((TextAsset)Resources.Load("Data/" + sheetId, typeof(TextAsset))).bytes;
-			cb(data);
+			cb(new WWWData(((TextAsset)Resources.Load("Data/" + sheetId, typeof(TextAsset))).bytes));
 			return;
 		}
+		WWWData data = new WWWData();
 		data.www = new WWW(string.Format("https://docs.google.com/spreadsheets/d/{0}/export?format=csv&gid={1}", key, sheetId));
 		if (s_Poller == null)
 		{

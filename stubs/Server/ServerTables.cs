@@ -1,5 +1,5 @@
 // Stands in for the game server: its copy of the data tables, read from the same Resources/Data CSVs into the
-// game's own row types (a header names a public field; quoted cells may hold commas).
+// game's own row types with the game's own mapping (WWWData.GetInstance).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -38,46 +38,10 @@ public static partial class GameServer
 		s_RankRewards = Sheet<GameInfo.RankRewardInfo>(17);
 	}
 
-	static T[] Sheet<T>(int id) where T : new()
+	// The game's own sheet mapping (WWWData.GetInstance) over the bundled file.
+	static T[] Sheet<T>(int id)
 	{
-		var rows = Csv(File.ReadAllText(Path.Combine(DataDir, id + ".csv")));
-		var fields = rows[0].Select(h => typeof(T).GetField(h, BindingFlags.Public | BindingFlags.Instance)).ToArray();
-		var list = new List<T>();
-		foreach (var row in rows.Skip(1))
-		{
-			object o = new T(); // boxed, so struct rows are filled too
-			for (int i = 0; i < row.Count && i < fields.Length; i++)
-				if (fields[i] != null && row[i] != "")
-					fields[i].SetValue(o, fields[i].FieldType == typeof(bool)
-						? row[i] == "1" || row[i].Equals("true", StringComparison.OrdinalIgnoreCase)
-						: Convert.ChangeType(row[i], fields[i].FieldType, CultureInfo.InvariantCulture));
-			list.Add((T)o);
-		}
-		return list.ToArray();
-	}
-
-	static List<List<string>> Csv(string text)
-	{
-		var rows = new List<List<string>>();
-		var row = new List<string>();
-		var cell = new StringBuilder();
-		bool quoted = false;
-		foreach (char c in text + "\n")
-		{
-			if (quoted && c == '"') quoted = false;
-			else if (quoted) cell.Append(c);
-			else if (c == '"') { if (cell.Length > 0) cell.Append('"'); quoted = true; } // "" inside quotes is a quote
-			else if (c == ',') { row.Add(cell.ToString()); cell.Clear(); }
-			else if (c == '\n')
-			{
-				row.Add(cell.ToString());
-				cell.Clear();
-				if (row.Count > 1 || row[0] != "") rows.Add(row);
-				row = new List<string>();
-			}
-			else if (c != '\r') cell.Append(c);
-		}
-		return rows;
+		return new WWWData(File.ReadAllBytes(Path.Combine(DataDir, id + ".csv"))).GetInstance<T[]>();
 	}
 
 	static GameInfo.ItemInfo Info(string index)

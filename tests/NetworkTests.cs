@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -34,8 +33,7 @@ public class NetworkTests : IDisposable
 	// The splash scene's ServerManager, on a fresh run of the app (its first Awake keeps it), talking to the server.
 	static void Online()
 	{
-		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + GameServer.Start());
-		typeof(ServerManager).GetField("awakeCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		Program.FreshRun();
 		new GameObject("ServerManager").AddComponent<ServerManager>();
 	}
 

@@ -72,6 +72,7 @@ public static class Commands
 	static string Click(string path, string[] args)
 	{
 		var (c, name) = Target(path);
+		if (c.GetComponent<UIButton>() is UIButton button && !button.isEnabled) return "";   // a disabled button's collider is off: the tap does nothing
 		var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(mi => mi.Name == name && args.Length <= mi.GetParameters().Length
 				&& mi.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue))

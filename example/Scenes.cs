@@ -57,7 +57,7 @@ public static class Scenes
 		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect",
 		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore", ["UIManager.m_SkillStore"] = "/01_Anchor_Center=",
 		["UIManager.m_Lobby_CharSkillTrea"] = "UI_FistStore", ["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
-		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp", ["UIManager.m_ItemInfoPopup"] = "UIItemInfo",
+		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp",
 		["UIPanel_Result.m_ClearAni"] = "Animation", ["UIPanel_Result.m_ClearTitle"] = "Animation", ["UIPanel_Result.m_FailTitle"] = "Animation",
 		["UIHUD.m_Time"] = "UILabel+TweenScale", ["UIEffect.m_ComboEffect"] = "Animation", ["UIEffect.m_UIThrill"] = "Animation+SpriteRenderer",
 		["UIEffect.m_Effect_Splat"] = "Animation+SpriteRenderer/SpriteRenderer", ["UIGuide.m_Heal"] = "SpriteRenderer+Animation",
@@ -113,6 +113,9 @@ public static class Scenes
 		["UISlot.m_LableLockLevel"] = "m_LockObj", ["UISlotEquip.m_LabelPrice"] = "m_BtnBuy", ["UISlotEquip.m_SpritePrice"] = "m_BtnBuy",
 		["UIStance.lockLabel"] = "lockGo", ["UICashShopUnit.m_LabelEvent"] = "m_Event", ["TutorialUICustom.m_Tutorial_Label"] = "m_Tutorial_Char",
 	};
+
+	// "Type.field" → the owner's (earlier) field whose object it is: one popup held under two names.
+	static readonly Dictionary<string, string> s_Same = new() { ["UIManager.m_ItemInfoPopup"] = "m_ItemPopup" };
 
 	// Tab toggles: "Type.field" → the owner's handler that the toggle's onChange calls ("*": the tab that starts
 	// checked); an owner's tabs are one radio group (a row template's toggle: one group over the cloned rows).
@@ -182,7 +185,8 @@ public static class Scenes
 				{
 					string key = c.GetType().Name + "." + f.Name;
 					if (!s_Fields.ContainsKey(key)) key = t.Name + "." + f.Name;
-					object v = f.GetValue(c), nv = Fill(c.gameObject, f.FieldType, key, f.Name, v, asset, false, depth);
+					object v = f.GetValue(c), nv = s_Same.TryGetValue(key, out var same) ? ((Component)t.GetField(same).GetValue(c)).gameObject
+						: Fill(c.gameObject, f.FieldType, key, f.Name, v, asset, false, depth);
 					if (ReferenceEquals(v, nv)) continue;
 					f.SetValue(c, nv);
 					if (s_In.TryGetValue(key, out var holder)) ((Component)nv).transform.SetParent(((GameObject)t.GetField(holder).GetValue(c)).transform, false);

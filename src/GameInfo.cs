@@ -13,7 +13,6 @@ public class GameInfo
     /// <summary>Server error codes (Packet.ERROR); the number is also the error text's locale key.</summary>
     public enum eError
     {
-        Maintenance = -10000,
         DuplicateAccount = 101
     }
     public static LevelInfo[] m_LevelTable = null;

@@ -105,7 +105,7 @@ public class LoginTests : IDisposable
 		Boot(NewUser());
 		Assert.Contains("label m_LabelMessage: A new version is out. Please update.", Screen);
 		Run("click UI_Popup.OnClickOk");
-		Assert.Equal(new[] { "http://ofdpapp.example/download" }, Host.OpenedURLs);
+		Assert.Equal(new[] { ServerManager.m_Domain + "download" }, Host.OpenedURLs);
 		Assert.True(Host.QuitRequested);
 
 		GameServer.Version = ServerManager.version;

@@ -89,6 +89,8 @@ public class PlayTests
 		Assert.Contains("m_StageButtons0/stageNumLabel: 11", Screen);
 		Run("click UIWorldMap.NextPage", "click UIWorldMap.PreviousPage");   // no page 3
 		Assert.Contains("m_WorldNum: 1/2", Screen);
+		Run("click UI_Stage_Button#4.SelectStage");   // locked: the tap does nothing
+		Assert.False(UI.m_Lobby_GameStore.activeSelf);
 		Run("click UI_Stage_Button#2.SelectStage");
 		string s = Screen;
 		Assert.Contains("m_StageName: " + Locale.Get("MobRound") + "(3)", s);

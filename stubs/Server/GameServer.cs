@@ -1,4 +1,4 @@
-// Stands in for the game server (http://ofdpapp.example/v12/<request>) and for the Google sheet host: an HTTP server
+// Stands in for the game server (ServerManager.m_Domain + "v12/<request>") and for the Google sheet host: an HTTP server
 // on 127.0.0.1 only. POST bodies are URL-escaped Base64 of the game's own AES-RJ256 cipher of a JSON object; the
 // request name is the last path segment; the answer is the AES cipher of the JSON of the packet the client expects.
 // A GET whose query has gid=<id> answers Resources/Data/<id>.csv.

@@ -1,6 +1,6 @@
 // Stands in for the game server: one answer for each request of CustomNetwork, computed from the request, the
-// players kept in memory and the data tables. ERROR 0 is success; the other codes are GameInfo.eError numbers (the
-// number is also the error text's locale key).
+// players kept in memory and the data tables. ERROR 0 is success; the other codes are GameInfo.eError numbers and
+// the ones below (the number is also the error text's locale key).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,7 @@ using LitJson;
 
 public static partial class GameServer
 {
-	const int BadRequest = 100, NoAccount = 102, WrongPassword = 103, NoMoney = 104, NoCash = 105, NoStamina = 106, NoItem = 107,
+	const int Maintenance = -10000, BadRequest = 100, NoAccount = 102, WrongPassword = 103, NoMoney = 104, NoCash = 105, NoStamina = 106, NoItem = 107,
 		InvenFull = 108, Locked = 109, FriendMax = 110, NoUser = 111, AlreadyDone = 112, NicknameTaken = 113;
 	const int MaxFriends = 20;
 
@@ -31,8 +31,8 @@ public static partial class GameServer
 			switch (name)
 			{
 				case "CheckVersion":
-					return new CustomNetwork.CHECKVESION { ERROR = MaintenanceTime > 0 ? (int)GameInfo.eError.Maintenance : 0, version = Version,
-						packageURL = "http://ofdpapp.example/download", maintenanceTime = MaintenanceTime };
+					return new CustomNetwork.CHECKVESION { ERROR = MaintenanceTime > 0 ? Maintenance : 0, version = Version,
+						packageURL = ServerManager.m_Domain + "download", maintenanceTime = MaintenanceTime };
 				case "Join": return Join(S(q, "id"), S(q, "pw"));
 				case "Login": return Login(S(q, "id"), S(q, "pw"));
 			}

@@ -11,15 +11,15 @@ public static class Scenes
 	public const string Boot = "Boot";
 
 	// Scene → root objects in creation order, which is also their Awake and Start order (the script execution
-	// order: GameManager sets Instance in Start before UIManager.Start reads it). "A+B" = one object named A
-	// carrying A and B; "N=A+B" names it N; "/M=C" adds a child. Components that the build lacks are left out.
+	// order: GameManager and UIAtlasManager set Instance in Start before UIManager.Start reads them). "A+B" = one
+	// object named A carrying A and B; "N=A+B" names it N; "/M=C" adds a child. Components that the build lacks are left out.
 	static readonly Dictionary<string, string[]> s_Roots = new()
 	{
 		[Boot] = ["CheckOS"],
 		["Prev"] = ["ToSplash"],
 		["SplashScene01"] = ["ServerManager", "UILogin", "LocalizeInitializer", "BGMManager"],
-		["GameScene01_test1"] = ["GameManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character/01_Anchor_Center=",
-			"SkillManager", "RewardManager", "UIAtlasManager", "SoundManager", "PresentManager", "StoreItemManager", "UI_Mission_Notice",
+		["GameScene01_test1"] = ["GameManager", "UIAtlasManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character/01_Anchor_Center=",
+			"SkillManager", "RewardManager", "SoundManager", "PresentManager", "StoreItemManager", "UI_Mission_Notice",
 			"UI_MailCheck", "LobbyMenu", "Character=SpawnPool", "Weapon=SpawnPool", "Effect=SpawnPool", "UI Root=UIRoot",
 			"UI Camera=Camera+UICamera", "HUDRoot"],
 		// The fight and its UI: their Update reads the hero and the stream, which live here.

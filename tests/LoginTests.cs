@@ -181,20 +181,27 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void NoticeThenAttendanceBoardOnceADay()
 	{
-		GameServer.Notice = "Double gold this weekend!";
 		string user = NewUser();
-		InLobby(user, a => a.lastAttend = DateTime.Today.AddDays(-1));   // the second day of attendance
-		var bg = UIMainLobbyBG.Instance;
+		var a = InLobby(user, x => x.lastAttend = DateTime.Today.AddDays(-1));   // the second day of attendance, no notice
 		var board = UIManager.Instance.m_AttendCheck;
-		Assert.True(bg.m_PanelNotice.activeSelf && !board.gameObject.activeSelf);
-		Assert.Contains("label m_LabelNotice: Double gold this weekend!", Screen);
-
-		Run("click UIMainLobbyBG.OnclickHideNotice");
 		Assert.True(board.gameObject.activeSelf);
 		Assert.Equal("5 days", board.m_LabelRemainDay.text);   // 7 rows
 		var stamps = board.m_Slots.Select(s => s.m_StampAnimator.gameObject.activeSelf);
 		Assert.Equal(new[] { true, true, false, false, false, false, false }, stamps);   // done, today's, not yet
 		Assert.Equal("500", board.m_Slots[0].m_LabelValue.text);
+
+		// The next day, with a notice: the board once the notice is closed.
+		GameServer.Notice = "Double gold this weekend!";
+		a.lastAttend = DateTime.Today.AddDays(-1);
+		Boot(user);
+		Host.Run(3f);
+		var bg = UIMainLobbyBG.Instance;
+		board = UIManager.Instance.m_AttendCheck;
+		Assert.True(bg.m_PanelNotice.activeSelf && !board.gameObject.activeSelf);
+		Assert.Contains("label m_LabelNotice: Double gold this weekend!", Screen);
+		Run("click UIMainLobbyBG.OnclickHideNotice");
+		Assert.True(board.gameObject.activeSelf);
+		Assert.Equal("4 days", board.m_LabelRemainDay.text);
 
 		// The same day again: the notice (the back key closes it), then no board.
 		Boot(user);

@@ -307,6 +307,15 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void NetworkErrorOffersRetryWhichResendsTheRequest()
 	{
+		// A first start with no network: the version check's error reads its text (the bundled table).
+		Host.Reset();
+		Program.FreshRun();
+		Environment.SetEnvironmentVariable("WWW_HOST", DeadHost());
+		Scenes.Register();
+		Host.LoadScene(Scenes.Boot);
+		Commands.Settle();
+		Assert.Matches("label m_LabelMessage: Network error: .+\\. Retry\\?", Screen);
+
 		var a = InLobby(NewUser());
 		string up = Environment.GetEnvironmentVariable("WWW_HOST"), name = NewUser();
 		Environment.SetEnvironmentVariable("WWW_HOST", DeadHost());

@@ -1,6 +1,7 @@
 // Stand-in for NGUI 3.x Localization and UILocalize. LoadCSV reads NGUI's CSV format: a header row
 // "KEY,English,Korean,…" naming the languages, then one row a key with one value per language (quoted fields may
-// hold commas, doubled quotes and line breaks; a literal \n in a value becomes a line break).
+// hold commas, doubled quotes and line breaks; a literal \n in a value becomes a line break). As in NGUI, the first
+// Get before any table is loaded loads the bundled one, the TextAsset Resources/Localization.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -11,6 +12,10 @@ public static class Localization
 	static Dictionary<string, string[]> mDictionary = new Dictionary<string, string[]>();
 	static string[] mLanguages = new string[0];
 	static string mLanguage;
+	static bool mLoaded;
+
+	/// <summary>A new process: no table, no language (Host.Reset).</summary>
+	internal static void Reset() { mDictionary.Clear(); mLanguages = new string[0]; mLanguage = null; mLoaded = false; }
 
 	/// <summary>Setting it (even to the same value) selects that column and updates every active UILocalize.</summary>
 	public static string language
@@ -29,6 +34,7 @@ public static class Localization
 		var rows = ReadCSV(Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'));
 		if (rows.Count == 0 || rows[0].Count < 2) return false;
 		if (!merge) mDictionary.Clear();
+		mLoaded = true;
 		mLanguages = rows[0].GetRange(1, rows[0].Count - 1).ToArray();
 		for (int i = 1; i < rows.Count; i++)
 			if (rows[i].Count >= 2 && rows[i][0] != "")
@@ -39,6 +45,7 @@ public static class Localization
 	/// <summary>The key's value in the current language (the first language's when that is empty or missing); the key itself when unknown.</summary>
 	public static string Get(string key)
 	{
+		if (!mLoaded && Resources.Load("Localization", typeof(TextAsset)) is TextAsset bundled) LoadCSV(bundled.bytes);
 		if (key == null || !mDictionary.TryGetValue(key, out var vals) || vals.Length == 0) return key;
 		int i = Array.IndexOf(mLanguages, language);
 		return i >= 0 && i < vals.Length && vals[i] != "" ? vals[i] : vals[0];

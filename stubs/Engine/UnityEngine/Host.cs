@@ -94,7 +94,7 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - 1e-4f; t += FrameTime) Frame();
 		}
 
-		/// <summary>Destroys everything (DontDestroyOnLoad objects too), clears pending loads, time, timeScale and PlayerPrefs in memory. Registered scenes stay.</summary>
+		/// <summary>Destroys everything (DontDestroyOnLoad objects too), clears pending loads, time, timeScale, PlayerPrefs in memory and NGUI's text table. Registered scenes stay.</summary>
 		public static void Reset()
 		{
 			foreach (var go in s_Objects.ToArray()) if (go.transform.m_Parent == null && !go.m_Destroyed) DestroyNow(go);
@@ -106,6 +106,7 @@ namespace UnityEngine
 			s_LevelName = "";
 			Time.s_Time = Time.s_RealTime = 0; Time.s_FrameCount = 0; Time.timeScale = 1;
 			PlayerPrefs.Clear();
+			Localization.Reset();
 			Random.seed = 3;   // a run after Reset repeats itself
 		}
 

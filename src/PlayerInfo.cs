@@ -115,7 +115,8 @@ public class PlayerInfo : MonoBehaviour
 	public bool m_bGPGLogin, m_bIsLogined;
 	public string m_Nickname = "";
 	public string m_ApplicationOpenURL;
-	public bool guestLogin { get { return HttpNetwork.offlineMode; } set { HttpNetwork.offlineMode = value; } }
+	// Leaving guest mode (the splash after a guest's run) ends the guest's log-in.
+	public bool guestLogin { get { return HttpNetwork.offlineMode; } set { if (!value && HttpNetwork.offlineMode) m_bIsLogined = false; HttpNetwork.offlineMode = value; } }
 
 	// ==================== counters
 	public int m_Level = 1, m_Exp, m_Money, m_Cash, m_Stamina, m_StaminaMax;

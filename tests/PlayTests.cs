@@ -347,4 +347,22 @@ public class PlayTests
 		Assert.False(Game.m_IsGameStart);
 		Assert.Equal(0, a.stamina);
 	}
+
+	[Fact]
+	public void AGuestsRunEndsAtTheLogInPanelWhereAnotherRunOrALogInWorks()
+	{
+		GameRun.Launch(null);   // no Google account: the log-in panel
+		for (int run = 0; run < 2; run++)
+		{
+			Run("click UILogin.GuestLogin");
+			Assert.True(Until(() => Game != null && Game.m_IsGameStart, 60));
+			Assert.True(Until(() => Application.loadedLevelName == "SplashScene01" && UILogin.Instance.m_PanelLogin.activeSelf, 120));   // no taps: the hero dies
+			Host.Run(2f);
+			Assert.True(Application.loadedLevelName == "SplashScene01" && UILogin.Instance.m_PanelLogin.activeSelf);
+		}
+		string id = "guest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		Run($"set UILogin.m_JoinID {id}", "set UILogin.m_JoinPW pw", "set UILogin.m_JoinConfirmPW pw", "click UILogin.Join");
+		Assert.True(Until(() => UI != null && UI.m_SceneLoad, 30));
+		Assert.Equal((GameServer.FindAccount(id).id, id), (PlayerInfo.Instance.m_PlayerID, PlayerInfo.Instance.m_LoginID));
+	}
 }

@@ -99,6 +99,33 @@ public class LoginTests : IDisposable
 	}
 
 	[Fact]
+	public void TheStartRunAgainLogsTheSamePlayerStraightInWithWhatTheFirstRunLeft()
+	{
+		string prefs = Path.GetTempFileName(), server = Path.GetTempFileName();
+		File.Delete(server);   // no server state yet: seeded
+		string Start(string lines)   // a new process: the server stand-in reads its file
+		{
+			GameServer.Stop();
+			Host.Reset();
+			var (input, output, o) = (Console.In, Console.Out, new StringWriter());
+			Console.SetIn(new StringReader(lines));
+			Console.SetOut(o);
+			try { Program.Main(new[] { "--prefs", prefs, "--server", server }); }
+			finally { Console.SetIn(input); Console.SetOut(output); }
+			return o.ToString();
+		}
+		try
+		{
+			Environment.SetEnvironmentVariable("PLAY_GAMES_USER", NewUser());
+			Start("wait 2\nclick LobbyMenu.Open UINickName\nset UINickName.m_Nick Neo\nclick UINickName.OnClickNickName\nquit\n");
+			string second = Start("wait 2\nscreen\nquit\n");
+			Assert.Contains("label m_LabelNickName: Neo", second);
+			Assert.Contains("label m_MoneyLabel: " + Me.m_Money, second);
+		}
+		finally { GameServer.Stop(); File.Delete(prefs); File.Delete(server); }
+	}
+
+	[Fact]
 	public void VersionCheckAsksForAnUpdateOrWaitsOutMaintenance()
 	{
 		GameServer.Version = ServerManager.version + 1;

@@ -22,9 +22,10 @@ public static partial class GameServer
 	/// <summary>Dice of enchanting, draws and reward boxes; a test may replace it with a seeded one.</summary>
 	public static Random Rng = new Random();
 
-	/// <summary>Listens on 127.0.0.1 (port: the argument, else GAME_SERVER_PORT, else a free one) with freshly seeded
-	/// state, and returns the port. While running, a second call only returns the port.</summary>
-	public static int Start(int port = 0)
+	/// <summary>Listens on 127.0.0.1 (port: the argument, else GAME_SERVER_PORT, else a free one) with the state kept in
+	/// stateFile (none, or no such file yet: freshly seeded), and returns the port. While running, a second call only
+	/// returns the port.</summary>
+	public static int Start(int port = 0, string stateFile = null)
 	{
 		lock (s_Lock)
 		{
@@ -42,7 +43,8 @@ public static partial class GameServer
 			s_Key = (string)typeof(HttpNetwork).GetField("SerializeKey", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			s_IV = (string)typeof(HttpNetwork).GetField("SerializeIV", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 			LoadTables();
-			Seed();
+			s_StateFile = stateFile;
+			LoadState();
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -93,7 +95,7 @@ public static partial class GameServer
 				JsonData q = JsonMapper.ToObject(text.Substring(0, text.LastIndexOf('}') + 1));
 				string name = req.Url.Segments[req.Url.Segments.Length - 1];
 				HttpNetwork.Packet p;
-				lock (s_Lock) p = Handle(name, q);
+				lock (s_Lock) { p = Handle(name, q); SaveState(); }
 				body = Encoding.UTF8.GetBytes(AES.EncryptRJ256(s_Key, s_IV, ToJson(p)));
 			}
 		}

@@ -365,4 +365,20 @@ public class PlayTests
 		Assert.True(Until(() => UI != null && UI.m_SceneLoad, 30));
 		Assert.Equal((GameServer.FindAccount(id).id, id), (PlayerInfo.Instance.m_PlayerID, PlayerInfo.Instance.m_LoginID));
 	}
+
+	[Fact]
+	public void AfterALogOutAndLogInTheStageStillHasEnemies()
+	{
+		Player(5);
+		StartStage(0);
+		Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20));
+		Run("key Escape", "click UIManager.Quit_Game", "click UIManager.LogOut", "click UI_Popup.OnClickOk");
+		Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 30));   // signed in again
+		Host.Run(1f);
+		var (output, log) = (Console.Out, new System.IO.StringWriter());
+		Console.SetOut(log);
+		try { StartStage(0); Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20)); }
+		finally { Console.SetOut(output); }
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }

@@ -18,6 +18,7 @@ namespace PathologicalGames
 	public class SpawnPool : MonoBehaviour
 	{
 		public string poolName = "";
+		bool m_DontDestroyOnLoad;
 		readonly Dictionary<Transform, Transform> m_PrefabOf = new Dictionary<Transform, Transform>();
 		readonly HashSet<Transform> m_Spawned = new HashSet<Transform>();
 
@@ -25,6 +26,13 @@ namespace PathologicalGames
 		{
 			if (poolName == "") poolName = name.Replace("Pool", "").Replace("(Clone)", "");
 			PoolManager.Pools[poolName] = this;
+		}
+
+		/// <summary>True keeps the pool and its instances over scene loads (DontDestroyOnLoad).</summary>
+		public bool dontDestroyOnLoad
+		{
+			get => m_DontDestroyOnLoad;
+			set { m_DontDestroyOnLoad = value; if (value) DontDestroyOnLoad(gameObject); }
 		}
 
 		void OnDestroy()

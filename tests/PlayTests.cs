@@ -171,7 +171,7 @@ public class PlayTests
 		Assert.True(Fight(() => UI.m_UIResult.activeSelf));
 		Run("wait 1");
 		Assert.Matches("m_Victory_F: (VICTORY|PERFECT)", Screen);
-		Assert.Equal((true, 3, 2, RewardManager.Instance.RewardScore), (Game.GameWin, a.stages[1].count, a.stages[1].grade, a.score));   // the 3rd clear: grade 2
+		Assert.Equal((true, 3, 2, 0), (Game.GameWin, a.stages[1].count, a.stages[1].grade, a.score));   // the 3rd clear: grade 2; the league counts survival only
 		var result = UIPanel_ResultControl.Instance.m_GameResultPacket;
 		Run("click UIPanel_RewardBox.OpenPreasentDraw2");
 		var box = UIPanel_ResultControl.Instance.m_Selecttreasure.GetComponent<UIPanel_RewardBox>().m_Item2;
@@ -380,5 +380,28 @@ public class PlayTests
 		try { StartStage(0); Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20)); }
 		finally { Console.SetOut(output); }
 		Assert.DoesNotContain("Exception", log.ToString());
+	}
+
+	[Fact]
+	public void ANewPlayerOpeningSurvivalGetsTheSurvivalLessonThroughToItsEnd()
+	{
+		Player(5, a => a.tutorial = 2);   // past the stage lessons (first fight, stance)
+		var t = TutorialUICustom.Instance;
+		void Reads(string key) { Assert.True(Until(() => t.m_Tutorial_Char.activeSelf && !t.m_TextAniScript.IsLabelAni, 5)); Assert.Contains("m_Tutorial_Label: " + Locale.Get(key), Screen); }
+		bool Hooked(string name) => Host.Objects.Any(o => o.name == name && o.GetComponent<TutorialButtonClick>() != null);
+		Run("click UIManager.SetStoreType_Survival", "click LobbyMenu.Open UIRanking");
+		Assert.True(t.m_bSuvival);
+		Reads("~Tutorial_desc_29");
+		while (!Hooked("m_Tutorial_SuvivalFriendStart_Btn")) Run("click TutorialUICustom.ClickText");   // reads on, taps the highlighted button
+		Run("click UIFriendSelect.UI_GameStart3", "click TutorialUICustom.ClickText");   // the highlighted start
+		Assert.True(Until(() => Game.m_IsGameStart));
+		Reads("~Tutorial_desc_31");
+		Run("click TutorialUICustom.ClickText", "click TutorialUICustom.ClickText");
+		Assert.True(Until(() => UI.m_PopupRevival.gameObject.activeSelf, 120));   // no taps: the hero dies
+		Run("click UI_Popup.OnClickCancel");
+		Assert.True(Until(() => UI.m_UIResult.activeSelf, 10));
+		Run("click UIPanel_RewardBox.OpenPreasentDraw1", "click UIPanel_ResultControl.RewardBoxResultOK", "wait 3", "click UIPanel_Result.Result_OK");
+		for (int i = 0; i < 5 && t.m_bSuvival; i++) Run("wait 2", "click TutorialUICustom.ClickText");   // back in the lobby: the last words
+		Assert.Equal((TutorialUICustom.eTutorialStep.TutorialEnd, false, true), (t.m_TutorialStep, t.m_bSuvival, PlayerInfo.Instance.m_Tutorial_Suvival));
 	}
 }

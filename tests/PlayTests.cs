@@ -331,6 +331,8 @@ public class PlayTests
 		Assert.True(Fight(() => t.m_bBrawler || UI.m_UIResult.activeSelf, 60, u => !(u is Enemy e && e.IsBrawler)));
 		Assert.True(t.m_bBrawler && StreamManager.Instance.m_bStreamStop);   // the brawler came in: the lesson holds the stream
 		Tap(Game.GetTagetEnemy(R) is Enemy { IsBrawler: true } ? R : L);   // the tap on the brawler reads on
+		Assert.True(Until(() => !t.m_TextAniScript.IsLabelAni, 5));
+		Assert.Contains("m_Tutorial_Label: This is a brawler: it takes many hits.", Screen);   // the lesson's text says what it shows
 		while (t.m_bBrawler) Run("click TutorialUICustom.ClickText");
 		Assert.False(StreamManager.Instance.m_bStreamStop);
 		Assert.True(Fight(() => UI.m_UIResult.activeSelf) && Game.GameWin);

@@ -406,4 +406,44 @@ public class PlayTests
 		for (int i = 0; i < 5 && t.m_bSuvival; i++) Run("wait 2", "click TutorialUICustom.ClickText");   // back in the lobby: the last words
 		Assert.Equal((TutorialUICustom.eTutorialStep.TutorialEnd, false, true), (t.m_TutorialStep, t.m_bSuvival, PlayerInfo.Instance.m_Tutorial_Suvival));
 	}
+
+	[Fact]
+	public void ANewPlayerFollowingTheArtifactLessonEndsWithTheStartArtifactEquipped()
+	{
+		var a = Player(5, x => x.tutorial = 2);   // past the stage lessons
+		var t = TutorialUICustom.Instance;
+		bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
+		bool InLesson() => (bool)typeof(TutorialUICustom).GetField("m_bArtifact", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(t);
+		Run("click UIManager.UISet_ArtifactStore");
+		for (int k = 0; k < 20 && InLesson(); k++)
+		{
+			// A tap on the highlighted button does its own job and moves the lesson on (its TutorialButtonClick).
+			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
+			else if (Hooked(t.m_InventoryArtifact.GetTut_Obj())) Run("click UI_ShopItem_SelectAritifact#0.Open_Control_Panel");
+			else if (Hooked(t.m_Tutorial_BtnEquip)) Run("click UIItemInfo.OnClickEquip");
+			else if (Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
+			Run("click TutorialUICustom.ClickText");
+		}
+		Assert.False(InLesson());
+		Assert.Equal(a.items.Single(i => i.itemOriginalID == Config.Instance.startArtifact.ToString()).itemID, Assert.Single(a.artifacts));
+	}
+
+	[Fact]
+	public void TheStanceLessonEnchantsTheStanceAndClosesItsInfoPopup()
+	{
+		var a = Player(5, x => x.tutorial = 1);   // past the first fight: the lesson starts in the lobby
+		var t = TutorialUICustom.Instance;
+		bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
+		while (!Hooked(UI_FistStore.Instance?.ExitBtn))   // until the lesson points at the stance shop's exit
+		{
+			// A tap on the highlighted button does its own job and moves the lesson on (its TutorialButtonClick).
+			if (Hooked(t.m_Tutorial_Stance_Obj[0])) Run("click LobbyMenu.Open UI_FistStore");
+			else if (Hooked(t.m_Tutorial_TempBtn)) Run("click UIStance#0.OpenStanceInfo");
+			else if (Hooked(t.m_Tutorial_UIItemInfo_Btn)) Run("click UIItemInfo.OnClickEnchant");
+			else if (Hooked(t.m_Tutorial_EntOK_Btn) || Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
+			Run("click TutorialUICustom.ClickText");
+		}
+		Assert.False(UIManager.PopupItemInfo.gameObject.activeSelf);   // the stance info popup closed
+		Assert.Equal(2, a.items.Single(i => i.itemID == a.stance).level);
+	}
 }

@@ -143,7 +143,7 @@ public class ShopTests : IDisposable
 	public void ArtifactsAreDrawnEquippedOneHatOnlySoldAndTheBagAndSlotsGrow()
 	{
 		GameServer.Rng = new System.Random(56);   // draws: Straw Hat, Lucky Coin, Straw Hat
-		var a = Lobby(x => { x.money = 2000; x.cash = 60; x.lotteryCoupon = 1; x.artifactInvenMax = 3; x.artifactSlot = 2; });
+		var a = Lobby(x => { x.money = 2000; x.cash = 60; x.lotteryCoupon = 1; x.artifactInvenMax = 3; x.artifactSlot = 2; x.items.RemoveAll(i => i.itemOriginalID == "200"); });   // no start artifact
 		Do("click UIManager.UISet_ArtifactStore", "click UI_SkillStore.OpenItemBuy");
 		Sees("m_NormalItemPrice: 1", "m_RareItemPrice: 30");   // the coupon goes before silver
 		Do("click UI_ShopItem_Buy.NomalBuyItem");

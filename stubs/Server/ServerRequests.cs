@@ -92,6 +92,7 @@ public static partial class GameServer
 		var a = NewAccount(id, pw, "", s_Items.First(i => i.itemType == "Stance").index);
 		a.money = 1000;
 		a.cash = 10;
+		if (s_Config.startArtifact != 0) AddItem(a, s_Config.startArtifact.ToString());   // the artifact a new player starts with
 		// A friend, a friend request and two gifts, so that the social screens have rows from the start.
 		a.friends.Add(1);
 		s_Accounts[1].friends.Add(a.id);

@@ -174,6 +174,9 @@ public class SocialTests
 		Assert.Equal((2, 0), (account.leagueGrade, account.score));
 		screen = Run("click UIRanking.OnClassChange");
 		Assert.Contains("m_LabelLastLeague: Bronze\n  label m_LabelCurLeague: Silver", screen);
+		screen = Run("click LobbyMenu.Open UI_Mission", "set UI_Mission.m_ToggleAchieve true", "wait 1");
+		Assert.Contains("m_Mission_Desc: [Climber] / Climb 2 leagues.\n  label m_Mission_CountMax: 1/2", screen);   // one class climbed of two
+		Run("click LobbyMenu.Close UI_Mission");
 
 		// Shown once: the next list has no result and, the rank being the same, no rank change.
 		result.gameObject.SetActive(false);

@@ -56,6 +56,9 @@ public class PlayTests
 	static Action s_Frame;   // a look at every frame of a fight
 	static void Frames(float seconds) { for (float t = 0; t < seconds - 1e-4f; t += Host.FrameTime) { Host.Frame(); s_Frame?.Invoke(); } }
 
+	// The lesson points at that button: a tap on it does its own job and moves the lesson on.
+	static bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
+
 	// The hero takes a tap as an attack: no slow motion, special or push-back running.
 	static bool Idle => Time.timeScale == 1f && !Me.m_IsFatalityActive && !Me.m_IsDelayedStrikeActive && !Game.IsEnemyRunaway && !Me.IsDeath
 		&& !StreamManager.Instance.GetStreamAttackDelay();
@@ -390,11 +393,10 @@ public class PlayTests
 		Player(5, a => a.tutorial = 2);   // past the stage lessons (first fight, stance)
 		var t = TutorialUICustom.Instance;
 		void Reads(string key) { Assert.True(Until(() => t.m_Tutorial_Char.activeSelf && !t.m_TextAniScript.IsLabelAni, 5)); Assert.Contains("m_Tutorial_Label: " + Locale.Get(key), Screen); }
-		bool Hooked(string name) => Host.Objects.Any(o => o.name == name && o.GetComponent<TutorialButtonClick>() != null);
 		Run("click UIManager.SetStoreType_Survival", "click LobbyMenu.Open UIRanking");
 		Assert.True(t.m_bSuvival);
 		Reads("~Tutorial_desc_29");
-		while (!Hooked("m_Tutorial_SuvivalFriendStart_Btn")) Run("click TutorialUICustom.ClickText");   // reads on, taps the highlighted button
+		for (int k = 0; k < 10 && !Hooked(t.m_Tutorial_SuvivalFriendStart_Btn); k++) Run("click TutorialUICustom.ClickText");   // reads on, taps the highlighted button
 		Run("click UIFriendSelect.UI_GameStart3", "click TutorialUICustom.ClickText");   // the highlighted start
 		Assert.True(Until(() => Game.m_IsGameStart));
 		Reads("~Tutorial_desc_31");
@@ -412,12 +414,10 @@ public class PlayTests
 	{
 		var a = Player(5, x => x.tutorial = 2);   // past the stage lessons
 		var t = TutorialUICustom.Instance;
-		bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
 		bool InLesson() => (bool)typeof(TutorialUICustom).GetField("m_bArtifact", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(t);
 		Run("click UIManager.UISet_ArtifactStore");
 		for (int k = 0; k < 20 && InLesson(); k++)
 		{
-			// A tap on the highlighted button does its own job and moves the lesson on (its TutorialButtonClick).
 			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
 			else if (Hooked(t.m_InventoryArtifact.GetTut_Obj())) Run("click UI_ShopItem_SelectAritifact#0.Open_Control_Panel");
 			else if (Hooked(t.m_Tutorial_BtnEquip)) Run("click UIItemInfo.OnClickEquip");
@@ -433,10 +433,8 @@ public class PlayTests
 	{
 		var a = Player(5, x => x.tutorial = 1);   // past the first fight: the lesson starts in the lobby
 		var t = TutorialUICustom.Instance;
-		bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
-		while (!Hooked(UI_FistStore.Instance?.ExitBtn))   // until the lesson points at the stance shop's exit
+		for (int k = 0; k < 20 && !Hooked(UI_FistStore.Instance?.ExitBtn); k++)   // until the lesson points at the stance shop's exit
 		{
-			// A tap on the highlighted button does its own job and moves the lesson on (its TutorialButtonClick).
 			if (Hooked(t.m_Tutorial_Stance_Obj[0])) Run("click LobbyMenu.Open UI_FistStore");
 			else if (Hooked(t.m_Tutorial_TempBtn)) Run("click UIStance#0.OpenStanceInfo");
 			else if (Hooked(t.m_Tutorial_UIItemInfo_Btn)) Run("click UIItemInfo.OnClickEnchant");

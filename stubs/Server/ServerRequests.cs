@@ -455,9 +455,10 @@ public static partial class GameServer
 		if (friendID != 0) a.plays[friendID] = DateTime.Now;
 	}
 
-	// The best survival score is the league score. The game's own money and exp, plus for a stage its row's rewardValue1 money and rewardValue2 exp (halved on a
-	// loss); a reward box from "Reward_Stage" for a stage win or any survival game; for a stage win the grade (stars)
-	// is the number of gradeRewardNCount that the success count reaches, and each newly reached grade gives its reward.
+	// The best survival score is the league score. The game's own money and exp, plus for a stage its row's
+	// rewardValue1 money and rewardValue2 exp (halved on a loss); a reward box from "Reward_Stage" for a stage win or
+	// any survival game; for a stage win the grade (stars) is the number of gradeRewardNCount that the success count
+	// reaches, and each newly reached grade gives its reward.
 	static HttpNetwork.Packet GameResult(Account a, bool survival, int stage, bool win, int score, int money, int exp)
 	{
 		if (!survival && (stage < 0 || stage >= s_Stages.Length)) throw new Err(BadRequest);

@@ -15,13 +15,13 @@ public static class Scenes
 	// object named A carrying A and B; "N=A+B" names it N; "/M=C" adds a child. Components that the build lacks are left out.
 	static readonly Dictionary<string, string[]> s_Roots = new()
 	{
-		// The pools outlive scene loads (CharacterPool keeps their instances in a static queue).
-		[Boot] = ["CheckOS", "Character=SpawnPool", "Weapon=SpawnPool", "Effect=SpawnPool"],
+		// The Character pool outlives scene loads (CharacterPool keeps its instances in a static queue).
+		[Boot] = ["CheckOS", "Character=SpawnPool"],
 		["Prev"] = ["ToSplash"],
 		["SplashScene01"] = ["ServerManager", "UILogin", "LocalizeInitializer", "BGMManager"],
 		["GameScene01_test1"] = ["GameManager", "UIAtlasManager", "UIManager", "TutorialUICustom", "UIMainLobbyBG", "UI_OPMainLobby_Character/01_Anchor_Center=",
 			"SkillManager", "RewardManager", "SoundManager", "PresentManager", "StoreItemManager", "UI_Mission_Notice",
-			"UI_MailCheck", "LobbyMenu", "UI Root=UIRoot",
+			"UI_MailCheck", "LobbyMenu", "Weapon=SpawnPool", "Effect=SpawnPool", "UI Root=UIRoot",
 			"UI Camera=Camera+UICamera", "HUDRoot"],
 		// The fight and its UI: their Update reads the hero and the stream, which live here.
 		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "EffectManager", "BackgroundManager", "BonusManager",
@@ -68,8 +68,8 @@ public static class Scenes
 		["Hero.temp_AssaultTaget"] = "null", ["TutorialUICustom.m_Tutorial_TempBtn"] = "null", ["UIManager.m_InGame_HUD"] = "null",
 	};
 
-	// Inspector values of the stand-ins' components: "Type.property" → value.
-	static readonly Dictionary<string, object> s_Values = new() { ["SpawnPool.dontDestroyOnLoad"] = true };
+	// Inspector values of the stand-ins' components: "Object.property" → value (on the root object of that name).
+	static readonly Dictionary<string, object> s_Values = new() { ["Character.dontDestroyOnLoad"] = true };
 
 	// Components that go on the same object as the one named.
 	static readonly Dictionary<string, string> s_With = new()
@@ -157,7 +157,7 @@ public static class Scenes
 			.Select(r => Make(r.Split('+', '/')[0], r, null, false, true, 0, false)).ToList();
 		foreach (var go in made) foreach (var c in go.GetComponents<Component>()) Wire(c, false, 0);
 		foreach (var go in made) foreach (var c in go.GetComponents<Component>()) foreach (var (key, value) in s_Values)
-			if (key.StartsWith(c.GetType().Name + ".")) c.GetType().GetProperty(key.Split('.')[1]).SetValue(c, value);
+			if (key.StartsWith(go.name + ".")) c.GetType().GetProperty(key.Split('.')[1])?.SetValue(c, value);
 		foreach (var go in made) if (go.name == "Main Camera") go.tag = "MainCamera";
 	}
 

@@ -105,7 +105,7 @@ public class CustomNetwork : HttpNetwork
 
 	public class MESSAGELIST : USERINFO { public MessageInfo[] messages = new MessageInfo[0]; }
 
-	public class TUTORIAL : USERINFO { public int tutorial; }
+	public class TUTORIAL : ITEM { public int tutorial; } // item: what the step gave, if any
 
 	public class GATCHA : USERINFO
 	{

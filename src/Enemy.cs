@@ -85,7 +85,7 @@ public class Enemy : Character
 	{
 		Command = string.Empty;
 		for (int i = 1; i < m_Life; i++)
-			Command += Util.CheckProbability(50f) ? 'D' : 'A';
+			Command += Util.CheckProbability(50f) || TutorialUICustom.Instance.m_InGameActive ? 'D' : 'A';	// the lesson's enemy always jumps
 	}
 
 	public bool CheckContainCommand(char c) { return Command.IndexOf(c) >= 0; }

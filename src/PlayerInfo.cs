@@ -435,7 +435,7 @@ public class PlayerInfo : MonoBehaviour
 		}));
 	}
 
-	public void Tutorial(int step, OnResult cb) { Net.Tutorial(step, Done(cb)); }
+	public void Tutorial(int step, OnResult cb) { Net.Tutorial(step, Done(cb, AddItem)); }
 
 	public void BuyArtifact(int grade, OnResult cb)
 	{

@@ -250,6 +250,8 @@ public class StreamManager : MonoBehaviour
         {
             if (BossManager.IsActive)
                 iLife = Config.m_CurInfo.colourMaxLifeCount;
+            else if (TutorialUICustom.Instance.m_InGameActive)
+                iLife = 2; // the lesson's enemy: the right tap, its jump, the left tap
             else
                 iLife = Random.Range(2, Config.m_CurInfo.colourMaxLifeCount+1);
 

@@ -59,6 +59,23 @@ public class PlayTests
 	// The lesson points at that button: a tap on it does its own job and moves the lesson on.
 	static bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
 
+	// A lesson that is still running (TutorialUICustom's private m_bStance, m_bMystique, m_bArtifact).
+	static bool InLesson(string flag) => (bool)typeof(TutorialUICustom).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialUICustom.Instance);
+
+	// Follows the stance lesson from the lobby until it points at the stance shop's exit.
+	static void FollowStanceLesson()
+	{
+		var t = TutorialUICustom.Instance;
+		for (int k = 0; k < 20 && !Hooked(UI_FistStore.Instance?.ExitBtn); k++)
+		{
+			if (Hooked(t.m_Tutorial_Stance_Obj[0])) Run("click LobbyMenu.Open UI_FistStore");
+			else if (Hooked(t.m_Tutorial_TempBtn)) Run("click UIStance#0.OpenStanceInfo");
+			else if (Hooked(t.m_Tutorial_UIItemInfo_Btn)) Run("click UIItemInfo.OnClickEnchant");
+			else if (Hooked(t.m_Tutorial_EntOK_Btn) || Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
+			Run("click TutorialUICustom.ClickText");
+		}
+	}
+
 	// The hero takes a tap as an attack: no slow motion, special or push-back running.
 	static bool Idle => Time.timeScale == 1f && !Me.m_IsFatalityActive && !Me.m_IsDelayedStrikeActive && !Game.IsEnemyRunaway && !Me.IsDeath
 		&& !StreamManager.Instance.GetStreamAttackDelay();
@@ -293,9 +310,10 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void ANewPlayerLearnsToFightStepByStepAndGetsTheTutorialReward()
+	public void ANewPlayerLearnsToFightStepByStepGetsTheTutorialRewardAndEquipsTheRewardMystiqueInItsLesson()
 	{
-		Launch("play" + Guid.NewGuid().ToString("N").Substring(0, 8));
+		string user = "play" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		Launch(user);
 		var t = TutorialUICustom.Instance;
 		Assert.True(Until(() => Game.m_IsGameStart && t.m_InGameActive && !t.m_TextAniScript.IsLabelAni));
 		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_1"), Screen);
@@ -307,13 +325,19 @@ public class PlayTests
 		Run("click TutorialUICustom.ClickText");
 		Assert.Equal((step + 1, false), ((int)field.GetValue(t), t.m_TextAniScript.IsLabelAni));
 		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_2"), Screen);
+		var lessonEnemy = typeof(TutorialUICustom).GetField("enemy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		bool? behind = null;   // where the coloured enemy is when the lesson says it jumped behind
 		for (int i = 0; i < 200 && t.m_InGameActive; i++)
 		{
+			string next = field.GetValue(t).ToString();   // the lesson step that the next click runs
+			if (next == "EnemyColour1") UnityEngine.Random.seed = 3;   // draws;   // draws by which an enemy left to chance stays put
+			if (next == "EnemyColour8") behind ??= ((Enemy)lessonEnemy.GetValue(t)).Position.x < Me.Position.x;
 			if (t.m_Tutorial_Char.activeSelf) Run("click TutorialUICustom.ClickText");   // reads on
 			else if (Game.IsRedOn || Game.IsBlueOn) { Tap(Game.IsRedOn ? R : L); Run("click TutorialUICustom.ClickText"); }   // does as shown
 			else Host.Run(0.2f);
 		}
 		Assert.False(t.m_InGameActive);
+		Assert.True(behind == true && ((Enemy)lessonEnemy.GetValue(t)).IsDeath);   // jumped left after the right tap; the left tap ended it
 		Assert.True(Fight(() => UI.m_UIResult.activeSelf));
 		Run("wait 1", "click UIPanel_RewardBox.OpenPreasentDraw3", "click UIPanel_ResultControl.RewardBoxResultOK");
 		if (UI.m_UIResult.GetComponentInChildren<UIPanel_ResultControl>().m_ClearLevelReward.activeSelf) Run("click UIPanel_ResultControl.LevelRewardResultOK");
@@ -323,6 +347,19 @@ public class PlayTests
 		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_15"), Screen);
 		Run("click TutorialUICustom.ClickText");
 		Assert.Equal((1, money + Config.Instance.tutorial1GoldReward, true), (PlayerInfo.Instance.m_TutorialState, PlayerInfo.Instance.m_Money, t.m_Tutorial_Reward.activeSelf));
+		FollowStanceLesson();   // the same run goes on: the stance lesson, then the mystique lesson
+		Run("click LobbyMenu.Close UI_FistStore");
+		for (int k = 0; k < 20 && InLesson("m_bStance"); k++) Run("click TutorialUICustom.ClickText");
+		Run("click UIManager.StoreBack", "click UIManager.UISet_MystiqueStore");
+		for (int k = 0; k < 20 && InLesson("m_bMystique"); k++)
+		{
+			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
+			else if (Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
+			else if (Hooked(t.m_Tutorial_TempBtn)) Run("click UISlotMystique#0.OnClickEquip");   // the reward's row
+			Run("click TutorialUICustom.ClickText");
+		}
+		var a = GameServer.FindAccount(user);
+		Assert.Equal(a.items.Single(i => i.itemOriginalID == Config.Instance.tutorial1ItemReward.ToString()).itemID, Assert.Single(a.mystiques));
 	}
 
 	[Fact]
@@ -376,13 +413,17 @@ public class PlayTests
 	{
 		Player(5);
 		StartStage(0);
-		Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20));
-		Run("key Escape", "click UIManager.Quit_Game", "click UIManager.LogOut", "click UI_Popup.OnClickOk");
-		Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 30));   // signed in again
-		Host.Run(1f);
+		Assert.True(Fight(() => Game.KillCount >= 2, 30));   // coins dropped, some not yet picked up
 		var (output, log) = (Console.Out, new System.IO.StringWriter());
 		Console.SetOut(log);
-		try { StartStage(0); Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20)); }
+		try
+		{
+			Run("key Escape", "click UIManager.Quit_Game", "click UIManager.LogOut", "click UI_Popup.OnClickOk");
+			Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 30));   // signed in again
+			Host.Run(1f);
+			StartStage(0);
+			Assert.True(Until(() => StreamManager.Instance.GetEnemyList().Count > 0, 20));
+		}
 		finally { Console.SetOut(output); }
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
@@ -414,9 +455,8 @@ public class PlayTests
 	{
 		var a = Player(5, x => x.tutorial = 2);   // past the stage lessons
 		var t = TutorialUICustom.Instance;
-		bool InLesson() => (bool)typeof(TutorialUICustom).GetField("m_bArtifact", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(t);
 		Run("click UIManager.UISet_ArtifactStore");
-		for (int k = 0; k < 20 && InLesson(); k++)
+		for (int k = 0; k < 20 && InLesson("m_bArtifact"); k++)
 		{
 			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
 			else if (Hooked(t.m_InventoryArtifact.GetTut_Obj())) Run("click UI_ShopItem_SelectAritifact#0.Open_Control_Panel");
@@ -424,7 +464,7 @@ public class PlayTests
 			else if (Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
 			Run("click TutorialUICustom.ClickText");
 		}
-		Assert.False(InLesson());
+		Assert.False(InLesson("m_bArtifact"));
 		Assert.Equal(a.items.Single(i => i.itemOriginalID == Config.Instance.startArtifact.ToString()).itemID, Assert.Single(a.artifacts));
 	}
 
@@ -432,15 +472,7 @@ public class PlayTests
 	public void TheStanceLessonEnchantsTheStanceAndClosesItsInfoPopup()
 	{
 		var a = Player(5, x => x.tutorial = 1);   // past the first fight: the lesson starts in the lobby
-		var t = TutorialUICustom.Instance;
-		for (int k = 0; k < 20 && !Hooked(UI_FistStore.Instance?.ExitBtn); k++)   // until the lesson points at the stance shop's exit
-		{
-			if (Hooked(t.m_Tutorial_Stance_Obj[0])) Run("click LobbyMenu.Open UI_FistStore");
-			else if (Hooked(t.m_Tutorial_TempBtn)) Run("click UIStance#0.OpenStanceInfo");
-			else if (Hooked(t.m_Tutorial_UIItemInfo_Btn)) Run("click UIItemInfo.OnClickEnchant");
-			else if (Hooked(t.m_Tutorial_EntOK_Btn) || Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
-			Run("click TutorialUICustom.ClickText");
-		}
+		FollowStanceLesson();
 		Assert.False(UIManager.PopupItemInfo.gameObject.activeSelf);   // the stance info popup closed
 		Assert.Equal(2, a.items.Single(i => i.itemID == a.stance).level);
 	}

@@ -255,20 +255,21 @@ public static partial class GameServer
 	// Each tutorial state passed for the first time gives its Config reward.
 	static HttpNetwork.Packet Tutorial(Account a, int step)
 	{
+		CustomNetwork.ServerItemInfo given = null;
 		for (int s = a.tutorial + 1; s <= Math.Min(step, 4); s++)
 		{
 			if (s == 1)
 			{
 				a.money += s_Config.tutorial1GoldReward;
 				string item = s_Config.tutorial1ItemReward.ToString();
-				if (s_Items.Any(i => i.index == item) && !a.items.Any(i => i.itemOriginalID == item)) AddItem(a, item);
+				if (s_Items.Any(i => i.index == item) && !a.items.Any(i => i.itemOriginalID == item)) given = AddItem(a, item);
 			}
 			else if (s == 2) { a.money += s_Config.tutorial2GoldReward; a.cash += s_Config.tutorial2CashReward; }
 			else if (s == 3) a.money += s_Config.tutorial3GoldReward;
 		}
 		a.tutorial = Math.Max(a.tutorial, Math.Min(step, 4));
 		var p = Reply<CustomNetwork.TUTORIAL>(a);
-		p.tutorial = a.tutorial;
+		(p.tutorial, p.item) = (a.tutorial, given);
 		return p;
 	}
 

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// options. A hidden object kept across scenes, created on first use. Requests go through
 /// ServerManager.Network; a reply's counters and the request's own effect are applied before the
 /// caller's callback runs with success = (ERROR == 0). Login id/pw, player id, the Google flag,
-/// sound, vibration and tutorial flags are kept in PlayerPrefs. A guest plays offline: replies are
+/// sound, vibration and tutorial flags and the boosters (the phone keeps them) are kept in PlayerPrefs. A guest plays offline: replies are
 /// empty packets, so local state is kept.
 /// </summary>
 public class PlayerInfo : MonoBehaviour
@@ -212,6 +212,8 @@ public class PlayerInfo : MonoBehaviour
 		isEffectSoundOn = PlayerPrefs.GetInt("EffectSound", 1) == 1;
 		m_bVibrateOn = PlayerPrefs.GetInt("Vibrate", 1) == 1;
 		TutorialFlags = PlayerPrefs.GetInt("Tutorial", 0);
+		foreach (string b in PlayerPrefs.GetString("Boosters", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			m_BoosterItems[int.Parse(b.Split(' ')[0])] = int.Parse(b.Split(' ')[1]);
 		m_Stat.Reset();
 	}
 
@@ -226,6 +228,7 @@ public class PlayerInfo : MonoBehaviour
 		PlayerPrefs.SetInt("EffectSound", i.isEffectSoundOn ? 1 : 0);
 		PlayerPrefs.SetInt("Vibrate", i.m_bVibrateOn ? 1 : 0);
 		PlayerPrefs.SetInt("Tutorial", i.TutorialFlags);
+		PlayerPrefs.SetString("Boosters", string.Join(",", System.Linq.Enumerable.Select(i.m_BoosterItems, b => b.Key + " " + b.Value)));
 		PlayerPrefs.Save();
 	}
 
@@ -654,6 +657,7 @@ public class PlayerInfo : MonoBehaviour
 		int count;
 		m_BoosterItems.TryGetValue(booster, out count);
 		m_BoosterItems[booster] = count + amount;
+		Save();
 	}
 
 	/// <summary>Level n needs GameInfo.GetLevelInfo(n).nextExp, as the lobby gauge shows it.</summary>

@@ -17,25 +17,25 @@ public class PlayTests
 
 	static void Run(params string[] lines) { foreach (var line in lines) { var o = Commands.Run(line); if (o != "") throw new Exception(line + " -> " + o); } }
 
-	static void Launch(string user)
+	static void Launch(string user, string prefs = null)
 	{
 		s_Frame = null;
-		GameRun.Launch(user);
+		GameRun.Launch(user, prefs);
 		Assert.True(Until(() => UI != null && UI.m_SceneLoad && PlayerInfo.Instance.m_bIsLogined, 60));
 		Host.Run(1f);
 	}
 
 	// A signed-in player past the first-fight tutorial, stages 1..cleared cleared once (grade 1): the server's copy is
-	// set between two launches.
-	static GameServer.Account Player(int cleared, Action<GameServer.Account> set = null)
+	// set between two launches (over one prefs file, if given).
+	static GameServer.Account Player(int cleared, Action<GameServer.Account> set = null, string prefs = null)
 	{
 		string user = "play" + Guid.NewGuid().ToString("N").Substring(0, 8);
-		Launch(user);
+		Launch(user, prefs);
 		var a = GameServer.FindAccount(user);
 		(a.tutorial, a.stamina, a.staminaStamp) = (4, 5, DateTime.Now);
 		for (int s = 1; s <= cleared; s++) a.stages[s] = new CustomNetwork.ClearStage { stage = s, count = 1, grade = 1, score = 100 };
 		set?.Invoke(a);
-		Launch(user);
+		Launch(user, prefs);
 		return a;
 	}
 
@@ -288,8 +288,10 @@ public class PlayTests
 	[Fact]
 	public void SurvivalRunsWaveAfterWaveUsesTheBoostersAndReportsTheScore()
 	{
-		var a = Player(5);
-		PlayerInfo.Instance.AddBoosterItem((int)StoreItemManager.eItemType.Revival, 1);   // the life booster, as a league reward gives it
+		string prefs = System.IO.Path.GetTempFileName();
+		var a = Player(5, x => (x.attendCount, x.lastAttend) = (3, DateTime.Today.AddDays(-1)), prefs);   // today: the board's 4th day
+		Assert.True(UI.m_AttendCheck.gameObject.activeSelf && PlayerInfo.Instance.m_BoosterItems[1] == 1);   // its life booster (Booster1 1)
+		Launch(a.login, prefs);   // the next run keeps it
 		int ads = InterstitialAd.ShowCount;
 		Run("click UIManager.SetStoreType_Survival", "click UIFriendSelect.UI_GameStart3");
 		Assert.True(Until(() => Game.m_IsGameStart) && StoreItemManager.Instance.m_UseingItem.Contains(1));

@@ -27,7 +27,7 @@ public static class Scenes
 		["GameScene01_test2"] = ["Hero+BoxCollider+Rigidbody", "StreamManager", "EffectManager", "BackgroundManager", "BonusManager",
 			"BossManager", "BrawlController", "SpecialAttackManager", "TimeScaleManager", "DropObjManager", "FeverManager", "AutoPlayer",
 			"UIInGame_SlotManager", "UIEffect", "UIFlyIn", "UIGuide", "UIUnitController", "UIFatality", "UITheOne", "UIGuide_Smash",
-			"UIHUD_RankScore", "UITempGuide", "UIScore", "UIHUD",
+			"UITempGuide", "UIScore",
 			"Main Camera=Camera+FollowPlayer+RetroFilmEffect+StormEffect+WaveScaleEffect+CopyRenderTarget"],
 	};
 
@@ -55,8 +55,8 @@ public static class Scenes
 		["UIManager.m_PopupRevival"] = "UI_Popup+UIRevival_Time", ["UIManager.m_UIResult"] = "/UIPanel_ResultControl",
 		["UIManager.m_Lobby_BG"] = "UIMainLobbyBG", ["UIManager.m_Lobby"] = "UI_OPMainLobby_Character",
 		["UIManager.m_Complete"] = "UI_Complete", ["UIManager.m_bannerAd"] = "BannerAd",
-		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect",
-		["UIManager.m_Lobby_Ranking"] = "UIRanking", ["UIManager.m_UISkillStore"] = "UI_SkillStore", ["UIManager.m_SkillStore"] = "/01_Anchor_Center=",
+		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect/UIRanking",
+		["UIManager.m_InGameUI"] = "UIHUD", ["UIManager.m_UISkillStore"] = "UI_SkillStore", ["UIManager.m_SkillStore"] = "/01_Anchor_Center=",
 		["UIManager.m_Lobby_CharSkillTrea"] = "UI_FistStore", ["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
 		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp",
 		["UIPanel_Result.m_ClearAni"] = "Animation", ["UIPanel_Result.m_ClearTitle"] = "Animation", ["UIPanel_Result.m_FailTitle"] = "Animation",
@@ -94,7 +94,7 @@ public static class Scenes
 
 	// Game behaviours and grids (also held as GameObject) that sit shown inside their panel; the other ones held
 	// in fields are panels and popups, hidden until opened.
-	static readonly HashSet<string> s_Parts = ["UISlot", "UIUserInfoPanel", "UIStartSlotInfo", "TutorialTextAnimation", "UIGrid"];
+	static readonly HashSet<string> s_Parts = ["UISlot", "UIUserInfoPanel", "UIStartSlotInfo", "TutorialTextAnimation", "UIGrid", "UIHUD_RankScore"];
 
 	// "Type.field" → the empty objects between the owner and the field's object (the code reaches up to them).
 	static readonly Dictionary<string, string> s_Under = new() { ["UIHUD.m_FeverBar"] = "FeverGauge/FeverFrame" };
@@ -109,17 +109,26 @@ public static class Scenes
 		["UIMainLobbyBG.m_LevelUP_Panel"] = "", ["LobbyMenu.m_Option"] = "", ["LobbyMenu.m_NickName"] = "",
 	};
 
-	// "Type.field" → the owner's (earlier) field whose object holds it: a label inside its panel.
+	// "Type.field" → the owner's field whose object holds it: a label inside its panel.
 	static readonly Dictionary<string, string> s_In = new()
 	{
 		["UIMainLobbyBG.m_LabelNotice"] = "m_PanelNotice", ["UIFriendButtonControl.m_LabelTime"] = "m_AleadyUsed",
 		["UIFriendSelectBtnControl.m_LabelTime"] = "m_AleadyUsed",
 		["UISlot.m_LableLockLevel"] = "m_LockObj", ["UISlotEquip.m_LabelPrice"] = "m_BtnBuy", ["UISlotEquip.m_SpritePrice"] = "m_BtnBuy",
 		["UIStance.lockLabel"] = "lockGo", ["UICashShopUnit.m_LabelEvent"] = "m_Event", ["TutorialUICustom.m_Tutorial_Label"] = "m_Tutorial_Char",
+		["UIStance.priceLabel"] = "buyButtonGo", ["UIStance.moneyIconSprite"] = "buyButtonGo", ["UIItemInfo.m_SpriteFistIcon"] = "m_FistInfos",
+		["UIItemInfo.m_SpriteFistSimbol"] = "m_FistInfos", ["UIItemInfo.m_LabelHP"] = "m_FistInfos", ["UIItemInfo.m_LabelNextHP"] = "m_FistInfos",
+		["UIItemInfo.m_LabelDef"] = "m_FistInfos", ["UIItemInfo.m_LabelNextDef"] = "m_FistInfos", ["UIHUD_RankScore.m_RankNum"] = "m_Rank_Show",
+		["UIHUD_RankScore.m_RankScore"] = "m_Rank_Show", ["UIHUD_RankScore.m_RankPlayerName"] = "m_Rank_Show",
+		["UIHUD_RankScore.m_StageScore"] = "m_Stage_Show", ["UIHUD.m_Time"] = "m_timeUI",
 	};
 
-	// "Type.field" → the owner's (earlier) field whose object it is: one popup held under two names.
-	static readonly Dictionary<string, string> s_Same = new() { ["UIManager.m_ItemInfoPopup"] = "m_ItemPopup" };
+	// "Type.field" → the owner's (earlier) field whose object it is ("field/Type": its child carrying Type): one object
+	// held under two names.
+	static readonly Dictionary<string, string> s_Same = new()
+	{
+		["UIManager.m_ItemInfoPopup"] = "m_ItemPopup", ["UIManager.m_Lobby_Ranking"] = "m_Lobby_GameStore/UIRanking",
+	};
 
 	// Tab toggles: "Type.field" → the owner's handler that the toggle's onChange calls ("*": the tab that starts
 	// checked); an owner's tabs are one radio group (a row template's toggle: one group over the cloned rows).
@@ -184,6 +193,7 @@ public static class Scenes
 	static void Wire(Component c, bool asset, int depth)
 	{
 		if (depth > 8) return;
+		var inside = new List<(FieldInfo, FieldInfo)>();   // a field's object and the field whose object holds it
 		for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
@@ -191,11 +201,11 @@ public static class Scenes
 				{
 					string key = c.GetType().Name + "." + f.Name;
 					if (!s_Fields.ContainsKey(key)) key = t.Name + "." + f.Name;
-					object v = f.GetValue(c), nv = s_Same.TryGetValue(key, out var same) ? ((Component)t.GetField(same).GetValue(c)).gameObject
+					object v = f.GetValue(c), nv = s_Same.TryGetValue(key, out var same) ? Same(c, t, same)
 						: Fill(c.gameObject, f.FieldType, key, f.Name, v, asset, false, depth);
 					if (ReferenceEquals(v, nv)) continue;
 					f.SetValue(c, nv);
-					if (s_In.TryGetValue(key, out var holder)) ((Component)nv).transform.SetParent(((GameObject)t.GetField(holder).GetValue(c)).transform, false);
+					if (s_In.TryGetValue(key, out var holder)) inside.Add((f, t.GetField(holder)));
 					if (!asset && nv != null && s_Close.TryGetValue(key, out var handler)) CloseButton.Add((nv as Component)?.gameObject ?? (GameObject)nv, c, handler);
 					if (s_Tabs.TryGetValue(key, out var tab) && nv is UIToggle toggle)
 					{
@@ -203,6 +213,15 @@ public static class Scenes
 						toggle.onChange.Add(new EventDelegate((MonoBehaviour)c, tab.TrimStart('*')));
 					}
 				}
+		foreach (var (f, holder) in inside) ((Component)f.GetValue(c)).transform.SetParent(((GameObject)holder.GetValue(c)).transform, false);
+	}
+
+	// The object of the owner's field named (a GameObject or a component's), or its child carrying a type ("field/Type").
+	static GameObject Same(Component c, Type t, string same)
+	{
+		object o = t.GetField(same.Split('/')[0]).GetValue(c);
+		var go = o as GameObject ?? ((Component)o).gameObject;
+		return same.Contains('/') ? go.GetComponentsInChildren<Component>(true).First(x => x.GetType().Name == same.Split('/')[1]).gameObject : go;
 	}
 
 	static object Fill(GameObject owner, Type type, string key, string name, object v, bool asset, bool element, int depth)

@@ -492,6 +492,8 @@ public class UIManager : MonoBehaviour
 		{
 			m_Lobby_BG.SetActive(false);
 		}
+
+		ShowInGameUI(true);
 	}
 	
 	public void UISkillActiveOption(bool bSet)

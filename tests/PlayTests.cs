@@ -134,7 +134,7 @@ public class PlayTests
 		Assert.True(a.plays.ContainsKey(friend.m_iUserID));
 		Assert.Equal((GameMode.eMode.MobRound, 5), (GameMode.m_Mode, StreamManager.Instance.EnemyMax));   // stage 1's row
 		Assert.False(UI.m_Lobby.activeSelf);
-		Assert.Contains("m_KillCount: 5\n  label m_Time: 00.0\n  label m_Wave: 1", Screen);
+		Assert.Contains("m_KillCount: 5\n  label m_Wave: 1", Screen);
 	}
 
 	[Fact]
@@ -286,15 +286,23 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void SurvivalRunsWaveAfterWaveUsesTheBoostersAndReportsTheScore()
+	public void SurvivalRunsWaveAfterWaveUsesTheBoostersAndReportsTheScoreThenTheHudIsSetForAStage()
 	{
 		string prefs = System.IO.Path.GetTempFileName();
-		var a = Player(5, x => (x.attendCount, x.lastAttend) = (3, DateTime.Today.AddDays(-1)), prefs);   // today: the board's 4th day
+		var a = Player(5, x =>
+		{
+			(x.attendCount, x.lastAttend) = (3, DateTime.Today.AddDays(-1));   // today: the board's 4th day
+			(x.tutorialFlags, x.stages[3].score) = (1 << (int)PlayerInfo.eTutorialStep.Suvival, 700);   // past the survival lesson
+		}, prefs);
 		Assert.True(UI.m_AttendCheck.gameObject.activeSelf && PlayerInfo.Instance.m_BoosterItems[1] == 1);   // its life booster (Booster1 1)
 		Launch(a.login, prefs);   // the next run keeps it
 		int ads = InterstitialAd.ShowCount;
 		Run("click UIManager.SetStoreType_Survival", "click UIFriendSelect.UI_GameStart3");
 		Assert.True(Until(() => Game.m_IsGameStart) && StoreItemManager.Instance.m_UseingItem.Contains(1));
+		var (hud, rank) = (UIHUD.Instance, UIHUD.Instance.m_UIHUD_RankScore);   // set for survival: fever gauge, no time, a ranked player
+		Assert.True(hud.m_FeverBar.transform.parent.parent.gameObject.activeSelf && !hud.m_timeUI.activeSelf && rank.m_Rank_Show.activeSelf);
+		var above = PlayerInfo.Instance.m_RankingList.Single(r => r.m_iRank.ToString() == rank.m_RankNum.text);
+		Assert.Equal((above.m_iScore.ToString(), above.m_NickName), (rank.m_RankScore.text, rank.m_RankPlayerName.text));
 		Assert.Equal(0, PlayerInfo.Instance.m_BoosterItems[1]);   // used up
 		Assert.True(Fight(() => Config.Instance.wave >= 1 && Game.TotalKillCount >= Config.Instance.survivalKillCountForAd, 200));
 		Assert.Contains("m_Wave: " + (Config.Instance.wave + 1), Screen);
@@ -309,6 +317,11 @@ public class PlayTests
 		Run("click UIPanel_RewardBox.OpenPreasentDraw1", "click UIPanel_ResultControl.RewardBoxResultOK", "wait 3", "click UIPanel_Result.Result_OK");
 		Assert.Equal(ads + 1, InterstitialAd.ShowCount);
 		Assert.True(UI.m_Lobby_GameStore.activeSelf && UI.m_StoreType == UIManager.eStoreType.Survival);
+		Assert.False(hud.gameObject.activeInHierarchy);   // no HUD in the lobby
+		Run("click UIManager.StoreBack");
+		StartStage(2);
+		Assert.True(rank.m_Stage_Show.activeSelf && !rank.m_Rank_Show.activeSelf && !hud.m_FeverBar.transform.parent.parent.gameObject.activeSelf);
+		Assert.Contains("m_StageScore: 700", Screen);   // this stage's best
 	}
 
 	[Fact]
@@ -436,7 +449,7 @@ public class PlayTests
 		Player(5, a => a.tutorial = 2);   // past the stage lessons (first fight, stance)
 		var t = TutorialUICustom.Instance;
 		void Reads(string key) { Assert.True(Until(() => t.m_Tutorial_Char.activeSelf && !t.m_TextAniScript.IsLabelAni, 5)); Assert.Contains("m_Tutorial_Label: " + Locale.Get(key), Screen); }
-		Run("click UIManager.SetStoreType_Survival", "click LobbyMenu.Open UIRanking");
+		Run("click UIManager.SetStoreType_Survival");
 		Assert.True(t.m_bSuvival);
 		Reads("~Tutorial_desc_29");
 		for (int k = 0; k < 10 && !Hooked(t.m_Tutorial_SuvivalFriendStart_Btn); k++) Run("click TutorialUICustom.ClickText");   // reads on, taps the highlighted button

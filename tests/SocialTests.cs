@@ -42,6 +42,9 @@ public class SocialTests
 	static List<T> Shown<T>() where T : Component =>
 		Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToList();
 
+	// The ranking's panels (the survival store that holds it also lists friends to pick).
+	static List<UIUserInfoPanel> Ranked() => Shown<UIUserInfoPanel>().Where(p => p.GetComponent<UIFriendSelectBtnControl>() == null).ToList();
+
 	[Fact]
 	public void MailboxListsGiftsWithTimeLimitsAndReceivesOneAllOrDeletes()
 	{
@@ -147,12 +150,12 @@ public class SocialTests
 		string user = Lobby("rank");
 		var account = GameServer.FindAccount(user);
 		account.score = 1000000;   // a survival game beyond anyone's
-		string screen = Run("click LobbyMenu.Open UIRanking", "wait 1");
+		string screen = Run("click UIManager.SetStoreType_Survival", "wait 1");   // the survival store holds the ranking
 		Assert.Contains("m_MyRankInfo/m_LabelRank: 1", screen);
 		Assert.Contains("m_MyRankInfo/m_LabelName: " + user, screen);
 		Assert.Contains("m_LabelLeague: Bronze League", screen);
 		Assert.Matches(@"m_LabelTime: \d+[dhm] \d\d[hms] left", screen);
-		Assert.Equal(user, Shown<UIUserInfoPanel>()[1].m_Info.m_NickName);   // own panel, then the list's first row
+		Assert.Equal(user, Ranked()[1].m_Info.m_NickName);   // own panel, then the list's first row
 		var rankUp = Shown<UIRankUp>().Single();
 		Assert.Equal(user, rankUp.m_LabelName.text);
 		Assert.NotEqual("0", rankUp.m_LabelChangedRank.text);
@@ -255,8 +258,8 @@ public class SocialTests
 	{
 		string user = Lobby("detail");
 		var account = GameServer.FindAccount(user);
-		Run("click LobbyMenu.Open UIRanking", "wait 1");
-		var top = Shown<UIUserInfoPanel>()[1];
+		Run("click UIManager.SetStoreType_Survival", "wait 1");
+		var top = Ranked()[1];
 		string league = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>().m_LabelLeague.text.Replace(" League", "");
 		top.OnClickUserInfo();
 		string screen = Run("wait 1");
@@ -276,8 +279,7 @@ public class SocialTests
 		Assert.False(detail.gameObject.activeSelf);
 
 		// The survival store's friend picker: Bruce's detail, then Bruce fights along.
-		screen = Run("click LobbyMenu.Close UIRanking", "click UI_Popup.OnClickOk", "click UIManager.SetStoreType_Survival", "wait 1",
-			"click UIFriendSelectBtnControl.OnClickUserInfo", "wait 1");
+		screen = Run("click UI_Popup.OnClickOk", "click UIFriendSelectBtnControl.OnClickUserInfo", "wait 1");
 		Assert.Contains("m_LableName: Bruce\n  label m_LableLevel: 8", screen);
 		Run("set UIFriendSelectBtnControl.m_ToggleSelect true", "click UIFriendSelect.UI_GameStart3", "wait 3");
 		Assert.Equal("Bruce", PlayerInfo.Instance.m_PlayFriend.m_NickName);

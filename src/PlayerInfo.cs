@@ -7,8 +7,8 @@ using System.Collections.Generic;
 /// options. A hidden object kept across scenes, created on first use. Requests go through
 /// ServerManager.Network; a reply's counters and the request's own effect are applied before the
 /// caller's callback runs with success = (ERROR == 0). Login id/pw, player id, the Google flag,
-/// sound, vibration and tutorial flags and the boosters (the phone keeps them) are kept in PlayerPrefs. A guest plays offline: replies are
-/// empty packets, so local state is kept.
+/// sound, vibration and tutorial flags and the boosters (the phone keeps them) are kept in
+/// PlayerPrefs. A guest plays offline: replies are empty packets, so local state is kept.
 /// </summary>
 public class PlayerInfo : MonoBehaviour
 {

@@ -48,7 +48,8 @@ public class UIAttendCheck : MonoBehaviour {
 			m_iRemainedDay = iRemainedDay;
 			// The server stamps the day; a booster day's booster is kept on the phone.
 			GameInfo.AttendRewardInfo today = System.Array.Find(GameInfo.m_AttendTable, info => info.index == iAttendCount);
-			if (today != null && today.type.Contains("Booster")) PlayerInfo.Instance.AddBoosterItem(int.Parse(today.type.Substring(today.type.Length - 1, 1)), today.value);
+			if (today != null && today.type.Contains("Booster"))
+				PlayerInfo.Instance.AddBoosterItem(int.Parse(today.type.Substring(today.type.Length - 1, 1)), today.value);
 			gameObject.SetActive(true);
 		}
 	}

@@ -60,7 +60,8 @@ public class PlayTests
 	static bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
 
 	// A lesson that is still running (TutorialUICustom's private m_bStance, m_bMystique, m_bArtifact).
-	static bool InLesson(string flag) => (bool)typeof(TutorialUICustom).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialUICustom.Instance);
+	static bool InLesson(string flag) =>
+		(bool)typeof(TutorialUICustom).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialUICustom.Instance);
 
 	// Follows the stance lesson from the lobby until it points at the stance shop's exit.
 	static void FollowStanceLesson()

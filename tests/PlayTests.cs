@@ -59,9 +59,9 @@ public class PlayTests
 	// The lesson points at that button: a tap on it does its own job and moves the lesson on.
 	static bool Hooked(GameObject go) => go != null && go.GetComponent<TutorialButtonClick>() != null;
 
-	// A lesson that is still running (TutorialUICustom's private m_bStance, m_bMystique, m_bArtifact).
-	static bool InLesson(string flag) =>
-		(bool)typeof(TutorialUICustom).GetField(flag, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialUICustom.Instance);
+	// TutorialUICustom's private state: a running lesson's flag (m_bStance, m_bMystique, m_bArtifact), the in-game step, its enemy.
+	static T Lesson<T>(string field) =>
+		(T)typeof(TutorialUICustom).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(TutorialUICustom.Instance);
 
 	// Follows the stance lesson from the lobby until it points at the stance shop's exit.
 	static void FollowStanceLesson()
@@ -333,27 +333,25 @@ public class PlayTests
 		var t = TutorialUICustom.Instance;
 		Assert.True(Until(() => Game.m_IsGameStart && t.m_InGameActive && !t.m_TextAniScript.IsLabelAni));
 		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_1"), Screen);
-		var field = typeof(TutorialUICustom).GetField("m_StepType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		int step = (int)field.GetValue(t);
+		int step = Lesson<int>("m_StepType");
 		Run("click TutorialUICustom.ClickText");   // one click, one step; the next text starts typing
-		Assert.Equal(step + 1, (int)field.GetValue(t));
+		Assert.Equal(step + 1, Lesson<int>("m_StepType"));
 		Assert.True(t.m_TextAniScript.IsLabelAni);   // a click while it types only completes it
 		Run("click TutorialUICustom.ClickText");
-		Assert.Equal((step + 1, false), ((int)field.GetValue(t), t.m_TextAniScript.IsLabelAni));
+		Assert.Equal((step + 1, false), (Lesson<int>("m_StepType"), t.m_TextAniScript.IsLabelAni));
 		Assert.Contains("m_Tutorial_Label: " + Locale.Get("~Tutorial_desc_2"), Screen);
-		var lessonEnemy = typeof(TutorialUICustom).GetField("enemy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		bool? behind = null;   // where the coloured enemy is when the lesson says it jumped behind
 		for (int i = 0; i < 200 && t.m_InGameActive; i++)
 		{
-			string next = field.GetValue(t).ToString();   // the lesson step that the next click runs
-			if (next == "EnemyColour1") UnityEngine.Random.seed = 3;   // draws;   // draws by which an enemy left to chance stays put
-			if (next == "EnemyColour8") behind ??= ((Enemy)lessonEnemy.GetValue(t)).Position.x < Me.Position.x;
+			string next = Lesson<object>("m_StepType").ToString();   // the lesson step that the next click runs
+			if (next == "EnemyColour1") UnityEngine.Random.seed = 3;   // draws by which an enemy left to chance stays put
+			if (next == "EnemyColour8") behind ??= Lesson<Enemy>("enemy").Position.x < Me.Position.x;
 			if (t.m_Tutorial_Char.activeSelf) Run("click TutorialUICustom.ClickText");   // reads on
 			else if (Game.IsRedOn || Game.IsBlueOn) { Tap(Game.IsRedOn ? R : L); Run("click TutorialUICustom.ClickText"); }   // does as shown
 			else Host.Run(0.2f);
 		}
 		Assert.False(t.m_InGameActive);
-		Assert.True(behind == true && ((Enemy)lessonEnemy.GetValue(t)).IsDeath);   // jumped left after the right tap; the left tap ended it
+		Assert.True(behind == true && Lesson<Enemy>("enemy").IsDeath);   // jumped left after the right tap; the left tap ended it
 		Assert.True(Fight(() => UI.m_UIResult.activeSelf));
 		Run("wait 1", "click UIPanel_RewardBox.OpenPreasentDraw3", "click UIPanel_ResultControl.RewardBoxResultOK");
 		if (UI.m_UIResult.GetComponentInChildren<UIPanel_ResultControl>().m_ClearLevelReward.activeSelf) Run("click UIPanel_ResultControl.LevelRewardResultOK");
@@ -365,9 +363,9 @@ public class PlayTests
 		Assert.Equal((1, money + Config.Instance.tutorial1GoldReward, true), (PlayerInfo.Instance.m_TutorialState, PlayerInfo.Instance.m_Money, t.m_Tutorial_Reward.activeSelf));
 		FollowStanceLesson();   // the same run goes on: the stance lesson, then the mystique lesson
 		Run("click LobbyMenu.Close UI_FistStore");
-		for (int k = 0; k < 20 && InLesson("m_bStance"); k++) Run("click TutorialUICustom.ClickText");
+		for (int k = 0; k < 20 && Lesson<bool>("m_bStance"); k++) Run("click TutorialUICustom.ClickText");
 		Run("click UIManager.StoreBack", "click UIManager.UISet_MystiqueStore");
-		for (int k = 0; k < 20 && InLesson("m_bMystique"); k++)
+		for (int k = 0; k < 20 && Lesson<bool>("m_bMystique"); k++)
 		{
 			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
 			else if (Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
@@ -472,7 +470,7 @@ public class PlayTests
 		var a = Player(5, x => x.tutorial = 2);   // past the stage lessons
 		var t = TutorialUICustom.Instance;
 		Run("click UIManager.UISet_ArtifactStore");
-		for (int k = 0; k < 20 && InLesson("m_bArtifact"); k++)
+		for (int k = 0; k < 20 && Lesson<bool>("m_bArtifact"); k++)
 		{
 			if (Hooked(UI_SkillStore.Instance.m_Tutorial_MystiqueBtn)) Run("click UI_SkillStore.OpenInventory_Change1");
 			else if (Hooked(t.m_InventoryArtifact.GetTut_Obj())) Run("click UI_ShopItem_SelectAritifact#0.Open_Control_Panel");
@@ -480,7 +478,7 @@ public class PlayTests
 			else if (Hooked(t.m_Tutorial_Confirm_Btn)) Run("click UI_Popup.OnClickOk");
 			Run("click TutorialUICustom.ClickText");
 		}
-		Assert.False(InLesson("m_bArtifact"));
+		Assert.False(Lesson<bool>("m_bArtifact"));
 		Assert.Equal(a.items.Single(i => i.itemOriginalID == Config.Instance.startArtifact.ToString()).itemID, Assert.Single(a.artifacts));
 	}
 

@@ -57,7 +57,7 @@ public static class Scenes
 		["UIManager.m_Complete"] = "UI_Complete", ["UIManager.m_bannerAd"] = "BannerAd",
 		["UIManager.m_Lobby_WorldMap"] = "UIWorldMap", ["UIManager.m_Lobby_GameStore"] = "UI_StageInfo+UIFriendSelect/UIRanking",
 		["UIManager.m_InGameUI"] = "UIHUD", ["UIManager.m_UISkillStore"] = "UI_SkillStore", ["UIManager.m_SkillStore"] = "/01_Anchor_Center=",
-		["UIManager.m_Lobby_CharSkillTrea"] = "UI_FistStore", ["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
+		["UIManager.m_Levelup_Popup"] = "UI_LevelUp",
 		["UIMainLobbyBG.m_LevelUP_Panel"] = "UI_LevelUp",
 		["UIPanel_Result.m_ClearAni"] = "Animation", ["UIPanel_Result.m_ClearTitle"] = "Animation", ["UIPanel_Result.m_FailTitle"] = "Animation",
 		["UIHUD.m_Time"] = "UILabel+TweenScale", ["UIEffect.m_ComboEffect"] = "Animation", ["UIEffect.m_UIThrill"] = "Animation+SpriteRenderer",
@@ -120,7 +120,15 @@ public static class Scenes
 		["UIItemInfo.m_SpriteFistSimbol"] = "m_FistInfos", ["UIItemInfo.m_LabelHP"] = "m_FistInfos", ["UIItemInfo.m_LabelNextHP"] = "m_FistInfos",
 		["UIItemInfo.m_LabelDef"] = "m_FistInfos", ["UIItemInfo.m_LabelNextDef"] = "m_FistInfos", ["UIHUD_RankScore.m_RankNum"] = "m_Rank_Show",
 		["UIHUD_RankScore.m_RankScore"] = "m_Rank_Show", ["UIHUD_RankScore.m_RankPlayerName"] = "m_Rank_Show",
-		["UIHUD_RankScore.m_StageScore"] = "m_Stage_Show", ["UIHUD.m_Time"] = "m_timeUI",
+		["UIHUD_RankScore.m_StageScore"] = "m_Stage_Show", ["UIHUD.m_Time"] = "m_timeUI", ["UIItemInfo.m_SpriteFrame"] = "m_SkillInfos",
+		["UIItemInfo.m_SpriteGrade"] = "m_SkillInfos", ["UIItemInfo.m_SpriteIcon"] = "m_SkillInfos", ["UIItemInfo.m_LabelGrade"] = "m_SkillInfos",
+		["UIItemInfo.m_LabelActiveCount"] = "m_SkillInfos", ["UIItemInfo.m_LabelEffectDesc"] = "m_SkillInfos",
+		["UIItemInfo.m_LabelUnionEffect"] = "m_FistUnionEffect", ["UIItemInfo.m_LabelEnchantPrice"] = "m_BtnEnchantFist",
+		["UIEffect.m_Victory_F"] = "m_Victory", ["UIEffect.m_Victory_B"] = "m_Victory", ["UI_Popup.m_LabelPrice"] = "m_PriceObj",
+		["UIStance.equipLabel"] = "equipButtonGo", ["UIStance.selectBgSprite"] = "equipButtonGo", ["UIStartSlotInfo.m_IconSprite"] = "m_Item",
+		["UIStartSlotInfo.m_FrameSprite"] = "m_Item", ["UIStartSlotInfo.m_FrameBGSprite"] = "m_Item", ["UIStartSlotInfo.m_LableName"] = "m_Item",
+		["UIStartSlotInfo.m_NoItemIcon"] = "m_NoItem", ["UIStartSlotInfo.m_NoItemCount"] = "m_NoItem", ["UI_MessageInfo.m_Message_Icon"] = "m_EtcItem",
+		["UI_MessageInfo.m_Message_IconAmount"] = "m_EtcItem", ["UIPanel_Result.m_BoxExp_Label"] = "m_BoxExp", ["UIPanel_Result.m_LevelExp_Label"] = "m_LevelExp",
 	};
 
 	// "Type.field" → the owner's (earlier) field whose object it is ("field/Type": its child carrying Type): one object
@@ -288,6 +296,7 @@ public class LobbyMenu : MonoBehaviour
 	public UIOption m_Option;
 	public UINickName m_NickName;
 	public UIRankReward m_RankReward;
+	public UI_FistStore m_FistStore;
 
 	public void Open(string panel) => Panel(panel).SetActive(true);
 	public void Close(string panel) => Panel(panel).SetActive(false);

@@ -118,8 +118,8 @@ public class PlayTests
 		Assert.Contains("m_StageMission: " + Locale.Get("StageDesc_Kill", 7), s);
 		Assert.Contains("m_StageScore: 100", s);
 		Assert.Contains("m_StageSuccess: " + Locale.Get("TrySuccessCount", 1), s);
-		Assert.Contains("m_StartSlot1/m_NoItemCount: 300", s);
-		Assert.Contains("m_StartSlot3/m_LableName: " + Locale.Get(GameInfo.m_ItemTable["200"].name), s);
+		Assert.Contains("m_NoItemCount: 300", s);
+		Assert.Contains("m_LableName: " + Locale.Get(GameInfo.m_ItemTable["200"].name), s);
 		Assert.All(UI.m_Lobby_GameStore.GetComponent<UI_StageInfo>().m_ClearLevel, star => Assert.True(star.activeSelf));
 	}
 

@@ -56,7 +56,8 @@ public class SocialTests
 
 		string screen = Run("click LobbyMenu.Open UI_Mail", "wait 1");
 		Assert.Contains("m_MessageTitleLable: Mail(3)", screen);
-		Assert.Contains("m_Message_IconAmount: 10\n  label m_Message_NickName: GM\n  label m_Message_Text: Welcome to the dojo!", screen);
+		Assert.Contains("[m_EtcItem]\n  sprite m_Message_Icon: Main_Top_Icon_02\n  label m_Message_IconAmount: 10", screen);
+		Assert.Contains("m_Message_NickName: GM\n  label m_Message_Text: Welcome to the dojo!", screen);
 		Assert.Contains("m_Message_NickName: Bruce", screen);
 		Assert.Contains("m_SkillItem/m_LableName: Lucky Coin", screen);
 		Assert.Contains("LimitTime: " + DateTime.Now.AddDays(7).ToString("yyyy-MM-dd"), screen);

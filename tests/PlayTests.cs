@@ -119,7 +119,7 @@ public class PlayTests
 		Assert.Contains("m_StageScore: 100", s);
 		Assert.Contains("m_StageSuccess: " + Locale.Get("TrySuccessCount", 1), s);
 		Assert.Contains("m_NoItemCount: 300", s);
-		Assert.Contains("m_LableName: " + Locale.Get(GameInfo.m_ItemTable["200"].name), s);
+		Assert.Contains("m_FrameBGSprite: Frame_CBG\n  label m_LableName: " + Locale.Get(GameInfo.m_ItemTable["200"].name), s);   // the start slot's item, not a ranked player's
 		Assert.All(UI.m_Lobby_GameStore.GetComponent<UI_StageInfo>().m_ClearLevel, star => Assert.True(star.activeSelf));
 	}
 

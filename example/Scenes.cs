@@ -87,7 +87,7 @@ public static class Scenes
 		["TutorialUICustom.m_Tutorial_InGame_Obj"] = 5, ["TutorialUICustom.m_Tutorial_Effect"] = 14, ["UIMainLobbyBG.m_StaminasSprite"] = 5,
 		["UIWorldMap.m_StageButtons"] = 10, ["UI_SkillStore.m_Slots"] = 3, ["UI_StageInfo.m_ClearLevel"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot"] = 3,
 		["UIPanel_Reward_ClearLevel.LevelSlot_Icon"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_IconFrame"] = 3, ["UIPanel_Reward_ClearLevel.LevelSlot_Amount"] = 3,
-		["UIRankRewardUnit.m_SpriteIcons"] = 6, ["UIRankRewardUnit.m_LabelValues"] = 6, ["UIRankRewardUnit.m_Marks"] = 5, ["UIAttendCheck.m_Slots"] = 7,
+		["UIRankRewardUnit.m_SpriteIcons"] = 6, ["UIRankRewardUnit.m_LabelValues"] = 6, ["UIRankRewardUnit.m_Marks"] = 6, ["UIAttendCheck.m_Slots"] = 7,
 		["UI_OPMainLobby_Character.m_MystiqueSlots"] = 3, ["UI_OPMainLobby_Character.m_ArtifactSlots"] = 3, ["UIUserDetailInfo.m_MystiqueInfos"] = 3,
 		["UIUserDetailInfo.m_ArtifactInfos"] = 3, ["UIUserInfoPanel.m_Mystiques"] = 3, ["UIUserInfoPanel.m_Artifacts"] = 3,
 	};

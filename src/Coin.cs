@@ -27,6 +27,7 @@ public class Coin : MonoBehaviour {
 	void OnSpawned()
 	{
 		animation.Play( "CoinIdle" );
+		if(particle != null) particle.loop = true;	// Update turned it off at the last pickup
 	}
 	
     public void SetType(Coin.TYPE t)

@@ -154,6 +154,7 @@ public class Config
 	// 로드 잘못 했을 때 처음부터 다시 로드하라고 하는 함수 
 	public static void Flush()
 	{
+		Instance = null;
 		m_Waves = null;
 		m_Stages = null;
 	}

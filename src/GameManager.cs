@@ -656,9 +656,9 @@ public class GameManager : MonoBehaviour
             {
                 bWeaponAlive = (enemy as Weapon).IsAttackNone == false;
             }
-			// bWeaponAlive is computed but not part of this test, so idle weapons also count
-			// toward the minimum.
-			if (BrawlController.Instance.Brawler != enemy && enemy.IsDeath == false)
+			// Idle weapons are not pushed (EnemyMoveAway), so they don't count toward the minimum
+			// either.
+			if (BrawlController.Instance.Brawler != enemy && enemy.IsDeath == false && bWeaponAlive)
             {
                 fByYou = (m_Hero.Position.x - enemy.Position.x).Abs();
 

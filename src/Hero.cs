@@ -999,9 +999,9 @@ public class Hero : Character
             {
                 num = 0f;
             }
-            // Stance styles and weapon styles with more than 1 life use separate probabilities.
-            // Hats, armed enemies and brawls block both.
-            this.m_IsFatalityActive = (!BrawlController.IsBrawling && enemy != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (num > 1f && this.IsWeaponStyle && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
+            // Stance styles and the Staff, Sword and Club styles (the ones with a fatality) with more
+            // than 1 life use separate probabilities. Hats, armed enemies and brawls block both.
+            this.m_IsFatalityActive = (!BrawlController.IsBrawling && enemy != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (num > 1f && this.IsWeaponStyle && this.m_Style <= Character.eStyle.Club && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
         }
         if (this.m_IsFatalityActive)
         {

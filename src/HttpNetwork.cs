@@ -197,20 +197,24 @@ public class HttpNetwork
             {
                 if (www.error == null)
                 {
-                    string text = Deserialize(www.text);
-
-                    // 맨뒤 } 다음 문자 다 제거
-                    text = text.Substring(0, text.LastIndexOf('}') + 1);
-
-                    Util.DebugLog(String.Format("URL:{0} Error:{1}\nResponse:{2}", www.url, www.error, text));
+                    bool parsed = false;
                     try
                     {
+                        string text = Deserialize(www.text);
+
+                        // 맨뒤 } 다음 문자 다 제거
+                        text = text.Substring(0, text.LastIndexOf('}') + 1);
+
+                        Util.DebugLog(String.Format("URL:{0} Error:{1}\nResponse:{2}", www.url, www.error, text));
                         JsonMapper.ToObject(p, text);
+                        parsed = true;
                         p.OnReceive();
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
-                        OnError(p);
+                        // A fault in the caller's callback is not a bad answer: no retry of a request that succeeded.
+                        if (parsed) Debug.LogException(e);
+                        else OnError(p);
                     }
                 }
                 else
@@ -222,6 +226,7 @@ public class HttpNetwork
                 }
 
                 m_packets.Remove(p);
+                www.Dispose();
             }
         }
     }

@@ -584,7 +584,7 @@ public class Skill
 
 				foreach (var s in SkillManager.Instance.m_SkillList) {
 					if (!s.IsMagic)
-						s.m_iActive = Turn;
+						s.m_iActive = s.Turn;
 				}
 				bSuccess = true;
 				break;

@@ -79,7 +79,7 @@ public class SoundManager : MonoBehaviour {
 		// An index out of range is logged and skipped.
 		if(soundArray.Length-1 < index)
 		{
-			Util.DebugLog(string.Format("Sound Error!!! {0}, {1}", soundArray[0].name, index));
+			Util.DebugLog(string.Format("Sound Error!!! {0}, {1}", soundArray.Length > 0 ? soundArray[0].name : "(no clips)", index));
 			return;
 		}
 		

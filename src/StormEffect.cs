@@ -42,7 +42,8 @@ public class StormEffect : ImageEffectBase
 			if(m_fLightningTime > 0.5f && !m_bSoundPlayed)
 			{
 				m_bSoundPlayed = true;
-				SoundManager.Instance.SoundPlay("thunder");
+				if(SoundManager.Instance != null)
+					SoundManager.Instance.SoundPlay("thunder");
 			}
 			if(m_fLightningTime >= (3f / 4.5f))
 			{

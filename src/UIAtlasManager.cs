@@ -110,7 +110,7 @@ public class UIAtlasManager : MonoBehaviour {
 		} else if(iNum == 6){
 			SetIconName(_sprite, UIAtlasManager.eType.Money);
 		} else {
-			_sprite.atlas = UIAtlasManager.Instance.m_06_Icon;
+			_sprite.atlas = m_06_Icon;
 			_sprite.spriteName = "01_Game_Mode_Icon_0" + iNum.ToString();
 		}
 	}

@@ -253,6 +253,7 @@ public class UIItemInfo : MonoBehaviour {
 							this.gameObject.SetActive(false);						
 							UIManager.Instance.OpenCompletePopUp(Locale.Get("SellOk"));
 						}						
+						else UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
 					});
 				}
 			});

@@ -84,6 +84,11 @@ public class UILogin : MonoBehaviour {
 						
 					});				
 				}				
+				else
+				{
+					Instance.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+					m_PanelLogin.SetActive(true);
+				}
 			});
 		}
 		else

@@ -62,7 +62,7 @@ public class UIRankRewardUnit : MonoBehaviour {
         if(m_Info.index == PlayerInfo.Instance.m_LeagueGrade) {
             m_GradeBG.SetActive(true);
             int mark = 0;
-            // Ranks 1-3 map to marks 0-2; rank 0 or below would give a negative index.
+            // Ranks 1-3 map to marks 0-2; rank 0 (no rank yet) gets no mark.
             if(PlayerInfo.Instance.m_LeagueRank < 4) {
                 mark = PlayerInfo.Instance.m_LeagueRank - 1;
             } else if(PlayerInfo.Instance.m_LeagueRank < 11) {
@@ -73,7 +73,7 @@ public class UIRankRewardUnit : MonoBehaviour {
                 mark = 5;
             }
 
-            m_Marks[mark].SetActive(true);
+            if(mark >= 0) m_Marks[mark].SetActive(true);
         }
     }
 }

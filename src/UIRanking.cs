@@ -29,8 +29,7 @@ public class UIRanking : DListViewController
 
 	void OnEnable()
 	{
-		// The loading panel stays up until a successful reply arrives; on failure it is never
-		// hidden.
+		// The loading panel stays up until the reply arrives.
 		m_LoagingPanel.SetActive(true);
 
 		PlayerInfo.Instance.RankingList(
@@ -126,6 +125,10 @@ public class UIRanking : DListViewController
 					{
 						TutorialUICustom.Instance.SuvivalNextStep();
 					}
+				}
+				else
+				{
+					m_LoagingPanel.SetActive(false);
 				}
 			}
 		);

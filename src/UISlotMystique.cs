@@ -49,6 +49,10 @@ public class UISlotMystique : UISlotEquip
 				{
 					m_SpriteEquip.spriteName = "02_Store__Kungfu_Btn_Select";
 				}
+				else if (m_SpriteEquip != null)
+				{
+					m_SpriteEquip.spriteName = "02_Store__Kungfu_Btn_Select_No";
+				}
 			}
 
 			CheckLock();

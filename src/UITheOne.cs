@@ -53,8 +53,8 @@ public class UITheOne : MonoBehaviour
 		m_TheOneArrow.SetActive (true);
 
 		float xPos = bRight ? 150.0f : -150.0f;
-		// Only x is local; y is copied from the world position.
-		m_TheOneArrow.transform.localPosition = new Vector2 (xPos, m_TheOneArrow.transform.position.y);
+		// Only x changes; the local y stays.
+		m_TheOneArrow.transform.localPosition = new Vector2 (xPos, m_TheOneArrow.transform.localPosition.y);
 
 		xPos = bRight ? 0.0f : 180.0f;
 		// Facing left is a 180 degree turn around the y axis, which mirrors the arrow.
@@ -82,6 +82,7 @@ public class UITheOne : MonoBehaviour
 	public void SetTheOneProgress_Bar (float fTime)
 	{
 		Init_Bar ();
+		m_Skill = null;
 		m_fSkillTime = fTime;
 		m_fSkillStartTime = fTime;
 	}

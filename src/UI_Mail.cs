@@ -101,6 +101,8 @@ public class UI_Mail : MonoBehaviour
                 // Stores the server count so the mailbox's new-mail marker (UI_MailCheck) matches
                 // the list.
                 PlayerInfo.Instance.m_MesssageCount = MessageInfo.messages.Length;
+                // A mailbox closed before the answer came lists nothing; it asks again when it opens.
+                if (!gameObject.activeInHierarchy) return;
 
                 // The template is enabled only while it is cloned, so the clones start active; it
                 // is hidden again afterwards.

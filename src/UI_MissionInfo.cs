@@ -185,7 +185,7 @@ public class UI_MissionInfo : MonoBehaviour
 
     void GetAchieveReward()
     {
-        if (m_AchieveInfo != null)
+        if (m_AchieveInfo != null && !m_AchieveInfo.bIsDone)
         {
             PlayerInfo.Instance.AchievementReward(m_AchieveInfo.index, (HttpNetwork.Packet p, bool success) =>
             {

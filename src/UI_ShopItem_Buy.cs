@@ -283,7 +283,7 @@ public class UI_ShopItem_Buy : MonoBehaviour {
 	
 	/// <summary>
 	/// The effect starts before the request, so the animation runs while the server answers. On
-	/// failure m_bResultOK stays false and ResultWait keeps waiting.
+	/// failure the wait and the effect end.
 	/// </summary>
 	public void BuyItem_Packet( int iGrade)
 	{
@@ -309,6 +309,8 @@ public class UI_ShopItem_Buy : MonoBehaviour {
 			} 
 			else
 			{ 
+				StopAllCoroutines();
+				m_ResultEffect.SetActive( false);
                 UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
 			}
 		});

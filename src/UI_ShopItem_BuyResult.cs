@@ -64,15 +64,14 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
 			if( m_UI_ShopItem_Buy.m_BuyType == UI_ShopItem_Buy.eBuyType.Normal)
 			{
 				iIconType = (int) UIAtlasManager.eType.Money;
-				// Uses double math without truncation, so this label can show a fraction where
-				// GetBuyMoney charges the truncated int, e.g. 999 * 0.8 shows 799.2 but costs 799.
-				m_ReBuyPrice.text = ( Config.Instance.normalArtifactBuyPrice * 0.8).ToString();
+				// The same truncated price that GetBuyMoney charges, e.g. 999 * 0.8 shows 799.
+				m_ReBuyPrice.text = ((int)( Config.Instance.normalArtifactBuyPrice * 0.8f)).ToString();
                 m_ReBuyPrice_Default.text = Config.Instance.normalArtifactBuyPrice.ToString();
 			}
 			else
 			{
 				iIconType = (int) UIAtlasManager.eType.Cash;
-				m_ReBuyPrice.text = ( Config.Instance.rareArtifactBuyPrice * 0.8).ToString();
+				m_ReBuyPrice.text = ((int)( Config.Instance.rareArtifactBuyPrice * 0.8f)).ToString();
                 m_ReBuyPrice_Default.text = Config.Instance.rareArtifactBuyPrice.ToString();
 			}
             UIAtlasManager.Instance.SetIconName(m_ReBuyIcon, (UIAtlasManager.eType)iIconType, 0);

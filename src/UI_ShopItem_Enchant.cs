@@ -216,8 +216,9 @@ public class UI_ShopItem_Enchant : MonoBehaviour {
 					} 
 					else
 					{
-                        // On failure m_bResponseOK stays false, so Result keeps waiting and the
-                        // exit button stays disabled.
+                        // On failure the answer counts as an enchant that failed, so Result ends
+                        // and the exit button comes back.
+                        m_bResponseOK = true;
                         UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
 					}
 				};

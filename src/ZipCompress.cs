@@ -10,7 +10,7 @@ public static class ZipCompress
     {
         using (MemoryStream memStream = new MemoryStream())
         {
-            byte[] data = Encoding.Default.GetBytes(d);
+            byte[] data = Encoding.UTF8.GetBytes(d);
 
             BinaryWriter bWriter = new BinaryWriter(memStream);
             DeflaterOutputStream s = new DeflaterOutputStream(memStream);
@@ -21,7 +21,7 @@ public static class ZipCompress
             s.Flush();
             s.Close();
 
-            return memStream.GetBuffer();
+            return memStream.ToArray();
         }
     }
 
@@ -53,6 +53,6 @@ public static class ZipCompress
         s.Close();
         memStream.Close();
 
-        return Encoding.Default.GetString(bytes);
+        return Encoding.UTF8.GetString(bytes);
     }
 }

@@ -5,6 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Xunit;
@@ -18,9 +21,11 @@ public class LoginTests : IDisposable
 	static PlayerInfo Me => PlayerInfo.Instance;
 	static string Level => Application.loadedLevelName;
 	static string Screen => Commands.Screen();
+	readonly List<HttpListener> m_Answering = new List<HttpListener>();
 
 	public void Dispose()
 	{
+		m_Answering.ForEach(l => l.Close());
 		CultureInfo.CurrentUICulture = m_UICulture;
 		(GameServer.Version, GameServer.MaintenanceTime, GameServer.Notice) = (ServerManager.version, 0, null);
 		Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + GameServer.Start());
@@ -54,6 +59,46 @@ public class LoginTests : IDisposable
 		try { return "127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port; } finally { probe.Stop(); }
 	}
 
+	// A host on 127.0.0.1 that answers every request with that body (status 200), as a broken server or a proxy does.
+	string Answering(string body)
+	{
+		string host = DeadHost();
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://" + host + "/");
+		listener.Start();
+		m_Answering.Add(listener);
+		Task.Run(() =>
+		{
+			while (true)
+			{
+				HttpListenerContext c;
+				try { c = listener.GetContext(); } catch (Exception) { return; }
+				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body));
+				c.Response.Close();
+			}
+		});
+		return host;
+	}
+
+	// A packet's JSON ciphered as the game server sends it (HttpNetwork's key and IV).
+	static string Ciphered(string json)
+	{
+		var net = new HttpNetwork();
+		string Field(string name) => (string)typeof(HttpNetwork).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
+		return AES.EncryptRJ256(Field("SerializeKey"), Field("SerializeIV"), json);
+	}
+
+	// A first start (no tables loaded yet) with WWW sent to that host.
+	static void StartWith(string host)
+	{
+		Host.Reset();
+		Program.FreshRun();
+		Environment.SetEnvironmentVariable("WWW_HOST", host);
+		Scenes.Register();
+		Host.LoadScene(Scenes.Boot);
+		Commands.Settle();
+	}
+
 	[Fact]
 	public void BootRoutesByDeviceLanguageAndLoadsTheLocalisedTables()
 	{
@@ -72,6 +117,9 @@ public class LoginTests : IDisposable
 		Boot(null);
 		Assert.Equal((Splash, "English"), (Level, Localization.language));
 		Assert.True(GameInfo.IsLoaded && Config.IsLoaded && !WWWData.useResources);
+		Config.Flush();   // a bad load starts over
+		Config.Load();
+		Assert.True(GameRun.RunUntil(() => Config.IsLoaded, 10));
 		Run("key Escape");
 		Assert.Contains("label m_LabelMessage: Quit the game?", Screen);
 		Run("click UI_Popup.OnClickCancel");
@@ -144,6 +192,11 @@ public class LoginTests : IDisposable
 		GameServer.MaintenanceTime = 0;
 		Run("click UI_Popup.OnClickOk");   // the splash again, which logs in now
 		Assert.Equal((Lobby, user), (Level, Me.m_Nickname));
+
+		// Any other error: its text, and the log-in panel to go on from.
+		StartWith(Answering(Ciphered("{\"ERROR\":100}")));
+		Assert.Contains("label m_LabelMessage: Bad request.", Screen);
+		Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
 	}
 
 	[Fact]
@@ -335,13 +388,11 @@ public class LoginTests : IDisposable
 	public void NetworkErrorOffersRetryWhichResendsTheRequest()
 	{
 		// A first start with no network: the version check's error reads its text (the bundled table).
-		Host.Reset();
-		Program.FreshRun();
-		Environment.SetEnvironmentVariable("WWW_HOST", DeadHost());
-		Scenes.Register();
-		Host.LoadScene(Scenes.Boot);
-		Commands.Settle();
+		StartWith(DeadHost());
 		Assert.Matches("label m_LabelMessage: Network error: .+\\. Retry\\?", Screen);
+		// An answer that is no packet (a proxy's page) is a bad answer, offered again.
+		StartWith(Answering("<html>Sign in to the network</html>"));
+		Assert.Contains("label m_LabelMessage: Bad answer from the server. Retry?", Screen);
 
 		var a = InLobby(NewUser());
 		string up = Environment.GetEnvironmentVariable("WWW_HOST"), name = NewUser();

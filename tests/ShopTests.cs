@@ -154,7 +154,13 @@ public class ShopTests : IDisposable
 		Assert.True(result.m_Coupon_Draw.activeSelf && !result.m_Money_Draw.activeSelf);
 		Assert.Equal((0, 2000), (a.lotteryCoupon, a.money));
 
+		// A draw the server refuses (the silver went elsewhere): its error, and the box effect ends.
+		a.money = 0;
 		Do("click LobbyMenu.Close UI_ShopItem_BuyResult", "click UI_ShopItem_Buy.NomalBuyItem", "click UI_Popup.OnClickOk", "wait 4");
+		Sees("m_LabelMessage: Not enough silver.");
+		Assert.False(Active<UI_ShopItem_Buy>().Single().m_ResultEffect.activeSelf);
+		a.money = 2000;
+		Do("click UI_Popup.OnClickOk", "click UI_ShopItem_Buy.NomalBuyItem", "click UI_Popup.OnClickOk", "wait 4");
 		Sees("m_ItemName: Lucky Coin", "m_ReBuyPrice: 800", "m_ReBuyPrice_Default: 1000");
 		Assert.True(result.m_Money_Draw.activeSelf);
 		Do("click UI_ShopItem_BuyResult.RetryBuy", "click UI_Popup.OnClickOk", "wait 4");
@@ -214,6 +220,14 @@ public class ShopTests : IDisposable
 		Do("click UI_Popup.OnClickOk", "wait 0.6");
 		Assert.True(panel.m_EnchantFail.activeSelf);
 		Assert.Equal((1, 0), (Me.m_Items.Find(i => i.itemIndex == "100").level, a.money));
+
+		// An enchant the server refuses (the gold went elsewhere): its error, and the screen is free again.
+		a.cash = 0;
+		Do("wait 1", "click UI_ShopItem_Enchant.CashEnchant", "click UI_Popup.OnClickOk", "wait 0.6");
+		Sees("m_LabelMessage: Not enough gold.");
+		Assert.True(panel.m_ExitButton.enabled);
+		a.cash = 5;
+		Do("click UI_Popup.OnClickOk");
 
 		Do("wait 1", "click UI_ShopItem_Enchant.CashEnchant");
 		Sees("m_LabelMessage: Enchant for 3 gold?");

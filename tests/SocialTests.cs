@@ -188,6 +188,18 @@ public class SocialTests
 		Run("click LobbyMenu.Close UIRanking", "click LobbyMenu.Open UIRanking", "wait 1");
 		Assert.False(result.gameObject.activeSelf || rankUp.gameObject.activeSelf);
 		Assert.Equal(1, PlayerInfo.Instance.m_BoosterItems[3]);
+
+		// The reward table with no rank stored (0, as before a first rank): a row a league, the own one lit with no tier marked.
+		PlayerInfo.Instance.m_LeagueRank = 0;
+		Assert.Contains("m_LeagueRankInfo: " + Locale.Get("LeagueRankInfo"), Run("click LobbyMenu.Open UIRankReward"));
+		Assert.Equal(GameInfo.m_RankInfoTable.Length, Shown<UIRankRewardUnit>().Count);
+		Assert.DoesNotContain(Shown<UIRankRewardUnit>().Single(u => u.m_GradeBG.activeSelf).m_Marks, m => m.activeSelf);
+		Run("click LobbyMenu.Close UIRankReward");
+
+		// A list the server refuses (it no longer knows the player) takes the loading panel down too.
+		account.login = null;
+		Run("click LobbyMenu.Close UIRanking", "click LobbyMenu.Open UIRanking", "wait 1");
+		Assert.False(UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>().m_LoagingPanel.activeSelf);
 	}
 
 	[Fact]

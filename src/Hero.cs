@@ -64,7 +64,7 @@ public class Hero : Character
     {
         get
         {
-            return 15f;
+            return m_HeromoveSpeed;
         }
     }
     public float fHeroLifeBarValue
@@ -128,7 +128,7 @@ public class Hero : Character
         if (this.m_Action == Character.eAction.Get_Hit)
         {
             this.m_fHitTime += Time.unscaledDeltaTime;
-            if (this.m_fHitTime >= 1.5f)
+            if (this.m_fHitTime >= m_fHitTimeMax)
             {
                 this.m_Action = Character.eAction.None;
                 this.m_fHitTime = 0f;
@@ -190,32 +190,32 @@ public class Hero : Character
             this.m_vTagetPos.y = 0f;
             if (!this.CheckMoveEnd())
             {
-                float num = this.m_vTagetPos.x - this.Position.x;
-                int num2 = (num <= 0f) ? -1 : 1;
+                float distance = this.m_vTagetPos.x - this.Position.x;
+                int sign = (distance <= 0f) ? -1 : 1;
                 // Delayed strike creeps in. The gap less 0.05 is divided by 5 and capped at 0.5
                 // per frame, so the hero eases toward the target instead of jumping.
                 if (this.m_IsDelayedStrikeActive)
                 {
-                    num = (Mathf.Max(0f, Util.Abs(num) - 0.05f) * (float)num2) / 5f;
-                    result = Mathf.Min(0.5f, Time.unscaledDeltaTime * this.m_fSpeed * num);
+                    distance = (Mathf.Max(0f, Util.Abs(distance) - 0.05f) * sign) / 5f;
+                    result = Mathf.Min(m_fDistanceSpeedMax, Time.unscaledDeltaTime * this.m_fSpeed * distance);
                 }
                 else if (BrawlController.IsBrawling)
                 {
-                    num = Time.unscaledDeltaTime * 10f * this.m_fSpeed * num * (float)num2;
-                    result = Mathf.Max(num, 0.2f) * (float)num2;
+                    distance = Time.unscaledDeltaTime * 10f * this.m_fSpeed * distance * sign;
+                    result = Mathf.Max(distance, m_fDistanceSpeedMin) * sign;
                 }
                 else
                 {
-                    num = Time.unscaledDeltaTime * this.m_fSpeed * num * (float)num2;
-                    result = Mathf.Clamp(num, 0.2f, 0.5f) * (float)num2;
+                    distance = Time.unscaledDeltaTime * this.m_fSpeed * distance * sign;
+                    result = Mathf.Clamp(distance, m_fDistanceSpeedMin, m_fDistanceSpeedMax) * sign;
                 }
                 this.AddPosX(result);
             }
         }
         else if (this.m_fSpeed > 0f)
         {
-            int num3 = (this.m_Direction != Unit.eDirection.Right) ? -1 : 1;
-            result = Time.unscaledDeltaTime * this.m_fSpeed * (float)num3;
+            int sign = (this.m_Direction != Unit.eDirection.Right) ? -1 : 1;
+            result = Time.unscaledDeltaTime * this.m_fSpeed * sign;
             this.AddPosX(result);
         }
         return result;
@@ -224,21 +224,21 @@ public class Hero : Character
     {
         // Arriving at the target is what triggers the strike. The attack waits for the move to end
         // rather than firing on input.
-        bool flag = base.MoveEnd();
-        if (flag)
+        bool arrived = base.MoveEnd();
+        if (arrived)
         {
             this.Attack();
         }
-        return flag;
+        return arrived;
     }
     public override bool Attack()
     {
         // A weapon loses one life only when base.Attack reports a landed hit. The spin check runs
         // on every swing.
-        bool flag = base.Attack();
+        bool landed = base.Attack();
         if (this.m_CurWeapon != null)
         {
-            if (flag)
+            if (landed)
             {
                 this.m_CurWeapon.Life -= 1f;
             }
@@ -251,11 +251,11 @@ public class Hero : Character
         {
             base.StartCoroutine(this.SetThrowWeaponAfterDealy(0.6f));
         }
-        if (flag && this.m_OrignStyle == Character.eStyle.Crane)
+        if (landed && this.m_OrignStyle == Character.eStyle.Crane)
         {
             EffectManager.Instance.CreateEffect("Effect_Goldcoindrop", this.Position);
         }
-        return flag;
+        return landed;
     }
     /// <summary>
     /// Any hit, including one that is later dodged, clears the special-attack count, the One gauge
@@ -291,28 +291,28 @@ public class Hero : Character
         // Base damage comes by source. Enemies use their own type, or "Boss" while a boss is
         // active. DamageArea uses "Fire" and ignores the defense rate. Anything else uses a flat
         // 100.
-        float num = 0f;
-        float num2 = PlayerInfo.Instance.DefenseRate;
+        float attack = 0f;
+        float defenseRate = PlayerInfo.Instance.DefenseRate;
         if (enemy != null)
         {
-            num = GameInfo.GetAttack(enemy.EnemyType.ToString(), GameMode.IsSuvival);
+            attack = GameInfo.GetAttack(enemy.EnemyType.ToString(), GameMode.IsSuvival);
             if (BossManager.IsActive)
             {
-                num = GameInfo.GetAttack("Boss", GameMode.IsSuvival);
+                attack = GameInfo.GetAttack("Boss", GameMode.IsSuvival);
             }
         }
         else if (c is DamageArea)
         {
-            num = GameInfo.GetAttack("Fire", GameMode.IsSuvival);
-            num2 = 1f;
+            attack = GameInfo.GetAttack("Fire", GameMode.IsSuvival);
+            defenseRate = 1f;
         }
         else
         {
-            num = 100f;
+            attack = 100f;
         }
         // Final damage is base × config factor × defense rate. For example, 100 × 1.2 × 0.8 gives
         // 96.
-        float num3 = num * Config.Instance.DamageFactor * num2;
+        float damage = attack * Config.Instance.DamageFactor * defenseRate;
         // A successful dodge roll blocks, pushes the hero back by 20, and returns false before
         // life or base.GetHit is touched.
         if (Util.CheckProbability(PlayerInfo.Instance.m_Stat.m_fDodge * 100f))
@@ -332,7 +332,7 @@ public class Hero : Character
             this.PlayHitSound(character);
             if (!GameMode.IsSuvival)
             {
-                this.m_Life -= num3;
+                this.m_Life -= damage;
             }
         }
         else if (this.m_Life > 0f)
@@ -357,12 +357,12 @@ public class Hero : Character
                     SkillManager.Instance.SkillCancel("Guillotine");
                 }
                 // Life ratio before the damage, used below to detect crossing the 15% line.
-                float num4 = this.m_Life / this.m_LifeMax;
+                float lifeRate = this.m_Life / this.m_LifeMax;
                 // Fever makes the hero immune to damage, but the combo count and fever are still
                 // reset.
                 if (!FeverManager.IsActive)
                 {
-                    this.m_Life -= num3;
+                    this.m_Life -= damage;
                     TutorialUICustom.Instance.Check_TutorialEtcStep(TutorialUICustom.eTutorialEtcStep.Hit);
                 }
                 GameManager.Instance.m_iComboCount = 0;
@@ -374,7 +374,7 @@ public class Hero : Character
                     // Glory starts only on the hit that first drops life to 15% or below, for
                     // example from 20% to 10%. It also requires the last-hit skill and excludes
                     // boss, throw, DefenderRound and fever play.
-                    if (this.m_Life / this.m_LifeMax <= 0.15f && num4 > 0.15f && !GameMode.IsBossMode && !GameMode.IsThrowMode && GameMode.m_Mode != GameMode.eMode.DefenderRound && !FeverManager.IsActive && SkillManager.Instance.m_bHaveLastHit)
+                    if (this.m_Life / this.m_LifeMax <= 0.15f && lifeRate > 0.15f && !GameMode.IsBossMode && !GameMode.IsThrowMode && GameMode.m_Mode != GameMode.eMode.DefenderRound && !FeverManager.IsActive && SkillManager.Instance.m_bHaveLastHit)
                     {
                         this.GloryStart();
                     }
@@ -462,8 +462,8 @@ public class Hero : Character
     {
         Character character = c as Character;
         // Non-character attackers use attack type 0.
-        int num = (!(character != null)) ? 0 : Character.m_AttackTable[character.AttackTotalIndex];
-        this.m_AniController.SetHitAnimation(num, UnityEngine.Random.Range(0, 4));
+        int attackType = (!(character != null)) ? 0 : Character.m_AttackTable[character.AttackTotalIndex];
+        this.m_AniController.SetHitAnimation(attackType, UnityEngine.Random.Range(0, 4));
         this.KnockBack(c, 20);
     }
     public void SetDeathAction()
@@ -487,9 +487,9 @@ public class Hero : Character
         if (rigidbody != null)
         {
             rigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-            float num = (float)UnityEngine.Random.Range(50, 300);
-            int num2 = (!this.IsDirectionLeft) ? -1 : 1;
-            rigidbody.AddForce(new Vector3(num * (float)num2, 0f, 0f));
+            float force = UnityEngine.Random.Range(50, 300);
+            int sign = (!this.IsDirectionLeft) ? -1 : 1;
+            rigidbody.AddForce(new Vector3(force * sign, 0f, 0f));
         }
     }
     public void Destroy_Rigidbody()
@@ -767,17 +767,17 @@ public class Hero : Character
                             Vector3 position = unit.Position;
                             position.x += 0.64f * d;
                             position.y = 0f;
-                            base.SetMove(position, 15f, false);
+                            base.SetMove(position, m_HeromoveSpeed, false);
                             this.Flip(dir, true);
                         }
                         else
                         {
                             // With no target, the hero lunges 1.5 units the way it was pressed and
                             // the input counts as a miss.
-                            float num = (dir != Unit.eDirection.Left) ? 1 : -1;
+                            float sign = (dir != Unit.eDirection.Left) ? 1 : -1;
                             Vector3 position2 = this.Position;
-                            position2.x += 1.5f * num;
-                            base.SetMove(position2, 15f, false);
+                            position2.x += 1.5f * sign;
+                            base.SetMove(position2, m_HeromoveSpeed, false);
                             this.MissAttack();
                             this.m_iHeroMissCount++;
                             GameManager.Instance.m_iComboCount = 0;
@@ -803,10 +803,9 @@ public class Hero : Character
         {
             // Assault expects temp_AssaultTaget to be the enemy set by StartAssault.
             Enemy enemy = this.temp_AssaultTaget as Enemy;
-            int num = 0;
-            num = UnityEngine.Random.Range(1, 5);
-            this.m_AniController.SetAttackAnimation(this.AttackStyle, num);
-            enemy.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault, false, num.ToString());
+            int attackNum = UnityEngine.Random.Range(1, 5);
+            this.m_AniController.SetAttackAnimation(this.AttackStyle, attackNum);
+            enemy.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault, false, attackNum.ToString());
             EffectManager.Instance.SetEffectAttack(this.ThisObject.tag, this.m_AttackPosition, this.IsDirectionLeft);
             SoundManager.Instance.SoundPlay("VoiceAttack", -1);
             SoundManager.Instance.SoundPlay("Hit", -1);
@@ -815,10 +814,10 @@ public class Hero : Character
             // floor of 0.5, reached at hit 50.
             if (this.m_iAssaultHitCount <= 100)
             {
-                SpecialAttackManager.Instance.m_fAssaultHitCount = (float)this.m_iAssaultHitCount;
+                SpecialAttackManager.Instance.m_fAssaultHitCount = this.m_iAssaultHitCount;
                 UIFatality.Instance.PlayAssaultAni(this.m_iAssaultHitCount.ToString());
             }
-            TimeScaleManager.Instance.SetZoomForAssault(Mathf.Max(0.5f, 1f - (float)this.m_iAssaultHitCount / 100f));
+            TimeScaleManager.Instance.SetZoomForAssault(Mathf.Max(0.5f, 1f - this.m_iAssaultHitCount / 100f));
         }
         if (SpecialAttackManager.Instance.IsSmashActive && this.m_FatalityType == Character.eFatalityType.SpecialAttackSmash)
         {
@@ -917,8 +916,7 @@ public class Hero : Character
                 this.m_IsXYActive = (!BrawlController.IsBrawling && taget != null && taget.Life == 1f && !enemy.HasWeapon && !enemy.IsBrawler && this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityXyActiveActive));
                 if (this.m_IsXYActive)
                 {
-                    int num = UnityEngine.Random.Range(0, 4);
-                    switch (num)
+                    switch (UnityEngine.Random.Range(0, 4))
                     {
                         case 0:
                             this.m_XYType = Character.eXYType.XY0;
@@ -962,12 +960,11 @@ public class Hero : Character
     /// </summary>
     public void StartAssault(Enemy taget)
     {
-        Unit unit = taget;
-        int num = (unit.Direction != Unit.eDirection.Left) ? -1 : 1;
+        int sign = (taget.Direction != Unit.eDirection.Left) ? -1 : 1;
         Vector3 position = this.Position;
-        position.x += 0.96f * (float)num;
-        unit.Position = position;
-        this.temp_AssaultTaget = unit;
+        position.x += 0.96f * sign;
+        taget.Position = position;
+        this.temp_AssaultTaget = taget;
         this.m_IsFatalityActive = true;
         this.m_IsFatalityNo_Slow = true;
         this.m_FatalityType = Character.eFatalityType.Assault;
@@ -989,27 +986,26 @@ public class Hero : Character
         // skipped while a fatality timer is still running.
         if (Time.timeScale == 1f && !taget.IsWeapon)
         {
-            float num = 0f;
-            Weapon componentInChildren = base.GetComponentInChildren<Weapon>();
-            if (componentInChildren != null)
+            float weaponLife = 0f;
+            Weapon weapon = base.GetComponentInChildren<Weapon>();
+            if (weapon != null)
             {
-                num = componentInChildren.Life;
+                weaponLife = weapon.Life;
             }
             else
             {
-                num = 0f;
+                weaponLife = 0f;
             }
             // Stance styles and the Staff, Sword and Club styles (the ones with a fatality) with more
             // than 1 life use separate probabilities. Hats, armed enemies and brawls block both.
-            this.m_IsFatalityActive = (!BrawlController.IsBrawling && enemy != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (num > 1f && this.IsWeaponStyle && this.m_Style <= Character.eStyle.Club && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
+            this.m_IsFatalityActive = (!BrawlController.IsBrawling && enemy != null && !enemy.IsHat && !enemy.HasWeapon && enemy.IsNormal && taget.Life == 1f && this.m_fFatalityTime == 0f && ((this.IsStanceStyle && Util.CheckProbability(Config.Instance.probabilityFatalityActive)) || (weaponLife > 1f && this.IsWeaponStyle && this.m_Style <= Character.eStyle.Club && Util.CheckProbability(Config.Instance.probabilityFatalityWeaponActive))));
         }
         if (this.m_IsFatalityActive)
         {
             this.temp_AssaultTaget = taget;
             if (this.IsStanceStyle)
             {
-                int num2 = UnityEngine.Random.Range(1, 5);
-                switch (num2)
+                switch (UnityEngine.Random.Range(1, 5))
                 {
                     case 1:
                         this.m_FatalityType = Character.eFatalityType.Skull_Smash;
@@ -1086,7 +1082,7 @@ public class Hero : Character
     private IEnumerator ImpaleDropDealy()
     {
         yield return new WaitForSeconds(0.8f);
-        float fSign = (float)((!this.IsDirectionLeft) ? 1 : -1);
+        float fSign = (!this.IsDirectionLeft) ? 1 : -1;
         this.m_CurWeapon.m_IsImpale = true;
         float fVposX = 0f;
         float fVposY = 0f;
@@ -1116,7 +1112,7 @@ public class Hero : Character
         {
             if (this.m_fFatalityTime > 0f)
             {
-                float num = 0f;
+                float cameraSize = 0f;
                 if (this.m_FatalityType == Character.eFatalityType.Impale)
                 {
                     base.StartCoroutine(this.ImpaleDropDealy());
@@ -1124,13 +1120,13 @@ public class Hero : Character
                 else
                 {
                     EffectManager.Instance.SetEffectBlood_Fatality(this.ThisTransform, this.m_FatalityType, 0);
-                    num = TimeScaleManager.Instance.m_fFatalityDefault_CameraSize;
+                    cameraSize = TimeScaleManager.Instance.m_fFatalityDefault_CameraSize;
                 }
                 // Impale and Assault drive their own camera, so they skip the fatality zoom. The
                 // stream stops for every fatality.
                 if (this.m_FatalityType != Character.eFatalityType.Impale && this.m_FatalityType != Character.eFatalityType.Assault)
                 {
-                    TimeScaleManager.Instance.SetZoomForFatality(num);
+                    TimeScaleManager.Instance.SetZoomForFatality(cameraSize);
                 }
                 GameManager.Instance.SetStreamStop(true);
             }
@@ -1312,10 +1308,10 @@ public class Hero : Character
         base.ThrowingWeapon();
         // Throw speed is 5× the stream top speed, or 2× in throw mode. Throw mode also queues a
         // replacement Dagger, or a Bomb in BombRound, before throwing.
-        float num = 5f;
+        float speedFactor = 5f;
         if (GameMode.IsThrowMode)
         {
-            num = 2f;
+            speedFactor = 2f;
             Weapon component = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
             component.SetWeapon((GameMode.m_Mode != GameMode.eMode.BombRound) ? Weapon.eWeaponType.Dagger : Weapon.eWeaponType.Bomb, 0);
             this.AddThrowWeapon(component);
@@ -1331,7 +1327,7 @@ public class Hero : Character
                 {
                     GameMode.ThrowModeWeapon = this.m_CurWeapon;
                 }
-                this.m_CurWeapon.Throw(this.m_Direction, StreamManager.Instance.TopSpeed * num);
+                this.m_CurWeapon.Throw(this.m_Direction, StreamManager.Instance.TopSpeed * speedFactor);
             }
             // A skill roll gives the thrown weapon 2 life so it can kill a second enemy.
             if (Util.CheckProbability(SkillManager.Instance.m_bThrowMoreKillRate))

@@ -121,33 +121,33 @@ public class UIEffect : MonoBehaviour
 			}
 		}
 		// iSign becomes the x position in local units, keeping the current y.
-		this.m_Effect_Splat.transform.localPosition = new Vector2((float)iSign, this.m_Effect_Splat.transform.localPosition.y);
+		this.m_Effect_Splat.transform.localPosition = new Vector2(iSign, this.m_Effect_Splat.transform.localPosition.y);
 		Animation componentInChildren = this.m_Effect_Splat.GetComponentInChildren<Animation>();
 		componentInChildren.Play("Death_Splat");
 	}
 	
 	public void PlayThrillAni(bool bSet)
 	{
-		SpriteRenderer component = this.m_UIThrillSpriteRenderer.GetComponent<SpriteRenderer>();
+		SpriteRenderer spriteRenderer = this.m_UIThrillSpriteRenderer.GetComponent<SpriteRenderer>();
 		if (bSet)
 		{
 			this.m_UIThrill.transform.localPosition = new Vector2(this.fUIThrill_PositionX, this.fUIThrill_PositionY);
 			// The mode value indexes the sprite array, so it needs one sprite per mode; survival
 			// always uses the first.
-			component.sprite = this.m_UIThrillSprite[(int)GameMode.m_Mode];
+			spriteRenderer.sprite = this.m_UIThrillSprite[(int)GameMode.m_Mode];
 			if (GameMode.IsSuvival)
 			{
-				component.sprite = this.m_UIThrillSprite[0];
+				spriteRenderer.sprite = this.m_UIThrillSprite[0];
 			}
 		}
 		else
 		{
 			// The last-hit version sits 300 units above the normal spot.
 			this.m_UIThrill.transform.localPosition = new Vector2(this.fUIThrill_PositionX, this.fUIThrill_PositionY + 300f);
-			component.sprite = this.m_UIThrillSprite_LastHit;
+			spriteRenderer.sprite = this.m_UIThrillSprite_LastHit;
 		}
-		Animation component2 = this.m_UIThrill.GetComponent<Animation>();
-		component2.Play("Effect_Thrill");
+		Animation thrillAni = this.m_UIThrill.GetComponent<Animation>();
+		thrillAni.Play("Effect_Thrill");
 	}
 	
 	public void PlayStartRoundSound()
@@ -176,29 +176,29 @@ public class UIEffect : MonoBehaviour
 	
 	public void SetEffect(string _Word)
 	{
-		int num = int.Parse(_Word);
-		float num2 = 1f;
+		int combo = int.Parse(_Word);
+		float scale = 1f;
 		bool active = false;
 		Color color = Color.yellow;
-		if (num != 0)
+		if (combo != 0)
 		{
 			// Scale grows 0.02 per combo, e.g. 25 gives 1.5; from 50 it is capped at 2 and the
 			// extra effect turns on.
-			num2 += 0.02f * num;
+			scale += 0.02f * combo;
 		}
-		if (num >= 30 && num < 50)
+		if (combo >= 30 && combo < 50)
 		{
 			color = Color.magenta;
 		}
-		else if (num >= 50)
+		else if (combo >= 50)
 		{
-			num2 = 2f;
+			scale = 2f;
 			color = Color.magenta;
 			active = true;
 		}
 		this.m_ComboCount.gradientTop = color;
 		this.m_ComboCount.gradientBottom = Color.red;
-		this.m_Combo_Scale_Obj.transform.localScale = new Vector3(num2, num2, num2);
+		this.m_Combo_Scale_Obj.transform.localScale = new Vector3(scale, scale, scale);
 		this.m_ComboLastEffect.SetActive(active);
 	}
 	
@@ -245,15 +245,14 @@ public class UIEffect : MonoBehaviour
 	public void PlayComboAni(string _Word)
 	{
 		this.SetCombomScale();
-		string text = _Word;
-		if (text != null)
+		if (_Word != null)
 		{
-			if (text == "combo")
+			if (_Word == "combo")
 			{
 				this.ComboAni.Play("combo");
 				return;
 			}
-			if (text == "combo_end")
+			if (_Word == "combo_end")
 			{
 				this.ComboAni.Play("combo_end");
 				return;
@@ -266,9 +265,8 @@ public class UIEffect : MonoBehaviour
 		// Stopping first lets the next clip start from the beginning instead of blending with the
 		// current one.
 		this.ComboAni.Stop();
-		float num = this.m_fComboCountScale;
-		float num2 = this.m_fComboBackScale;
-		this.m_ComboBackLableObj.transform.localScale = new Vector3(num2, num2, num2);
+		float backScale = this.m_fComboBackScale;
+		this.m_ComboBackLableObj.transform.localScale = new Vector3(backScale, backScale, backScale);
 	}
 	
 	public void Clear()
@@ -286,8 +284,8 @@ public class UIEffect : MonoBehaviour
 		GameObject gameObject = NGUITools.AddChild(HUDRoot.go, this.m_HUDTextPrefab);
 		HUDText componentInChildren = gameObject.GetComponentInChildren<HUDText>();
 		Vector3 vector = Vector3.zero;
-		vector.x = (float)Mathf.FloorToInt(taget.localPosition.x);
-		vector.y = (float)Mathf.FloorToInt(taget.localPosition.y);
+		vector.x = Mathf.FloorToInt(taget.localPosition.x);
+		vector.y = Mathf.FloorToInt(taget.localPosition.y);
 		vector.z = -1f;
 		componentInChildren.transform.localPosition = vector;
 		Vector3 localScale = componentInChildren.transform.localScale;

@@ -21,7 +21,7 @@ public class WWWData
 	byte[] m_Bytes;
 	public byte[] Bytes { get { return www != null ? www.bytes : m_Bytes; } }
 
-	/// <summary>A sheet already at hand (the bundled copy, or the server stand-in's file).</summary>
+	/// <summary>A sheet already at hand (the bundled copy, or a sheet file read from disk).</summary>
 	public WWWData(byte[] bytes = null)
 	{
 		m_Bytes = bytes;

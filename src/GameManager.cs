@@ -421,12 +421,12 @@ public class GameManager : MonoBehaviour
                     if (bIsTargetLeft)
                     {
                         if (m_ClosestRed == null || Mathf.Abs(m_ClosestRed.HeroDistance) > Mathf.Abs(distanceNow))
-                            m_ClosestRed = enemy as Unit;
+                            m_ClosestRed = enemy;
                     }
                     else
                     {
                         if (m_ClosestBlue == null || Mathf.Abs(m_ClosestBlue.HeroDistance) > Mathf.Abs(distanceNow))
-                            m_ClosestBlue = enemy as Unit;
+                            m_ClosestBlue = enemy;
                     }
                 }
 

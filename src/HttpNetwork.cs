@@ -105,8 +105,8 @@ public class HttpNetwork
 
     protected byte[] Serialize(string t)
     {
-        string t2 = WWW.EscapeURL(AES.EncryptRJ256(SerializeKey, SerializeIV, t));
-        return System.Text.Encoding.Default.GetBytes(t2);
+        string escaped = WWW.EscapeURL(AES.EncryptRJ256(SerializeKey, SerializeIV, t));
+        return System.Text.Encoding.Default.GetBytes(escaped);
     }
 
     protected string Deserialize(string t)
@@ -148,19 +148,19 @@ public class HttpNetwork
 
         for (int i = 0; i < args.Length; i += 2)
         {
-            var objectType = args[i + 1];
+            var value = args[i + 1];
 
-            if (objectType is JsonData)
+            if (value is JsonData)
             {
-                json[args[i].ToString()] = objectType as JsonData;
+                json[args[i].ToString()] = value as JsonData;
             }
-            else if (objectType is Array)
+            else if (value is Array)
             {
-                json[args[i].ToString()] = BuildJsonFromEnumerable(objectType as System.Collections.IEnumerable);
+                json[args[i].ToString()] = BuildJsonFromEnumerable(value as System.Collections.IEnumerable);
             }
             else
             {
-                json[args[i].ToString()] = new JsonData(objectType);
+                json[args[i].ToString()] = new JsonData(value);
             }
         }
 

@@ -37,7 +37,7 @@ public class MobileShaderTest : MonoBehaviour
 				EffectPool.Instantiate(m_blood, UnityEngine.Random.insideUnitCircle *1, Quaternion.identity);
 				if(noAnimator)
 				{
-					GameObject obj = EffectPool.Instantiate(m_fistNoAnimator, UnityEngine.Random.insideUnitCircle *1, Quaternion.identity);
+					EffectPool.Instantiate(m_fistNoAnimator, UnityEngine.Random.insideUnitCircle *1, Quaternion.identity);
 				}
 				else
 				{

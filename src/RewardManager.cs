@@ -87,7 +87,7 @@ public class RewardManager : MonoBehaviour
 	public void AddBonusFactor(float fFactor)
 	{
 		// The bonus is proportional to the most recent origin score only.
-		AddBonusScore((float)m_iCurScore * fFactor);
+		AddBonusScore(m_iCurScore * fFactor);
 	}
 	
 	public void AddBonusScore(float fPoints)

@@ -350,9 +350,9 @@ public class StreamManager : MonoBehaviour
             {
                 trapTimer = 0f;
                 Vector3 tempPos = Vector3.right * Random.Range(1f, 5f);
-                GameObject gameObject = EffectManager.Instance.CreateEffect("FirePillar",
+                GameObject pillar = EffectManager.Instance.CreateEffect("FirePillar",
                     GameManager.Instance.m_Hero.Position + (Util.CheckProbability(50f) ? tempPos : -tempPos));
-                gameObject.animation.Play();
+                pillar.animation.Play();
             }
         }
     }

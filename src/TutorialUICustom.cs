@@ -594,10 +594,10 @@ public class TutorialUICustom : TutorialUISet
 				UIManager.ShowWaitMessage(false, false);
 				if (success)
 				{
-					CustomNetwork.TUTORIAL tUTORIAL = (CustomNetwork.TUTORIAL)((object)p);
+					CustomNetwork.TUTORIAL reply = (CustomNetwork.TUTORIAL)p;
 					// The stored state is taken from the server reply, not from iNum, so the
 					// client follows whatever the server accepted.
-					PlayerInfo.Instance.m_TutorialState = tUTORIAL.tutorial;
+					PlayerInfo.Instance.m_TutorialState = reply.tutorial;
 					if (iNum == 1)
 					{
 						this.m_Tutorial_Reward.SetActive(true);

@@ -52,18 +52,18 @@ public class UICashPackagePopup : MonoBehaviour {
 				m_Info.desc = m_Info.desc.Replace("\"", string.Empty);
 			}
 
-			string[] array = m_Info.amount.Split(',');
+			string[] amounts = m_Info.amount.Split(',');
 			string[] itemDesc = m_Info.desc.Split(',');
 
 
 
 			for(int i = 0; i < m_Items.Length; i++){
-				m_Items[i].SetActive(i < array.Length);
+				m_Items[i].SetActive(i < amounts.Length);
 			}
 			for(int i = 0; i < m_Pluss.Length; i++){
 				// One plus sign between each pair of shown items, so one fewer than the item
 				// count.
-				m_Pluss[i].SetActive(i < array.Length-1);
+				m_Pluss[i].SetActive(i < amounts.Length-1);
 			}
 
 			m_GridItem.repositionNow = true;
@@ -81,7 +81,7 @@ public class UICashPackagePopup : MonoBehaviour {
 				m_LabelItem[0].text = Locale.Get("~AllStance");
 				i_sprite = 1;
 			}
-			foreach(string s in array){
+			foreach(string s in amounts){
 				if( !string.IsNullOrEmpty(s) ){
 					if(m_Info.itemID == 301 && s.Contains("Item")){
 						count++;

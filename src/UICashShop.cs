@@ -32,18 +32,18 @@ public class UICashShop : MonoBehaviour {
 		// not laid out with them.
 		m_Template.SetActive(true);
 
-		GameInfo.ShopInfo[] array = System.Array.FindAll(GameInfo.m_ShopInfoTable, delegate(GameInfo.ShopInfo obj) {
+		GameInfo.ShopInfo[] shopInfos = System.Array.FindAll(GameInfo.m_ShopInfoTable, delegate(GameInfo.ShopInfo obj) {
 		    return  obj.productType == eShopType.ToString();
 		});
 
-		for(int i = 0; i < array.Length; i++){
+		for(int i = 0; i < shopInfos.Length; i++){
 			GameObject child = Instantiate(m_Template) as GameObject;
 			child.transform.parent = m_Grid.transform;
 			child.transform.localPosition = Vector3.zero;
 			child.transform.localScale = Vector3.one;
 			child.SetActive(true);
 			UICashShopUnit script = child.GetComponent<UICashShopUnit>();
-			script.Set(array[i]);
+			script.Set(shopInfos[i]);
 		}
 		m_Template.SetActive(false);
 		m_Grid.repositionNow = true;

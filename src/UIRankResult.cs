@@ -56,10 +56,10 @@ public class UIRankResult : MonoBehaviour {
         } else if(values[0].Contains("Booster")) {
             // The booster number is the last character of the kind, so only boosters 0-9 can be
             // told apart.
-            int num = Int32.Parse(values[0].Substring(values[0].Length - 1, 1));
-            UIAtlasManager.Instance.SetBoosterIcon(m_SpriteIcon, num);
+            int booster = Int32.Parse(values[0].Substring(values[0].Length - 1, 1));
+            UIAtlasManager.Instance.SetBoosterIcon(m_SpriteIcon, booster);
             if(bReal) {
-                PlayerInfo.Instance.AddBoosterItem(num, Int32.Parse(values[1]));
+                PlayerInfo.Instance.AddBoosterItem(booster, Int32.Parse(values[1]));
             }
         }
 

@@ -101,7 +101,7 @@ public class UISlot : MonoBehaviour
 			// Shown only when the slot holds an Item; m_ItemUserInfo comes from that Item.
 			if (m_EquipMark != null) m_EquipMark.SetActive(m_Item != null && PlayerInfo.Instance.m_EquipedArtifacts.Contains(m_ItemUserInfo.id));
 			// Level 1 is empty and level 8 is full. Example: level 4 gives (4-1)/7 ≈ 0.43.
-			if (m_LevelBar != null) m_LevelBar.fillAmount = (m_ItemUserInfo != null ? ((float)m_ItemUserInfo.level - 1f)/7f : 0);
+			if (m_LevelBar != null) m_LevelBar.fillAmount = (m_ItemUserInfo != null ? (m_ItemUserInfo.level - 1f)/7f : 0);
 			if (m_LabelDesc != null) m_LabelDesc.text = GetDesc();
 			if (m_LabelTurnDesc != null) m_LabelTurnDesc.text = GetDesc( true );
 			

@@ -107,12 +107,12 @@ public class UIWorldMap : MonoBehaviour
 	public void UpdateMap()
 	{
 		m_WorldName.text = GetWorldName();
-        int num = pageIndex + 1;
+        int pageNum = pageIndex + 1;
         // The page number shown is capped at MaxPage.
-        if( num > MaxPage)
-			num = MaxPage;
+        if( pageNum > MaxPage)
+			pageNum = MaxPage;
 
-        m_WorldNum.text = num + "/" + MaxPage;
+        m_WorldNum.text = pageNum + "/" + MaxPage;
 
 		// Page 0 is checked first, so with one page only the right button shows.
 		if ( pageIndex == 0)

@@ -88,7 +88,6 @@ public class UI_InGame_Pause : MonoBehaviour
         {
             int iWave = Config.Instance.wave + 1;
             int iMapCount = Config.Instance.wave / 10 + 1;
-            int iStage = Config.Instance.wave % 10 + 1;
             m_StageInfo_Label.text = Locale.Get("WorldMapName" + iMapCount) + " (" + iWave + ")";
         }
     }
@@ -111,7 +110,7 @@ public class UI_InGame_Pause : MonoBehaviour
                 {
                     GameObject Item = NGUITools.AddChild(m_BoosterGrid.gameObject, m_BoosterItem) as GameObject;
                     UISprite Booster_Icon = Item.GetComponent<UISprite>();
-                    int iItemIndex = (int)StoreItemManager.Instance.m_UseingItem[j];
+                    int iItemIndex = StoreItemManager.Instance.m_UseingItem[j];
                     UIAtlasManager.Instance.SetBoosterIcon(Booster_Icon, iItemIndex);
                 }
             }

@@ -152,9 +152,9 @@ public class UI_Mission : MonoBehaviour
             a.index.CompareTo(b.index)
         };
 
-        foreach (int num in sortNums)
+        foreach (int comparison in sortNums)
         {
-            if (num != 0) return num;
+            if (comparison != 0) return comparison;
         }
         return 0;
     }

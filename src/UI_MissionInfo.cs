@@ -123,7 +123,7 @@ public class UI_MissionInfo : MonoBehaviour
             // Progress is recomputed here instead of being stored. Success means progress has
             // reached the step target.
             m_Count = AchieveManager.CheckAchievement(m_AchieveInfo, false);
-            m_bSuccess = (m_Count >= (float)m_AchieveInfo.step);
+            m_bSuccess = (m_Count >= m_AchieveInfo.step);
 
             m_Mission_Icon.spriteName = m_AchieveInfo.icon;
             m_Mission_Desc.text = "[" + Locale.Get(m_AchieveInfo.name) + "]\n" + Locale.Get(m_AchieveInfo.desc, m_AchieveInfo.step);

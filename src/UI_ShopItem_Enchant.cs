@@ -299,15 +299,15 @@ public class UI_ShopItem_Enchant : MonoBehaviour {
 	/// </summary>
 	public bool IsPossibility()
 	{
-		bool bFlag = false;
+		bool bPossible = false;
 		
 		if( !m_EnchantWait.activeInHierarchy &&
 		    !m_EnchantSuccess.activeInHierarchy &&
 		    !m_EnchantFail.activeInHierarchy)
 		{
-			bFlag = true;
+			bPossible = true;
 		}
 
-		return bFlag;
+		return bPossible;
 	}
 }

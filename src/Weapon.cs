@@ -655,12 +655,12 @@ public class Weapon : Unit {
 		
 		int nSign	= eDir == eDirection.Left ? -1 : 1;
 		
-		Vector3 pos2 = GameManager.Instance.m_Hero.Position;
-		pos2.x += 1000 * nSign;
+		Vector3 target = GameManager.Instance.m_Hero.Position;
+		target.x += 1000 * nSign;
 		
 		m_fThrowSpeed = fSpeed;
 		
-		SetMove(pos2, fSpeed, true);
+		SetMove(target, fSpeed, true);
 		
 		SetGripPosition(false);
 		

@@ -477,8 +477,8 @@ public class Hero : Character
     }
     private void Rigidbody_effect(int DeathNum)
     {
-        BoxCollider component = base.GetComponent<BoxCollider>();
-        component.center = new Vector3(0f, 0.48f, 1f);
+        BoxCollider box = base.GetComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.48f, 1f);
         Rigidbody rigidbody = this.ThisObject.GetComponent<Rigidbody>();
         if (rigidbody == null)
         {
@@ -775,9 +775,9 @@ public class Hero : Character
                             // With no target, the hero lunges 1.5 units the way it was pressed and
                             // the input counts as a miss.
                             float sign = (dir != Unit.eDirection.Left) ? 1 : -1;
-                            Vector3 position2 = this.Position;
-                            position2.x += 1.5f * sign;
-                            base.SetMove(position2, m_HeromoveSpeed, false);
+                            Vector3 position = this.Position;
+                            position.x += 1.5f * sign;
+                            base.SetMove(position, m_HeromoveSpeed, false);
                             this.MissAttack();
                             this.m_iHeroMissCount++;
                             GameManager.Instance.m_iComboCount = 0;
@@ -1273,10 +1273,10 @@ public class Hero : Character
         // original plus 2 copies, each with its own icon.
         while (weapon.Life > 1f)
         {
-            Weapon component = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
-            component.SetWeapon(weapon.WeaponType, 0);
-            base.AddThrowWeapon(component);
-            UIGuide.Instance.AddWeaponIcon(component);
+            Weapon copy = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
+            copy.SetWeapon(weapon.WeaponType, 0);
+            base.AddThrowWeapon(copy);
+            UIGuide.Instance.AddWeaponIcon(copy);
             weapon.Life -= 1f;
         }
         EffectManager.Instance.SetEffectPickup(weapon, this.m_HandPosition);
@@ -1312,9 +1312,9 @@ public class Hero : Character
         if (GameMode.IsThrowMode)
         {
             speedFactor = 2f;
-            Weapon component = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
-            component.SetWeapon((GameMode.m_Mode != GameMode.eMode.BombRound) ? Weapon.eWeaponType.Dagger : Weapon.eWeaponType.Bomb, 0);
-            this.AddThrowWeapon(component);
+            Weapon next = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
+            next.SetWeapon((GameMode.m_Mode != GameMode.eMode.BombRound) ? Weapon.eWeaponType.Dagger : Weapon.eWeaponType.Bomb, 0);
+            this.AddThrowWeapon(next);
         }
         if (this.m_CurWeapon != null)
         {

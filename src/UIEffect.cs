@@ -93,8 +93,8 @@ public class UIEffect : MonoBehaviour
 		// Returns false while the splat animation is playing and true otherwise, including when no
 		// Animation exists.
 		bool result = true;
-		Animation componentInChildren = this.m_Effect_Splat.GetComponentInChildren<Animation>();
-		if (componentInChildren != null && componentInChildren.IsPlaying("Death_Splat"))
+		Animation splatAni = this.m_Effect_Splat.GetComponentInChildren<Animation>();
+		if (splatAni != null && splatAni.IsPlaying("Death_Splat"))
 		{
 			result = false;
 		}
@@ -112,18 +112,18 @@ public class UIEffect : MonoBehaviour
 		{
 			this.m_Effect_Splat.SetActive(true);
 		}
-		SpriteRenderer[] componentsInChildren = this.m_Effect_Splat.GetComponentsInChildren<SpriteRenderer>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		SpriteRenderer[] sprites = this.m_Effect_Splat.GetComponentsInChildren<SpriteRenderer>();
+		for (int i = 0; i < sprites.Length; i++)
 		{
-			if (componentsInChildren[i].sprite.name == "splat2")
+			if (sprites[i].sprite.name == "splat2")
 			{
-				componentsInChildren[i].color = _color;
+				sprites[i].color = _color;
 			}
 		}
 		// iSign becomes the x position in local units, keeping the current y.
 		this.m_Effect_Splat.transform.localPosition = new Vector2(iSign, this.m_Effect_Splat.transform.localPosition.y);
-		Animation componentInChildren = this.m_Effect_Splat.GetComponentInChildren<Animation>();
-		componentInChildren.Play("Death_Splat");
+		Animation splatAni = this.m_Effect_Splat.GetComponentInChildren<Animation>();
+		splatAni.Play("Death_Splat");
 	}
 	
 	public void PlayThrillAni(bool bSet)
@@ -281,17 +281,17 @@ public class UIEffect : MonoBehaviour
 	{
 		// The text is placed under the HUD root at the target's floored local position, z -1, and
 		// scaled to a tenth.
-		GameObject gameObject = NGUITools.AddChild(HUDRoot.go, this.m_HUDTextPrefab);
-		HUDText componentInChildren = gameObject.GetComponentInChildren<HUDText>();
-		Vector3 vector = Vector3.zero;
-		vector.x = Mathf.FloorToInt(taget.localPosition.x);
-		vector.y = Mathf.FloorToInt(taget.localPosition.y);
-		vector.z = -1f;
-		componentInChildren.transform.localPosition = vector;
-		Vector3 localScale = componentInChildren.transform.localScale;
+		GameObject hudObj = NGUITools.AddChild(HUDRoot.go, this.m_HUDTextPrefab);
+		HUDText hudText = hudObj.GetComponentInChildren<HUDText>();
+		Vector3 pos = Vector3.zero;
+		pos.x = Mathf.FloorToInt(taget.localPosition.x);
+		pos.y = Mathf.FloorToInt(taget.localPosition.y);
+		pos.z = -1f;
+		hudText.transform.localPosition = pos;
+		Vector3 localScale = hudText.transform.localScale;
 		localScale *= 0.1f;
-		componentInChildren.transform.localScale = localScale;
-		return componentInChildren;
+		hudText.transform.localScale = localScale;
+		return hudText;
 	}
 	
 	public void SetFeverStartEffectActive(bool bSet)
